@@ -1,0 +1,53 @@
+using UnityEngine;
+
+using UnityEngine.UI;
+
+public class ProfileLobbyComponent : LobbyComponent, IGameComponent
+{
+    public Text textName, textBalance;
+
+    public Image imageAvatar;
+
+	private float time;
+
+    public override event DLogicEvent OnResult;
+
+    public override void Show(params object[] args)
+    {
+        base.Show(args);
+
+        LoadPlayerAvatar(EnvironmentDomino.UserAvatarURL);
+
+		textBalance.text = EnvironmentDomino.Balance.ToString();
+		textName.text = EnvironmentDomino.UserName;
+    }
+
+    private void LoadPlayerAvatar(string avatarURL)
+    {
+        // The default avatar shows first and is replaced when the download arrives.
+        imageAvatar.sprite = AvatarLoader.DefaultSprite;
+
+        if (!string.IsNullOrEmpty(avatarURL))
+        {
+             AvatarLoader.GetAvatar(EnvironmentDomino.UserAvatarURL, (texture) => { imageAvatar.sprite = AvatarLoader.CreateSprite(texture); });
+        }
+    }
+
+	public override void Do(params object[] args) { base.Do(args); }
+
+	public override void Hide(params object[] args) { base.Hide(args); }
+
+
+	/// <summary>
+	/// The balance is refreshed every 2.5 s rather than every frame; time starting at 0 makes the
+	/// first frame refresh.
+	/// </summary>
+	public void Update()
+	{
+		if (Time.time > time)
+		{
+			time = Time.time + 2.5f;
+			textBalance.text = EnvironmentDomino.Balance.ToString();
+		}
+	}
+}

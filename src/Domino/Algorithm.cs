@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Domino
+{
+    /// <summary>
+    /// Base AI for computer opponents: opening choice, redeal check and move choice.
+    /// </summary>
+    public class Algorithm
+    {
+        private int[] startDouble;
+        protected bool startHighestCard;
+        protected Manager manager;
+
+        public Algorithm(Manager manager, bool startHighestCard, int[] startDouble)
+        {
+            this.manager = manager;
+            this.startDouble = startDouble;
+            this.startHighestCard = startHighestCard;
+        }
+
+        public int[] StartDouble
+        {
+            get { return startDouble; }
+            set { startDouble = value; }
+        }
+
+        /// <summary>
+        /// Asks for a redeal if any hand holds more than four doubles or any value appears more
+        /// than six times in one hand.
+        /// </summary>
+        public virtual bool CheckRetake()
+        {
+            foreach (Player player in manager.Players.GetEnumerable())
+            {
+                int count = 0;
+                foreach (var bone in player.Collection)
+                    if (bone.IsDouble)
+                        count++;
+
+                if (count > 4)
+                    return true;
+            }
+
+            foreach (Player player in manager.Players.GetEnumerable())
+                foreach (int count in BonesCollection.GetFrequencyValues(player.Collection))
+                    if (count > 6)
+                        return true;
+
+            return false;
+        }
+
+        public virtual Bone GetMostSuitableFirstMove(List<Bone> collection)
+        {
+            Bone maxBone = null;
+            int index = startDouble.Length;
+            foreach (Bone bone in collection)
+            {
+                if (bone.IsDouble)
+                {
+                    int findIndex = Array.IndexOf(startDouble, bone.SideA);
+                    if (findIndex > -1 && index > findIndex)
+                    {
+                        index = findIndex;
+                        maxBone = bone;
+                    }
+                }
+            }
+
+            // If no StartDouble is held, the highest or lowest bone is chosen according to
+            // startHighestCard.
+            return maxBone ?? (startHighestCard ? BonesCollection.GetMaxBone(collection) : BonesCollection.GetMinBone(collection));
+        }
+
+        public virtual PlayerAction SelectAction(List<Bone> available)
+        {
+            if (available.Count == 0)
+                return null;
+
+            // Picks at random from the playable bones, or returns null if there are none.
+            return new PlayerAction(Utils.SelectRandom(available));
+        }
+
+        /// <summary>
+        /// The move heuristics are tried in order and the first one that finds a bone wins. The
+        /// fallback plays the highest playable bone.
+        /// </summary>
+        public virtual PlayerAction SelectAction()
+        {
+            List<Bone> bonesI = manager.Players.Current.Collection;
+            List<Bone> bonesField = manager.Field.Collection;
+            List<Bone> available = manager.Field.GetAvailable();
+            List<Bone> availablePlayer = manager.Players.Current.GetAvailable(available);
+            List<PlayerAction> availableActions = manager.Field.GetAvailablePlayerAction();
+
+            // If the selection is not.
+            if (availablePlayer.Count == 1)
+                return PlayerAction.AddBoneMove(availableActions, availablePlayer[0]);
+            List<Bone> tryCover = new List<Bone>();
+            List<int> commonValues;
+            int currentBalanceLimit = 0;
+
+            // The filtered doubles are never used in the choice below.
+            if (bonesI.Count > 5)
+            {
+                // Let's find out the doubles.
+                var doubles = BonesCollection.GetBonesDouble(bonesI);
+
+                if (doubles.Count > 1)
+                {
+                    // We are looking for doubles that can be closed.
+                    int countParity = 0;
+                    for (int i = 0; i < doubles.Count; i++)
+                    {
+                        for (int j = 0; j < bonesI.Count; j++)
+                        {
+                            if (!bonesI[j].IsDouble)
+                                if ((doubles[i].SideA == bonesI[j].SideA || doubles[i].SideA == bonesI[j].SideB))
+                                    countParity++;
+                        }
+
+                        if (countParity == 0)
+                            doubles.RemoveAt(i);
+                    }
+                }
+            }
+            // Prefers covering field ends other than the most common shared value, so that value
+            // stays open for this hand.
+            commonValues = BonesCollection.FindCommonValue(bonesI, 2, bonesField, 2);
+            if (commonValues.Count > 0)
+            {
+                currentBalanceLimit = commonValues.Max();
+                foreach (Bone bone in available)
+                {
+                    if (bone.GetFreeValue() != currentBalanceLimit)
+                    {
+                        foreach (Bone boneI in availablePlayer)
+                        {
+                            if (bone.Pairing(boneI))
+                            {
+                                tryCover.Add(boneI);
+                            }
+                        }
+                    }
+                }
+                if (tryCover.Count > 0)
+                    return PlayerAction.AddBoneMove(availableActions, BonesCollection.GetMaxBone(BonesCollection.RemoveDuplicate(tryCover)));
+            }
+
+            commonValues = BonesCollection.FindCommonValue(bonesI, 1, bonesField, 3);
+            if (commonValues.Count > 0)
+            {
+                currentBalanceLimit = commonValues.Max();
+                if (BonesCollection.GetCountBoneFree(currentBalanceLimit, available) > 0)
+                {
+                    foreach (Bone bone in available)
+                    {
+                        if (bone.GetFreeValue() != currentBalanceLimit)
+                        {
+                            foreach (Bone boneI in availablePlayer)
+                            {
+                                if (bone.Pairing(boneI))
+                                {
+                                    tryCover.Add(boneI);
+                                }
+                            }
+                        }
+                    }
+                    if (tryCover.Count > 0)
+                        return PlayerAction.AddBoneMove(availableActions, BonesCollection.GetMaxBone(BonesCollection.RemoveDuplicate(tryCover)));
+
+                }
+            }
+
+            // A value appearing at least three times in hand is kept open. -1 means there is no
+            // such value.
+            currentBalanceLimit = BonesCollection.GetValuesFrequentMost(3, bonesI);
+            if (currentBalanceLimit > -1)
+            {
+                foreach (Bone bone in availablePlayer)
+                {
+                    if (bone.SideA == currentBalanceLimit || bone.SideB == currentBalanceLimit)
+                    {
+                        foreach (Bone boneField in available)
+                        {
+                            if (boneField.GetFreeValue() != currentBalanceLimit && boneField.Pairing(bone))
+                            {
+                                tryCover.Add(bone);
+                            }
+                        }
+                    }
+                }
+                if (tryCover.Count > 0)
+                    return PlayerAction.AddBoneMove(availableActions, BonesCollection.GetMaxBone(BonesCollection.RemoveDuplicate(tryCover)));
+            }
+
+            return PlayerAction.AddBoneMove(availableActions, BonesCollection.GetMaxBone(availablePlayer));
+        }
+
+        private bool CheckTransitionBone(Bone bone, Bone doubleA, Bone doubleB)
+        {
+            return doubleA.Id != bone.Id && doubleB.Id != bone.Id && doubleA.Id != doubleB.Id && (doubleA.SideA == bone.SideA || doubleA.SideA == bone.SideB) && (doubleB.SideA == bone.SideA || doubleB.SideA == bone.SideB);
+        }
+    }
+}
