@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using OurUtils;
 
 /// <summary>
 /// Drives a row of player avatars; the index in each incoming array matches the index in avatars.

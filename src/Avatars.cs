@@ -1,7 +1,6 @@
 using Logic;
 using UnityEngine;
 
-using OurUtils;
 
 /// <summary>
 /// Shows the player's own or the opponent's avatar sprite from StaticHelpers, scaled to the size

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Logic.Domino;
 using System;
 
 public class AccountButton : MonoBehaviour

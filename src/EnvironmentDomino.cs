@@ -1,4 +1,5 @@
 using UnityEngine;
+using Logic.Domino;
 
 public static class EnvironmentDomino
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UtilsLibrary;
 
 /// <summary>
 /// Forwards global field events to its component as "Do" calls while the object is active.

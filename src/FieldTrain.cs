@@ -42,7 +42,7 @@ public class FieldTrain : MonoBehaviour {
   internal void InitFantom(BoneUnity initBone) {
     fantom = Instantiate(initBone) as BoneUnity;
     fantom.Bone = new Domino.Bone(initBone.Bone);
-    fantom.Init(initBone.Id, false);
+    fantom.Init(initBone.Id, false, field.generator);
     fantom.transform.parent = parent;
     // Parks the copy one tile-length to the left of the parent, so the lane's second tile still
     // lands at the parent origin.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Utils;
 using UnityEngine;
 using Math = UnityEngine.Mathf;
 using Random = UnityEngine.Random;

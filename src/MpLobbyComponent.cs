@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PhotonHelperLibrary;
 
 /// <summary>
 /// Online lobby screen; Do switches between main, filter, create room and room select states, and

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Logic.Domino;
 using System.Collections.Generic;
 using com.playGenesis.VkUnityPlugin;
 using System;

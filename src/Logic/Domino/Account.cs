@@ -65,7 +65,7 @@ namespace Logic.Domino
 					DoGlobalEvent("on_account");
 					// A Default account type after init means the player is signed out, so the
 					// logout message is shown.
-					if(EnvironmentDomino.UserAccountType == AccountType.Default)
+					if(EnvironmentDomino.UserAccountType == AuthType.None)
 					{
 						ShowMessage("logout");
 						EnvironmentDomino.SelectEnterInGame = true;

@@ -10,7 +10,7 @@ namespace Logic.Domino
 		None = 0,
 		VK = 1,
 		FB = 2,
-		G = 3,
+		GPGS = 3,
 		TW = 4
 	}
 }

@@ -1,6 +1,5 @@
 using Logic;
 using System;
-using Tutorial;
 
 namespace Logic.Domino
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Logic.Domino;
-using Controller.Domino;
 
 namespace Logic.Domino
 {

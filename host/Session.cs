@@ -1,0 +1,233 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Logic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The start's settings: where the data lives, the language, the device and the users that the
+    /// sign-in stand-ins sign in.
+    /// </summary>
+    public class Options
+    {
+        public string DataPath = "data";
+        public SystemLanguage Language = SystemLanguage.English;
+        public string DeviceId = "stand-in-device";
+        public int? Seed;
+
+        /// <summary>--name value pairs: --data DIR, --lang en|ru, --device ID, --seed N, --vk|--fb|--google ID:NAME.</summary>
+        public static Options Parse(string[] args)
+        {
+            Options options = new Options();
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                string value = args[i + 1];
+                string[] user = value.Split(new[] { ':' }, 2);
+                switch (args[i])
+                {
+                    case "--data": options.DataPath = value; break;
+                    case "--lang": options.Language = value == "ru" ? SystemLanguage.Russian : SystemLanguage.English; break;
+                    case "--device": options.DeviceId = value; break;
+                    case "--seed": options.Seed = int.Parse(value); break;
+                    case "--vk": SocialUsers.VkId = user[0]; SocialUsers.VkName = user.Length > 1 ? user[1] : user[0]; break;
+                    case "--fb": SocialUsers.FbId = user[0]; SocialUsers.FbName = user.Length > 1 ? user[1] : user[0]; break;
+                    case "--google": SocialUsers.GoogleId = user[0]; SocialUsers.GoogleName = user.Length > 1 ? user[1] : user[0]; break;
+                    default: throw new ArgumentException("Unknown option " + args[i]);
+                }
+            }
+            return options;
+        }
+    }
+
+    /// <summary>
+    /// Unity's part: builds the scenes, runs the frames on the game clock and turns typed commands
+    /// into the taps, drags and keys of a player. It writes each change of the controller's state,
+    /// and the engine stand-in writes what Debug is given.
+    /// </summary>
+    public class Session
+    {
+        /// <summary>Game time run after each command, so that what it starts can show.</summary>
+        const float Settle = 1f;
+
+        readonly TextWriter output;
+
+        string lastState;
+
+        public Session(Options options, TextWriter output)
+        {
+            this.output = output;
+            Engine.Reset();
+            Engine.DataPath = options.DataPath;
+            Engine.Language = options.Language;
+            Engine.DeviceId = options.DeviceId;
+            if (options.Seed.HasValue) Engine.Seed(options.Seed.Value);
+            Engine.RegisterScene("Loading", LoadingScene.Build);
+            Engine.RegisterScene("Domino", DominoScene.Build);
+        }
+
+        public bool Quit
+        {
+            get { return Engine.QuitRequested; }
+        }
+
+        /// <summary>The registered name of the controller's active state.</summary>
+        public static string State
+        {
+            get
+            {
+                ILogicControllerAdvanced controller = GameMainLogic.Controller;
+                if (controller == null || controller.Active == null) return null;
+                foreach (object entries in (IEnumerable)controller)
+                {
+                    IEnumerator e = (IEnumerator)entries;
+                    while (e.MoveNext())
+                    {
+                        KeyValuePair<string, ILogic> pair = (KeyValuePair<string, ILogic>)e.Current;
+                        if (pair.Value == controller.Active) return pair.Key;
+                    }
+                }
+                return controller.Active.GetType().Name;
+            }
+        }
+
+        public void Start()
+        {
+            Engine.LoadScene("Loading");
+            Run(5);
+        }
+
+        /// <summary>Runs frames for the given game time.</summary>
+        public void Run(float seconds)
+        {
+            for (int n = (int)Math.Ceiling(seconds / Engine.FrameTime); n > 0 && !Quit; n--) Frame();
+        }
+
+        void Frame()
+        {
+            Engine.Frame();
+            string state = State;
+            if (state != null && state != lastState)
+            {
+                output.WriteLine("state: " + state);
+                lastState = state;
+            }
+        }
+
+        /// <summary>Carries out one command line; false once the program is to end.</summary>
+        public bool Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return !Quit;
+            string rest = line.Trim().Substring(words[0].Length).Trim();
+            switch (words[0])
+            {
+                case "tap":
+                    Tap(rest);
+                    break;
+                case "drag":
+                    if (words.Length != 3) throw new ArgumentException("drag takes two names");
+                    Drag(words[1], words[2]);
+                    break;
+                case "key":
+                    if (rest != "escape") throw new ArgumentException("Unknown key " + rest);
+                    Engine.KeysDown.Add(KeyCode.Escape);
+                    Run(Settle);
+                    break;
+                case "wait":
+                    Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                    break;
+                case "look":
+                    Look.Write(output);
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+            return !Quit;
+        }
+
+        /// <summary>The end of the input quits as the quit command does.</summary>
+        public void End()
+        {
+            if (!Quit) Application.Quit();
+        }
+
+        /// <summary>
+        /// Press and release on the object: a tk2d button gets ClickDown, one frame, then ClickUp; a UI
+        /// button calls the handlers that its onClick holds.
+        /// </summary>
+        void Tap(string name)
+        {
+            GameObject go = Look.Find(name);
+            if (go == null)
+            {
+                output.WriteLine("no object to tap: " + name);
+                return;
+            }
+            Engine.MousePosition = go.transform.position;
+            tk2dSimpleButton simple = go.GetComponent<tk2dSimpleButton>();
+            tk2dEmptyButton empty = go.GetComponent<tk2dEmptyButton>();
+            Button button = go.GetComponent<Button>();
+            if (simple != null && simple.enabled && simple.Enabled)
+            {
+                Engine.MouseHeld = true;
+                simple.ClickDown();
+                Frame();
+                Engine.MouseHeld = false;
+                simple.ClickUp(true);
+            }
+            else if (empty != null && empty.enabled && empty.Enabled)
+            {
+                Engine.MouseHeld = true;
+                empty.ClickDown();
+                Frame();
+                Engine.MouseHeld = false;
+                empty.ClickUp(true);
+            }
+            else if (button != null && button.enabled && button.interactable)
+            {
+                button.onClick.Invoke();
+            }
+            else
+            {
+                output.WriteLine("not a button, or disabled: " + name);
+                return;
+            }
+            Run(Settle);
+        }
+
+        /// <summary>Press on one object, move the pointer onto the other over a few frames, release.</summary>
+        void Drag(string fromName, string toName)
+        {
+            GameObject from = Look.Find(fromName), to = Look.Find(toName);
+            if (from == null || to == null)
+            {
+                output.WriteLine("no object to drag: " + (from == null ? fromName : toName));
+                return;
+            }
+            Vector3 start = from.transform.position, end = to.transform.position;
+            Engine.MousePosition = start;
+            Engine.MouseDown = Engine.MouseHeld = true;
+            Frame();
+            const int steps = 8;
+            for (int i = 1; i <= steps; i++)
+            {
+                Engine.MousePosition = Vector3.Lerp(start, end, i / (float)steps);
+                Frame();
+            }
+            Engine.MouseUp = true;
+            Engine.MouseHeld = false;
+            Frame();
+            Run(Settle);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Logic
+{
+    /// <summary>
+    /// Holds the active state.
+    /// </summary>
+    public interface ILogicController
+    {
+        ILogic Active { get; set; }
+    }
+}
