@@ -39,6 +39,9 @@ namespace Host
             canvas = UiNode("Canvas", null).transform;
             canvas.gameObject.Add<Canvas>();
             BuildLobby();
+            BuildShop();
+            BuildMultiplayer();
+            BuildGame();
 
             foreach (GameObject go in Engine.GameObjects)
             {
