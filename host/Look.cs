@@ -31,7 +31,8 @@ namespace Host
             BoneUnity bone = go.GetComponent<BoneUnity>();
             if (mesh != null) line += " \"" + mesh.text.Replace("\n", "\\n") + "\"";
             if (text != null) line += " \"" + text.text.Replace("\n", "\\n") + "\"";
-            if (bone != null && bone.Bone != null && bone.IsShow) line += " [" + bone.Bone.SideA + "|" + bone.Bone.SideB + "]";
+            // Face up is what the bone's sprite shows (BoneGenerator sets "... front" or "... back").
+            if (bone != null && bone.Bone != null && bone.SpriteBone != null && bone.SpriteBone.CurrentSpriteName.EndsWith(" front")) line += " [" + bone.Bone.SideA + "|" + bone.Bone.SideB + "]";
             if (IsButton(go)) line += " <button>";
             return line;
         }
@@ -56,7 +57,9 @@ namespace Host
 
         public static IEnumerable<GameObject> Shown()
         {
-            return Engine.GameObjects.Where(go => go.activeInHierarchy && IsShown(go) && (Carries(go) || IsButton(go)));
+            // The camera is looked up once: Camera.main searches the whole scene.
+            Camera camera = Camera.main;
+            return Engine.GameObjects.Where(go => go.activeInHierarchy && IsShown(go, camera) && (Carries(go) || IsButton(go)));
         }
 
         static bool Carries(GameObject go)
@@ -76,13 +79,13 @@ namespace Host
                 || button != null && button.enabled && button.interactable;
         }
 
-        static bool IsShown(GameObject go)
+        static bool IsShown(GameObject go, Camera camera)
         {
             CanvasRenderer canvasRenderer = go.GetComponent<CanvasRenderer>();
             if (canvasRenderer != null)
             {
                 Graphic graphic = go.GetComponent<Graphic>();
-                return (graphic == null || graphic.enabled && graphic.color.a > 0) && canvasRenderer.GetAlpha() > 0 && OnScreen(go.transform);
+                return (graphic == null || graphic.enabled && graphic.color.a > 0) && canvasRenderer.GetAlpha() > 0 && OnScreen(go.transform, camera);
             }
             Renderer renderer = go.GetComponent<Renderer>();
             if (renderer != null && !renderer.enabled) return false;
@@ -90,22 +93,23 @@ namespace Host
             if (mesh != null && mesh.color.a <= 0) return false;
             tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
             if (sprite != null && sprite.color.a <= 0) return false;
-            return InView(go.transform.position);
+            return InView(go.transform.position, camera);
         }
 
-        /// <summary>A UI object inside the screen's pixels around its canvas.</summary>
-        static bool OnScreen(Transform t)
+        /// <summary>A UI object inside the screen's pixels around its canvas, or in view on a world-space canvas.</summary>
+        static bool OnScreen(Transform t, Camera camera)
         {
             Transform root = t;
             while (root.parent != null && root.GetComponent<Canvas>() == null) root = root.parent;
+            // A canvas inside the world (a world-space canvas) shows what is in the camera's view.
+            if (root.parent != null) return InView(t.position, camera);
             Vector3 p = t.position - root.position;
             return Mathf.Abs(p.x) <= Screen.width / 2 && Mathf.Abs(p.y) <= Screen.height / 2;
         }
 
         /// <summary>Inside the main camera's orthographic view.</summary>
-        static bool InView(Vector3 p)
+        static bool InView(Vector3 p, Camera camera)
         {
-            Camera camera = Camera.main;
             if (camera == null) return true;
             Vector3 c = camera.transform.position;
             float height = camera.orthographicSize, width = height * Screen.width / Screen.height;

@@ -131,8 +131,11 @@ namespace Host
                     Tap(rest);
                     break;
                 case "drag":
-                    if (words.Length != 3) throw new ArgumentException("drag takes two names");
-                    Drag(words[1], words[2]);
+                    if (words.Length < 3) throw new ArgumentException("drag takes two names");
+                    // Names may hold spaces ("Bone 3"): the first split where both halves name objects.
+                    int split = 1;
+                    while (split < words.Length - 2 && (Look.Find(string.Join(" ", words, 1, split)) == null || Look.Find(string.Join(" ", words, split + 1, words.Length - split - 1)) == null)) split++;
+                    Drag(string.Join(" ", words, 1, split), string.Join(" ", words, split + 1, words.Length - split - 1));
                     break;
                 case "key":
                     if (rest != "escape") throw new ArgumentException("Unknown key " + rest);
@@ -162,8 +165,9 @@ namespace Host
         }
 
         /// <summary>
-        /// Press and release on the object: a tk2d button gets ClickDown, one frame, then ClickUp; a UI
-        /// button calls the handlers that its onClick holds.
+        /// Press and release on the object: a tk2d button gets ClickDown, one frame, then ClickUp, and the
+        /// next frame sees the mouse button released there; a UI button calls the handlers that its onClick
+        /// holds; on another world object the pointer goes down and up at its place.
         /// </summary>
         void Tap(string name)
         {
@@ -184,6 +188,7 @@ namespace Host
                 Frame();
                 Engine.MouseHeld = false;
                 simple.ClickUp(true);
+                Engine.MouseUp = true;
             }
             else if (empty != null && empty.enabled && empty.Enabled)
             {
@@ -192,6 +197,7 @@ namespace Host
                 Frame();
                 Engine.MouseHeld = false;
                 empty.ClickUp(true);
+                Engine.MouseUp = true;
             }
             else if (button != null && button.enabled && button.interactable)
             {
@@ -200,7 +206,13 @@ namespace Host
             else
             {
                 output.WriteLine("not a button, or disabled: " + name);
-                return;
+                if (go.transform is RectTransform) return;
+                // On a world object the finger still goes down and up there, for code that reads the
+                // pointer (the double-tap move's drop).
+                Engine.MouseDown = Engine.MouseHeld = true;
+                Frame();
+                Engine.MouseHeld = false;
+                Engine.MouseUp = true;
             }
             Run(Settle);
         }

@@ -110,7 +110,7 @@ namespace Logic.Domino
 				switch (args[1] as string)
 				{
 					case "bone": BoneClick(args[2] as BoneUnity, args[3] as BoneUnity); break;
-					case "message": ClickButtonPass(args[2] as string); break;
+					case "pass": ClickButtonPass(args[1] as string); break;
 					case "cancel": ClickButtonCancel(); break;
 					case "ok": ClickButtonOk(); break;
 				}
