@@ -79,7 +79,6 @@ namespace Host
             Fill(select, "canvas");
             Transform content = select.canvas.transform;
             select.content = Child<RectTransform>(content, "content");
-            select.layoutElement = select.content.gameObject.Add<LayoutElement>();
             select.selectItems = new SelectGameItem[SettigsGame.nameGameKey.Length];
             for (int i = 0; i < select.selectItems.Length; i++)
             {
@@ -175,7 +174,6 @@ namespace Host
             FieldComponent field = fieldObject.Add<FieldComponent>(f => f.generator = generator);
             field.positionDL = Child<Transform>(field.transform, "positionDL", -8, -2.5f);
             field.positionUR = Child<Transform>(field.transform, "positionUR", 8, 2.9f);
-            field.normal = Child<Transform>(field.transform, "normal");
             field.parent = Child<SmoothMovement>(field.transform, "parent");
             field.soundTileDown = new[] { Sound(field.transform, "soundTileDown") };
             int[] rotate = { 0, 2, 3, 1 };
@@ -198,7 +196,6 @@ namespace Host
             FieldTrainComponent train = trainObject.Add<FieldTrainComponent>(f => f.generator = generator);
             train.positionDL = Child<Transform>(train.transform, "positionDL", -8, -2.5f);
             train.positionUR = Child<Transform>(train.transform, "positionUR", 8, 2.9f);
-            train.normal = Child<Transform>(train.transform, "normal");
             train.soundTileDown = new[] { Sound(train.transform, "soundTileDown") };
             train.sleeve = new FieldTrain[5];
             for (int i = 0; i < train.sleeve.Length; i++)
