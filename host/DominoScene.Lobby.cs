@@ -39,7 +39,11 @@ namespace Host
             Button(mainLobby.transform, "multi", () => mainLobby.OnClickButton("multi"));
             Button(mainLobby.transform, "friends", () => mainLobby.OnClickButton("friends"));
 
-            lobby.components = new LobbyComponent[] { login, mainLobby };
+            lobby.components = new LobbyComponent[]
+            {
+                login, mainLobby, ScorePage(content), AccountPage(content), SettingsPage(content), DailyPage(content),
+                Page<LobbyComponent>(content, "Friends", "friends"), ShopPage(content), Page<LobbyComponent>(content, "Quit", "quit")
+            };
 
             ProfileLobbyComponent profile = Page<ProfileLobbyComponent>(content, "Profile", "profile", "on_profile_show", "on_profile_hide");
             Fill(profile, "textName", "textBalance", "imageAvatar");
@@ -59,7 +63,7 @@ namespace Host
         }
 
         /// <summary>A lobby tab: LobbyButton with its highlight, and the button that calls it.</summary>
-        static LobbyButton Tab(Transform parent, string name)
+        static LobbyButton Tab(Transform parent, string name, string text = null)
         {
             LobbyButton tab = UiNode(name, parent).Add<LobbyButton>(b =>
             {
@@ -69,8 +73,118 @@ namespace Host
             tab.gameObject.Add<Image>();
             tab.gameObject.Add<Button>().onClick.AddListener(tab.OnClickButton);
             tab.imageSelect = Child<Image>(tab.transform, "select");
-            tab.childRenderer = new[] { Label(tab.transform, "label", TextManager.GetString(name)).canvasRenderer };
+            tab.childRenderer = new[] { Label(tab.transform, "label", TextManager.GetString(text ?? name)).canvasRenderer };
             return tab;
+        }
+
+        /// <summary>
+        /// The score tab: the local table of wins and losses, a row for each game of
+        /// SettigsGame.nameGameKey, and the leaderboard with its loader.
+        /// </summary>
+        static ScoreLobbyComponent ScorePage(Transform parent)
+        {
+            ScoreLobbyComponent score = UiNode("Score", parent).Add<ScoreLobbyComponent>(p =>
+            {
+                p.componentName = "score";
+                p.timeShowing = 0.2f;
+            });
+            score.gameObject.Add<ScoreboardAssigner>();
+            FillArray(score, "scoreboardItem", Domino.SettigsGame.nameGameKey.Length, 0, -40);
+            foreach (ScoreboardLobbyItems row in score.scoreboardItem)
+            {
+                Fill(row, "textName", "textWin", "textLose", "textTotal", "imageLose", "imageWin");
+            }
+
+            LeaderboardLobby leaderboard = score.leaderboard = Child<LeaderboardLobby>(score.transform, "leaderboard", 320, 0);
+            leaderboard.colorDefault = Color.white;
+            leaderboard.colorSelect = Color.yellow;
+            leaderboard.loader = Child<AnimationStepRotation>(leaderboard.transform, "loader");
+            leaderboard.loader.alphaZ = -30;
+            leaderboard.loader.deltaTime = 0.1f;
+            const int rows = 8;
+            leaderboard.items = new GameObject[rows];
+            leaderboard.names = new Text[rows];
+            leaderboard.scores = new Text[rows];
+            for (int i = 0; i < rows; i++)
+            {
+                leaderboard.items[i] = Child<Transform>(leaderboard.transform, "leader" + i, 0, -40 * i).gameObject;
+                leaderboard.names[i] = Label(leaderboard.items[i].transform, "leaderName");
+                leaderboard.scores[i] = Label(leaderboard.items[i].transform, "leaderScore");
+            }
+            return score;
+        }
+
+        /// <summary>The account tab: a sign-in (or sign-out) button for each service.</summary>
+        static AccountLobbyComponent AccountPage(Transform parent)
+        {
+            AccountLobbyComponent account = Page<AccountLobbyComponent>(parent, "Account", "account", null, null, "on_account");
+            account.buttonVk = AccountButton(account.transform, "vkontakte");
+            account.buttonFb = AccountButton(account.transform, "facebook");
+            account.buttonGPGS = AccountButton(account.transform, "google");
+            return account;
+        }
+
+        /// <summary>
+        /// The settings tab: the sound and backlight switches, the move type and the bone styles
+        /// (the styles that BoneGenerator and SettingsLobbyComponent name), each wired as the
+        /// inspector wires its button.
+        /// </summary>
+        static SettingsLobbyComponent SettingsPage(Transform parent)
+        {
+            SettingsLobbyComponent settings = Page<SettingsLobbyComponent>(parent, "Settings", "settings");
+            settings.switchSound = Switch(settings.transform, "sound", () => settings.switchSound.OnClickButton());
+            settings.switchBacklight = Switch(settings.transform, "backlight", () => settings.switchBacklight.OnClickButton());
+            Fill(settings, "textStateSound", "textStateBacklight", "imageDragAndDrop", "imageDoubleClick", "selectorBox");
+            Button(settings.transform, "move_type", settings.OnClickMoveType);
+            settings.boneTypes = Array.ConvertAll(new[] { "default", "red", "black" },
+                type => Button(settings.transform, "bone_" + type, () => settings.OnClickBox(type)).transform);
+            return settings;
+        }
+
+        /// <summary>A switch whose UI button calls its OnClickButton.</summary>
+        static SwitchBoxUIComponent Switch(Transform parent, string name, Action onClick)
+        {
+            SwitchBoxUIComponent box = Button(parent, name, onClick).gameObject.Add<SwitchBoxUIComponent>();
+            Fill(box, "positionOn", "positionOff", "handle", "lightPoint");
+            box.positionOn.localPosition = new Vector3(20, 0, 0);
+            box.positionOff.localPosition = new Vector3(-20, 0, 0);
+            return box;
+        }
+
+        /// <summary>
+        /// The daily bonus: the strip of seven days with their sprite sets, the mark of today and the
+        /// collect button.
+        /// </summary>
+        static DailyBonusComponent DailyPage(Transform parent)
+        {
+            DailyBonusComponent daily = Page<DailyBonusComponent>(parent, "Daily", "daily", null, null, "on_daily");
+            FillArray(daily, "dailyItems", 7, 160);
+            foreach (DailyBonusItem item in daily.dailyItems)
+            {
+                item.transform.localPosition -= new Vector3(480, 0, 0);
+                Fill(item, "headerText", "backLeft", "backRight");
+                item.past = Sprites(3);
+                item.future = Sprites(3);
+            }
+            daily.dailyItems[0].first = true;
+            daily.dailyItems[6].last = true;
+            daily.selectItem = Child<DailyBonusSelect>(daily.transform, "selectItem");
+            Fill(daily.selectItem, "backLeft", "backRight");
+            daily.selectItem.present = Sprites(3);
+            Fill(daily, "positionLeft", "positionRight");
+            // The whole strip fits on the screen, so its ends are its limits and it never shifts.
+            daily.positionLeft.localPosition = daily.dailyItems[0].transform.localPosition;
+            daily.positionRight.localPosition = daily.dailyItems[6].transform.localPosition;
+            daily.buttonCollect = Tab(daily.transform, "collect", "TAKE!");
+            daily.buttonCollect.transform.localPosition = new Vector3(0, -200, 0);
+            return daily;
+        }
+
+        static Sprite[] Sprites(int count)
+        {
+            Sprite[] sprites = new Sprite[count];
+            for (int i = 0; i < count; i++) sprites[i] = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+            return sprites;
         }
 
         /// <summary>

@@ -9,8 +9,44 @@ namespace Host
     /// </summary>
     public static partial class DominoScene
     {
+        /// <summary>
+        /// The shop tab's buttons: the index of the item in the shop's list (ShopInit) that each
+        /// one buys, its name and its words. These are the items sold through the store (global).
+        /// </summary>
+        static readonly (int index, string name, string text)[] shopItems =
+        {
+            (0, "2000coins", "2000 coins"),
+            (1, "5500coins", "5500 coins"),
+            (2, "12000coins", "12000 coins"),
+            (3, "27000coins", "27000 coins"),
+            (7, "disableads", "ADS OFF")
+        };
+
+        /// <summary>The store API client (AfApi) that the shop's states send receipts and restores through.</summary>
         static void BuildShop()
         {
+            GameObject store = Node("AfApi", null);
+            store.Add<AfApi>();
+            store.Add<AfApiRoulette>();
+            store.Add<AfApiAssigner>();
+        }
+
+        /// <summary>The lobby's shop tab: a buy button for each item, restore, and the note on ads.</summary>
+        static ShopLobbyComponent ShopPage(Transform parent)
+        {
+            ShopLobbyComponent shop = Page<ShopLobbyComponent>(parent, "Shop", "shop");
+            for (int i = 0; i < shopItems.Length; i++)
+            {
+                int index = shopItems[i].index;
+                Button buy = Button(shop.transform, shopItems[i].name, () => shop.OnClickItem(index));
+                buy.transform.localPosition = new Vector3(-400 + 200 * i, 100, 0);
+                Label(buy.transform, "label", TextManager.GetString(shopItems[i].text));
+            }
+            Button restore = Button(shop.transform, "restore", shop.OnClickRestore);
+            restore.transform.localPosition = new Vector3(0, -100, 0);
+            Label(restore.transform, "label", TextManager.GetString("Restore##Purchases"));
+            Label(shop.transform, "note", TextManager.GetString("*after any purchase, ads will be removed")).transform.localPosition = new Vector3(0, -200, 0);
+            return shop;
         }
     }
 }

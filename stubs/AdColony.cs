@@ -1,6 +1,7 @@
 // Stand-in for the AdColony plugin (rewarded video, V4VC). The ad service is not rebuilt: once
 // configured, a video is available in each zone, plays at once, reports that it finished and
-// credits its reward.
+// credits its reward: AdColony's server calls the game's server (WebServer.RewardVideo) for the
+// custom id, then the plugin reports the reward.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,6 +15,9 @@ public static class AdColony
     public static VideoFinishedDelegate OnVideoFinished;
 
     public static V4VCResultDelegate OnV4VCResult;
+
+    /// <summary>The reward of a watched video, as AdColony's zone settings would give it.</summary>
+    const int Reward = 25;
 
     static readonly List<string> zones = new List<string>();
 
@@ -44,7 +48,8 @@ public static class AdColony
     {
         bool shown = IsV4VCAvailable(zoneId);
         Debug.Log("AdColony: video " + (shown ? "played" : "not available") + " in zone " + zoneId);
-        if (shown && OnV4VCResult != null) OnV4VCResult(true, "coins", 25);
+        if (shown) WebServer.RewardVideo(CustomId, Reward);
+        if (shown && OnV4VCResult != null) OnV4VCResult(true, "coins", Reward);
         if (OnVideoFinished != null) OnVideoFinished(shown);
     }
 }

@@ -14,17 +14,21 @@ namespace Tests
             using (Driver driver = new Driver())
             {
                 string start = driver.Start();
-                Assert.Contains("state: init\nstate: login_game", start.Replace("\r", ""));
+                Assert.Contains("state: init\n", start.Replace("\r", ""));
+                Assert.Contains("state: login_game", start);
                 Assert.Contains("guest", driver.Look());
 
-                Assert.Contains("state: lobby", driver.Send("tap guest"));
+                // The web server's first init of the day offers the daily bonus before the lobby.
+                Assert.Contains("state: daily", driver.Send("tap guest"));
+                driver.Send("tap collect");
+                Assert.Contains("state: lobby", driver.Send("tap message_ok"));
                 string lobby = driver.Look();
                 Assert.Contains("single", lobby);
                 Assert.Contains("multi", lobby);
                 Assert.DoesNotContain("guest", lobby);
 
                 string again = driver.Restart();
-                Assert.Contains("state: lobby", again);
+                Assert.Contains("state: daily", again);
                 Assert.DoesNotContain("login_game", again);
 
                 driver.Send("quit");
