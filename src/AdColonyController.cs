@@ -42,10 +42,10 @@ public class AdColonyController : AssignerBase, IAssigner
             case "on_show_adcolony":
                 PlayV4VCAd(zone_id, false, false);
                 break;
-            case "on_adcolony_state":
+            case "on_get_adcolony_state":
                 // Replies through the active logic with the current availability so the caller can
                 // enable or hide its reward button.
-                SendActiveLogic(new object[] { "end_adcolony_state", AdAvailable });
+                SendActiveLogic(new object[] { "end_get_adcolony_state", AdAvailable });
                 break;
         }
     }

@@ -54,11 +54,14 @@ namespace Logic.Domino
 
 		public override void End(params object[] args)
 		{
-			// parseParams is never read. Every auth outcome, good or bad, just closes the screen.
+			// parseParams is never read. A sign-in first sends the new account to the server; the
+			// failures just close the screen.
 			object[] parseParams = args[1] as object[];
 			switch(args[0] as string)
 			{
 				case "end_auth_ok":
+					AuthorizationOk(parseParams);
+					break;
 				case "end_data_fail":
 				case "end_auth_fail":
 					Close();

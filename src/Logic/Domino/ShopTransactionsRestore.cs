@@ -6,8 +6,8 @@ namespace Logic.Domino
 {
 	
 	/// <summary>
-	/// Asks the platform store to restore purchases, then moves straight on to the server-side
-	/// restore.
+	/// Asks the platform store to restore purchases, then, once it answers, moves on to the
+	/// server-side restore.
 	/// </summary>
 	public class ShopTransactionsRestore : DominoUnityLogicAdvanced
 	{
@@ -15,10 +15,8 @@ namespace Logic.Domino
 		{
 			Debug.Log(Controller.Active.GetType());
 			
-			// Store results come back later through End, after the state has already moved to
-			// "appshoprestorelocalbuy".
+			// Store results come back later through End, which moves on to "appshoprestorelocalbuy".
 			DoGlobalEvent("on_restore_items");
-			SetActiveLogic("appshoprestorelocalbuy");
 		}
 		
 		private void RequestToRestoreGlobalShop(List<string> receipts)
@@ -39,6 +37,7 @@ namespace Logic.Domino
 			{
 			case "end_restored_items_ok":
 				RestoredItemsOk(args[1] as List<string>);
+				SetActiveLogic("appshoprestorelocalbuy");
 				break;
 			case "end_restored_items_fail":
 					RestoredItemsFail();
