@@ -63,6 +63,15 @@ namespace Tests
             return Send("look");
         }
 
+        /// <summary>
+        /// Calls a static method in this session's own copy of an assembly, such as a stand-in's
+        /// switch for tests (Stubs, Unibiller.SetPaying); call it again after a restart.
+        /// </summary>
+        public object CallStatic(string assembly, string type, string method, params object[] args)
+        {
+            return context.LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type).GetMethod(method).Invoke(null, args);
+        }
+
         public bool Quit
         {
             get { return (bool)session.GetType().GetProperty("Quit").GetValue(session); }
