@@ -7,11 +7,9 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// The rules engine in src/Domino/ driven the way GameStart, MainBlock and SyncGame drive it.
-    /// Heap sets the static Bone.CountValuesBone (7, or 10 for mexican) and every manager shares
-    /// Utils.RandomValue, so these tests must not run alongside other tests that build managers.
-    /// </summary>
+    // The rules engine in src/Domino/ driven the way GameStart, MainBlock and SyncGame drive it.
+    // Heap sets the static Bone.CountValuesBone (10 for mexican, else 7) and all managers share
+    // Utils.RandomValue, so these tests must not run alongside other tests that build managers.
     [CollectionDefinition("Rules engine", DisableParallelization = true)]
     public class RulesEngineCollection
     {
@@ -23,55 +21,53 @@ namespace Tests
         // The longest round seen in thousands of plays took under 90 turns (mexican).
         private const int MoveLimit = 500;
 
+        public RulesTests()
+        {
+            // GameTextManager.Awake: managers take their player names from the loaded texts.
+            if (!TextManager.IsLoaded)
+            {
+                TextManager.LoadLanguage("Domino_English");
+            }
+        }
+
         [Theory]
-        [InlineData("special", 2)]
-        [InlineData("classic", 3)]
-        [InlineData("goat", 2)]
-        [InlineData("sea_goat", 4)]
-        [InlineData("cross", 3)]
-        [InlineData("donkey", 4)]
-        [InlineData("chchv", 2)]
-        [InlineData("muggins", 2)]
-        [InlineData("bergen", 4)]
-        [InlineData("block", 2)]
-        [InlineData("draw", 3)]
-        [InlineData("mexican", 3)]
-        public void RoundOfEveryVariantPlaysToItsEnd(string name, int count)
+        [InlineData("special", 2, typeof(Manager))]
+        [InlineData("classic", 3, typeof(ManagerClassic))]
+        [InlineData("goat", 2, typeof(ManagerGoat))]
+        [InlineData("sea_goat", 4, typeof(ManagerGoatSea))]
+        [InlineData("cross", 3, typeof(ManagerCross))]
+        [InlineData("donkey", 4, typeof(ManagerDonkey))]
+        [InlineData("chchv", 2, typeof(ManagerHHW))]
+        [InlineData("muggins", 2, typeof(ManagerMuggins))]
+        [InlineData("bergen", 4, typeof(ManagerBergen))]
+        [InlineData("block", 2, typeof(ManagerBlocking))]
+        [InlineData("draw", 3, typeof(ManagerDraw))]
+        [InlineData("mexican", 3, typeof(ManagerMexican))]
+        public void RoundOfEveryVariantPlaysToItsEnd(string name, int count, Type rules)
         {
             Manager manager = CreateManager(name, count);
-            int bones = CountBones(manager);
+            Assert.IsType(rules, manager);
+            int bones = manager.Heap.Collection.Count; // a new manager holds the whole set
 
-            StartRound(manager);
-            PlayToEnd(manager, false);
+            // GameStart, with the first move chosen as for a rival seat.
+            manager.RoundInit();
+            manager.SetAction(manager.Algorithm.SelectAction(manager.GetFirstPlayer()));
 
-            AssertRoundOver(manager, bones);
+            AssertRoundOver(PlayToEnd(manager, null), bones);
         }
 
         [Fact]
-        public void SnapshotRestoresARoundThatPlaysOn()
+        public void RoundRestoredFromItsSnapshotBeforeEveryTurnPlaysToItsEnd()
         {
-            Manager original = CreateManager("draw", 2);
-            StartRound(original);
-            for (int i = 0; i < 4 && (int)original.Result == 0; i++)
-            {
-                NextTurn(original, false);
-            }
+            Manager game = CreateManager("draw", 2);
+            int bones = game.Heap.Collection.Count;
 
-            // MainBlock saves after passing the turn and before the move is chosen.
-            if (original.CheckNextPlayer())
-            {
-                original.NextPlayer();
-            }
-            string snapshot = original.Snapshot();
+            // GameStart saves right after dealing; SyncGame then chooses the first move anew.
+            game.RoundInit();
+            game = Restore(game, "draw");
+            game.SetAction(game.Algorithm.SelectAction(game.GetFirstPlayer()));
 
-            Manager restored = CreateManager("draw", 2);
-            int bones = CountBones(restored);
-            restored.Recovery(snapshot);
-            restored.SetMyName(TextManager.GetString("you"));
-
-            Assert.Equal(snapshot, restored.Snapshot());
-            PlayToEnd(restored, true);
-            AssertRoundOver(restored, bones);
+            AssertRoundOver(PlayToEnd(game, "draw"), bones);
         }
 
         [Theory]
@@ -83,7 +79,6 @@ namespace Tests
         public void CreateManagerRejectsBadArguments(string name, int count, string reason)
         {
             DominoController controller = new DominoController(null, "default");
-            LoadTexts();
 
             Exception error = Assert.Throws<Exception>(() => controller.CreateManager(name, count));
 
@@ -91,56 +86,49 @@ namespace Tests
             Assert.Null(controller.Manager);
         }
 
-        private static void LoadTexts()
-        {
-            // GameTextManager.Awake: the player names come from the loaded texts.
-            if (!TextManager.IsLoaded)
-            {
-                TextManager.LoadLanguage("Domino_English");
-            }
-        }
-
         private static Manager CreateManager(string name, int count)
         {
-            LoadTexts();
             DominoController controller = new DominoController(null, name);
             controller.CreateManager(name, count);
             return controller.Manager;
         }
 
-        private static int CountBones(Manager manager)
+        // SyncGame: a fresh manager of the same variant takes the saved round.
+        private static Manager Restore(Manager saved, string name)
         {
-            return manager.Heap.Collection.Count + manager.Field.Collection.Count
-                + manager.Players.GetEnumerable().Sum(p => p.Collection.Count);
+            string snapshot = saved.Snapshot();
+            Manager restored = CreateManager(name, saved.Players.Count);
+            restored.Recovery(snapshot);
+            restored.SetMyName(TextManager.GetString("you"));
+            Assert.Equal(snapshot, restored.Snapshot());
+            // SyncGame lays out the field from these moves, one per bone on the field.
+            Assert.Equal(restored.Field.Collection.Count, restored.RecoveryMoves.Count);
+            return restored;
         }
 
-        // GameStart: deal, pick the first player and, as for a rival seat, the first move.
-        private static void StartRound(Manager manager)
+        // MainBlock.OnEnter while Result is 0. With restoreAs, the game is saved where MainBlock
+        // saves it and goes on from the save, as SyncGame and a "sync" MainBlock would.
+        private static Manager PlayToEnd(Manager game, string restoreAs)
         {
-            manager.RoundInit();
-            List<Bone> bonesFirstMove = manager.GetFirstPlayer();
-            manager.SetAction(manager.Algorithm.SelectAction(bonesFirstMove));
-        }
-
-        // MainBlock.OnEnter until Result is set; a restored game ("sync") keeps its turn once.
-        private static void PlayToEnd(Manager manager, bool sync)
-        {
-            for (int moves = 0; (int)manager.Result == 0; moves++)
+            for (int moves = 0; (int)game.Result == 0; moves++)
             {
                 Assert.True(moves < MoveLimit, "The round did not end within " + MoveLimit + " turns");
-                NextTurn(manager, sync);
-                sync = false;
+                if (game.CheckNextPlayer())
+                {
+                    game.NextPlayer();
+                }
+                if (restoreAs != null)
+                {
+                    game = Restore(game, restoreAs);
+                }
+                PlayTurn(game);
             }
+            return game;
         }
 
-        // One MainBlock turn with every seat played like RivalRun: no closing, no extra moves.
-        private static void NextTurn(Manager manager, bool sync)
+        // MainBlock.SelectActiveLogic as RivalRun plays it: no closing, no extra moves.
+        private static void PlayTurn(Manager manager)
         {
-            if (manager.CheckNextPlayer() && !sync)
-            {
-                manager.NextPlayer();
-            }
-
             // GetBonesFromMarket
             List<Bone> closing = manager.Field.GetAvailable();
             List<Bone> available;
@@ -174,12 +162,10 @@ namespace Tests
             PlayResult result = manager.Result;
             Assert.NotEqual(PlayResult.None, result & (PlayResult.Win | PlayResult.Fish | PlayResult.GameOver));
 
-            // Every bone is still in exactly one place: field, a hand or the heap.
-            List<int> ids = manager.Field.Collection.Concat(manager.Heap.Collection)
-                .Concat(manager.Players.GetEnumerable().SelectMany(p => p.Collection))
-                .Select(b => b.Id).ToList();
-            Assert.Equal(bones, ids.Count);
-            Assert.Equal(bones, ids.Distinct().Count());
+            // Every bone of the set is in exactly one place: the field, a hand or the heap.
+            IEnumerable<Bone> all = manager.Field.Collection.Concat(manager.Heap.Collection)
+                .Concat(manager.Players.GetEnumerable().SelectMany(p => p.Collection));
+            Assert.Equal(Enumerable.Range(0, bones), all.Select(b => b.Id).OrderBy(id => id));
 
             if ((result & PlayResult.Win) == PlayResult.Win)
             {
@@ -188,14 +174,14 @@ namespace Tests
             }
             if ((result & PlayResult.Fish) == PlayResult.Fish)
             {
+                // Nobody went out and nobody can move or draw.
                 Assert.True(manager.Heap.IsEmpty, "Fish with bones left to draw");
                 List<Bone> ends = manager.Field.GetAvailable();
-                Assert.DoesNotContain(manager.Players.GetEnumerable(), p => p.CheckAvailable(ends));
+                Assert.DoesNotContain(manager.Players.GetEnumerable(), p => p.Collection.Count == 0 || p.CheckAvailable(ends));
             }
 
-            // PlayersController.Scoring records two bytes per player after the player count.
-            // At least, not exactly: Manager.AddingBone can score a round that then goes on.
-            Assert.True(manager.Players.History.Count >= 1 + 2 * manager.Players.Count, "The round was not scored");
+            // PlayersController.Scoring adds two bytes per player, once a round.
+            Assert.Equal(1 + 2 * manager.Players.Count, manager.Players.History.Count);
         }
     }
 }

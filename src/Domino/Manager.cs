@@ -220,15 +220,14 @@ namespace Domino {
 
 		public virtual Bone AddingBone() {
 			Bone addingBone = this.heap.GetRandomBone();
-			// Checks for the end of the round after drawing, but the bone still goes to the
-			// current player.
+			this.players.Current.Push(addingBone);
+			// Checks for the end of the round once the drawn bone is in the current player's hand.
 			if (this.heap.IsEmpty) {
 				this.result = this.CheckRoundOver(this.field.GetAvailable());
 				if (this.isSingleMode && this.result != PlayResult.None) {
 					RoundCompleted();
 				}
 			}
-			this.players.Current.Push(addingBone);
 			return addingBone;
 		} 
 		public virtual PlayResult SetAction(PlayerAction action) {
