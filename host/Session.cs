@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using Logic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -205,7 +206,11 @@ namespace Host
             Run(Settle);
         }
 
-        /// <summary>Press on one object, move the pointer onto the other over a few frames, release.</summary>
+        /// <summary>
+        /// Press on one object, move the pointer onto the other over a few frames, release. A UI
+        /// object gets the drag's events as the event system gives them, at the pointer's screen
+        /// position in pixels.
+        /// </summary>
         void Drag(string fromName, string toName)
         {
             GameObject from = Look.Find(fromName), to = Look.Find(toName);
@@ -215,19 +220,31 @@ namespace Host
                 return;
             }
             Vector3 start = from.transform.position, end = to.transform.position;
+            PointerEventData pointer = new PointerEventData { position = ScreenPoint(from.transform, start) };
             Engine.MousePosition = start;
             Engine.MouseDown = Engine.MouseHeld = true;
+            foreach (IBeginDragHandler handler in from.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(pointer);
             Frame();
             const int steps = 8;
             for (int i = 1; i <= steps; i++)
             {
                 Engine.MousePosition = Vector3.Lerp(start, end, i / (float)steps);
+                pointer.position = ScreenPoint(from.transform, Engine.MousePosition);
+                foreach (IDragHandler handler in from.GetComponents<IDragHandler>()) handler.OnDrag(pointer);
                 Frame();
             }
             Engine.MouseUp = true;
             Engine.MouseHeld = false;
+            foreach (IEndDragHandler handler in from.GetComponents<IEndDragHandler>()) handler.OnEndDrag(pointer);
             Frame();
             Run(Settle);
+        }
+
+        /// <summary>Screen pixels from the bottom left of a point given around the object's canvas.</summary>
+        static Vector2 ScreenPoint(Transform t, Vector3 point)
+        {
+            while (t.parent != null && t.GetComponent<Canvas>() == null) t = t.parent;
+            return new Vector2(point.x - t.position.x + Screen.width / 2, point.y - t.position.y + Screen.height / 2);
         }
     }
 }

@@ -777,6 +777,10 @@ namespace UnityEngine
                 Object mapped;
                 return map.TryGetValue((Object)value, out mapped) ? mapped : value;
             }
+            if (value is Events.UnityEvent)
+            {
+                return ((Events.UnityEvent)value).Copy(map);
+            }
             if (value is Array)
             {
                 Array array = (Array)((Array)value).Clone();

@@ -23,6 +23,21 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction call in listeners.ToArray()) call();
         }
+
+        /// <summary>
+        /// Instantiate's copy: a call to a method of an object in the copied tree goes to that
+        /// object's copy, as the calls wired in the inspector do.
+        /// </summary>
+        internal UnityEvent Copy(Dictionary<Object, Object> map)
+        {
+            UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType());
+            foreach (UnityAction call in listeners)
+            {
+                Object target = call.Target as Object, mapped;
+                copy.listeners.Add(target != null && map.TryGetValue(target, out mapped) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), mapped, call.Method) : call);
+            }
+            return copy;
+        }
     }
 }
 
