@@ -22,7 +22,7 @@ namespace Host
         public string DeviceId = "stand-in-device";
         public int? Seed;
 
-        /// <summary>--name value pairs: --data DIR, --lang en|ru, --device ID, --seed N, --vk|--fb|--google ID:NAME.</summary>
+        /// <summary>--name value pairs: --data DIR, --lang en|ru, --device ID, --seed N, --vk|--fb|--google ID:NAME, --drop SECONDS.</summary>
         public static Options Parse(string[] args)
         {
             Options options = new Options();
@@ -39,6 +39,7 @@ namespace Host
                     case "--vk": SocialUsers.VkId = user[0]; SocialUsers.VkName = user.Length > 1 ? user[1] : user[0]; break;
                     case "--fb": SocialUsers.FbId = user[0]; SocialUsers.FbName = user.Length > 1 ? user[1] : user[0]; break;
                     case "--google": SocialUsers.GoogleId = user[0]; SocialUsers.GoogleName = user.Length > 1 ? user[1] : user[0]; break;
+                    case "--drop": GameServer.DropAfter = float.Parse(value, CultureInfo.InvariantCulture); break;
                     default: throw new ArgumentException("Unknown option " + args[i]);
                 }
             }

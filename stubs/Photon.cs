@@ -1,7 +1,8 @@
 // Stand-in for the Photon client library (ExitGames.Client.Photon: PhotonPeer and its types). The
 // library and the game server behind it are not rebuilt: PhotonPeer hands every operation,
-// in-process, to the game server's stand-in (PhotonServer) and delivers its answers as operation
-// responses, events and status changes when Service() is called. No address is ever called.
+// in-process, to the game server's stand-in that the start registers (PhotonPeer.Server) and
+// delivers its answers as operation responses, events and status changes when Service() is called.
+// The address given to Connect is only recorded: no address is ever called.
 using System;
 using System.Collections.Generic;
 
@@ -57,9 +58,33 @@ namespace ExitGames.Client.Photon
         void OnEvent(EventData eventData);
     }
 
+    /// <summary>
+    /// Not part of Photon's API: what the game server's stand-in takes from the peers. It answers
+    /// through the peer's Accept, Respond, Send and Close, which deliver on the next Service().
+    /// </summary>
+    public interface IPhotonServer
+    {
+        void Connect(PhotonPeer peer);
+
+        void Disconnect(PhotonPeer peer);
+
+        void Operation(PhotonPeer peer, byte operationCode, Dictionary<byte, object> parameters);
+
+        /// <summary>Runs the server's clock on to the game time; every Service() calls it.</summary>
+        void Service();
+    }
+
     public class PhotonPeer
     {
+        /// <summary>The game server's stand-in; with none, every connect times out.</summary>
+        public static IPhotonServer Server;
+
         readonly Queue<Action> incoming = new Queue<Action>();
+
+        /// <summary>Counts the connections, so that what the last one left undelivered is dropped.</summary>
+        int connection;
+
+        bool connecting;
 
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocol)
         {
@@ -72,34 +97,86 @@ namespace ExitGames.Client.Photon
 
         public string ServerAddress { get; private set; }
 
+        public string ApplicationName { get; private set; }
+
         public bool Connect(string serverAddress, string applicationName)
         {
             ServerAddress = serverAddress;
-            Deliver(() => Listener.OnStatusChanged(StatusCode.TimeoutDisconnect));
+            ApplicationName = applicationName;
+            connection++;
+            connecting = true;
+            if (Server == null)
+            {
+                Close(StatusCode.TimeoutDisconnect);
+            }
+            else
+            {
+                Server.Connect(this);
+            }
             return true;
         }
 
         public void Disconnect()
         {
-            Connected = false;
-            Deliver(() => Listener.OnStatusChanged(StatusCode.Disconnect));
+            if (!Connected && !connecting) return;
+            Close(StatusCode.Disconnect);
+            if (Server != null) Server.Disconnect(this);
         }
 
         public bool OpCustom(byte operationCode, Dictionary<byte, object> parameters, bool sendReliable)
         {
-            return Connected;
+            if (!Connected) return false;
+            Server.Operation(this, operationCode, parameters);
+            return true;
         }
 
         /// <summary>Delivers what has arrived since the last call.</summary>
         public void Service()
         {
+            if (Server != null) Server.Service();
             int count = incoming.Count;
             while (count-- > 0) incoming.Dequeue()();
         }
 
-        internal void Deliver(Action message)
+        // The server's side of the connection (not part of Photon's API).
+
+        /// <summary>The server takes the connection: the peer reports Connect.</summary>
+        public void Accept()
         {
-            incoming.Enqueue(message);
+            Deliver(() =>
+            {
+                connecting = false;
+                Connected = true;
+                Listener.OnStatusChanged(StatusCode.Connect);
+            });
+        }
+
+        public void Respond(OperationResponse response)
+        {
+            Deliver(() => Listener.OnOperationResponse(response));
+        }
+
+        public void Send(EventData eventData)
+        {
+            Deliver(() => Listener.OnEvent(eventData));
+        }
+
+        /// <summary>The connection ends now; what it still had on the way is dropped.</summary>
+        public void Close(StatusCode statusCode)
+        {
+            connection++;
+            connecting = false;
+            Connected = false;
+            Deliver(() => Listener.OnStatusChanged(statusCode));
+        }
+
+        void Deliver(Action message)
+        {
+            int sent = connection;
+            incoming.Enqueue(() =>
+            {
+                if (sent == connection) message();
+            });
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Tests
     /// </summary>
     public sealed class Driver : IDisposable
     {
-        static readonly string[] own = { "Host", "Domino", "Stubs", "LitJson" };
+        static readonly string[] own = { "Host", "Domino", "Stubs", "GameServer", "LitJson" };
 
         readonly string[] options;
         readonly StringWriter output = new StringWriter();
