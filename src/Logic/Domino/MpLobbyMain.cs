@@ -121,8 +121,10 @@ namespace Logic.Domino
 
         private void OnEnterFromFilter()
         {
-            DoGlobalEvent("on_mp_lobby", "get_filter");
+            // The main screen reloads the saved filter first, so that a cancelled filter is not
+            // the one sent.
             DoGlobalEvent("on_mp_lobby", "main_screen");
+            DoGlobalEvent("on_mp_lobby", "get_filter");
             // A connection already exists here, so the rooms are requested straight away.
             DoGlobalEvent("on_socket", "get_rooms", filterArgs);
         }
