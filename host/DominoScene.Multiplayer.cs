@@ -205,6 +205,7 @@ namespace Host
             MpLobbyRoom rooms = UiNode("Rooms", parent).Add<MpLobbyRoom>();
             rooms.GetComponent<RectTransform>().sizeDelta = new Vector2(1100, 400);
             rooms.textMessage = Label(rooms.transform, "textMessage");
+            rooms.textMessage.transform.localPosition = new Vector3(0, 100, 0);
             Button create = Button(rooms.transform, "create_room", () => lobby.OnClickButton("create_room"));
             create.transform.localPosition = new Vector3(0, -260, 0);
             rooms.textButtonCreate = Label(create.transform, "label");
