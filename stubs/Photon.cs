@@ -97,12 +97,9 @@ namespace ExitGames.Client.Photon
 
         public string ServerAddress { get; private set; }
 
-        public string ApplicationName { get; private set; }
-
         public bool Connect(string serverAddress, string applicationName)
         {
             ServerAddress = serverAddress;
-            ApplicationName = applicationName;
             connection++;
             connecting = true;
             if (Server == null)
