@@ -36,6 +36,8 @@ namespace Tests
                 Assert.DoesNotContain("\"Anna\"", lobby);
                 Assert.Contains("\"Dmitry\"", lobby);
                 Assert.Contains("\"Boris\"", lobby);
+
+                Assert.Contains("state: lobby", driver.Send("tap escape"));
             }
         }
 
