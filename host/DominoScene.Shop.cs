@@ -22,13 +22,42 @@ namespace Host
             (7, "disableads", "ADS OFF")
         };
 
-        /// <summary>The store API client (AfApi) that the shop's states send receipts and restores through.</summary>
+        /// <summary>
+        /// The store API client (AfApi) that the shop's states send receipts and restores through,
+        /// and the quick top-up.
+        /// </summary>
         static void BuildShop()
         {
             GameObject store = Node("AfApi", null);
             store.Add<AfApi>();
             store.Add<AfApiRoulette>();
             store.Add<AfApiAssigner>();
+
+            FastBuy();
+        }
+
+        /// <summary>
+        /// The quick top-up (appfastbuy) on a canvas of its own over the multiplayer lobby: the pack
+        /// on offer, BuyBtn, GetFreeCoins and BackBtn, each wired as the inspector wires its button.
+        /// </summary>
+        static void FastBuy()
+        {
+            GameObject fastBuy = UiNode("FastBuy", null);
+            fastBuy.Add<FastBuyAssigner>();
+            FastBuyView view = fastBuy.Add<FastBuyView>();
+            view.canvas = fastBuy.Add<Canvas>();
+            Fill(view, "headerText", "coinsImage", "coinPackText", "profit");
+            view.headerText.transform.localPosition = new Vector3(0, 200, 0);
+            view.coinsImage.transform.localPosition = new Vector3(0, 100, 0);
+            view.coinPackText.transform.localPosition = new Vector3(0, 50, 0);
+            view.buyBtn = Button(view.transform, "BuyBtn", () => view.OnClickBtn("BUY"));
+            view.buyBtn.transform.localPosition = new Vector3(0, -100, 0);
+            view.paid = Label(view.buyBtn.transform, "paid");
+            view.getFreeCoinsBtn = Button(view.transform, "GetFreeCoins", () => view.OnClickBtn("FREE"));
+            view.getFreeCoinsBtn.transform.localPosition = new Vector3(0, -200, 0);
+            view.getFreeCoinsText = Label(view.getFreeCoinsBtn.transform, "getFreeCoinsText");
+            view.backBtn = Button(view.transform, "BackBtn", () => view.OnClickBtn("BACK"));
+            view.backBtn.transform.localPosition = new Vector3(-560, 320, 0);
         }
 
         /// <summary>The lobby's shop tab: a buy button for each item, restore, and the note on ads.</summary>

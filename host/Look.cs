@@ -10,7 +10,7 @@ namespace Host
     /// <summary>
     /// What the screen shows, as text: each shown object that carries words, a bone or a button,
     /// with its name and place. World objects show when they are active, drawn and inside the
-    /// camera's view; UI objects when they are active and not faded out.
+    /// camera's view; UI objects when they are active, under enabled canvases and not faded out.
     /// </summary>
     public static class Look
     {
@@ -82,7 +82,7 @@ namespace Host
             if (canvasRenderer != null)
             {
                 Graphic graphic = go.GetComponent<Graphic>();
-                return (graphic == null || graphic.enabled && graphic.color.a > 0) && canvasRenderer.GetAlpha() > 0 && OnScreen(go.transform);
+                return (graphic == null || graphic.enabled && graphic.color.a > 0) && canvasRenderer.GetAlpha() > 0 && CanvasEnabled(go.transform) && OnScreen(go.transform);
             }
             Renderer renderer = go.GetComponent<Renderer>();
             if (renderer != null && !renderer.enabled) return false;
@@ -91,6 +91,17 @@ namespace Host
             tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
             if (sprite != null && sprite.color.a <= 0) return false;
             return InView(go.transform.position);
+        }
+
+        /// <summary>A disabled canvas draws nothing under it.</summary>
+        static bool CanvasEnabled(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && !canvas.enabled) return false;
+            }
+            return true;
         }
 
         /// <summary>A UI object inside the screen's pixels around its canvas.</summary>
