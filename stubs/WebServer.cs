@@ -7,8 +7,9 @@
 //   get_bonus credits the due reward and clears it; unbind drops the account's sign-in.
 // - GET /lb/domino/?cmd=get_around: ranks the accounts by the scores their inits sent.
 // - POST /store/receipt/ records the receipt under the uuid and credits a coin pack ("...<N>coins")
-//   to the balance; POST /store/restore/ answers the balance, the other products bought (the
-//   non-consumables) and whether ads are still on (off after any purchase).
+//   to the balance, once for each order (a receipt sent again is only acknowledged);
+//   POST /store/restore/ answers the balance, the other products bought (the non-consumables)
+//   and whether ads are still on (off after any purchase).
 // - RewardVideo: AdColony's server-side callback that credits a watched video's reward.
 using System;
 using System.Collections.Generic;
@@ -35,6 +36,7 @@ public static class WebServer
         public int BonusLevel = -1;
         public bool BonusDue;
         public readonly List<string> Products = new List<string>();
+        public readonly HashSet<string> Orders = new HashSet<string>();
     }
 
     static readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
@@ -163,9 +165,12 @@ public static class WebServer
         string product = body.GetProperty("receipt").GetProperty("productId").GetString();
         Account account;
         if (!accounts.TryGetValue(uuid, out account)) accounts[uuid] = account = new Account();
-        Match coins = Regex.Match(product, @"(\d+)coins$");
-        if (coins.Success) account.Balance += int.Parse(coins.Groups[1].Value);
-        account.Products.Add(product);
+        if (account.Orders.Add(body.GetProperty("receipt").GetProperty("orderId").GetString()))
+        {
+            Match coins = Regex.Match(product, @"(\d+)coins$");
+            if (coins.Success) account.Balance += int.Parse(coins.Groups[1].Value);
+            account.Products.Add(product);
+        }
         return Json(new Dictionary<string, object> { { "status", "OK" } });
     }
 

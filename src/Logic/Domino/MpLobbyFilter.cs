@@ -41,9 +41,9 @@ namespace Logic.Domino
         private void OnFilterCreate(object[] args)
         {
             Controller.Room = args[2] as RoomData;
-            // A bet above the balance sends the player to the quick purchase with 10 and a return
-            // to this state; the chosen room stays stored.
-            if (Controller.Room.Bet > Controller.Balance) SetActiveLogic("appfastbuy", 10, "mp_lobby_filter");
+            // A bet above the balance sends the player to the quick purchase with the bet and a
+            // return to this state; the chosen room stays stored.
+            if (Controller.Room.Bet > Controller.Balance) SetActiveLogic("appfastbuy", Controller.Room.Bet, "mp_lobby_filter");
             else SetActiveLogic("mp_lobby_room", "create");
         }
 

@@ -96,7 +96,7 @@ namespace Logic.Domino
                     if ((args[1] as string) == "hide") SetActiveLogic("lobby");
                     break;
                 case "end_adcolony_finished":
-					DoGlobalEvent("on_lobby", "free_coins", AdColonyController.AdAvailable);
+					DoGlobalEvent("on_mp_lobby", "free_coins", AdColonyController.AdAvailable);
                     break;
             }
         }
@@ -111,7 +111,7 @@ namespace Logic.Domino
         private void JoinRoom(RoomData roomData)
         {
             // Unlike creating a room, the room is stored only when the balance covers the bet.
-            if (roomData.Bet > Controller.Balance) SetActiveLogic("appfastbuy", 10, "mp_lobby");
+            if (roomData.Bet > Controller.Balance) SetActiveLogic("appfastbuy", roomData.Bet, "mp_lobby");
             else
             {
                 Controller.Room = roomData;

@@ -79,7 +79,7 @@ namespace Logic.Domino
         // Shop global BUY response. If Unibill wrapper return SUCCESS then we
         // buy it. Else go back to previous page
         case "end_purchased_item":
-          PurchasedItem(args[1] as object[]);
+          PurchasedItem(new[] { args[1] });
           break;
 
         case "end_purchase_failed":
