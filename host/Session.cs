@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using Logic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -21,7 +22,7 @@ namespace Host
         public string DeviceId = "stand-in-device";
         public int? Seed;
 
-        /// <summary>--name value pairs: --data DIR, --lang en|ru, --device ID, --seed N, --vk|--fb|--google ID:NAME.</summary>
+        /// <summary>--name value pairs: --data DIR, --lang en|ru, --device ID, --seed N, --vk|--fb|--google ID:NAME, --drop SECONDS.</summary>
         public static Options Parse(string[] args)
         {
             Options options = new Options();
@@ -38,6 +39,7 @@ namespace Host
                     case "--vk": SocialUsers.VkId = user[0]; SocialUsers.VkName = user.Length > 1 ? user[1] : user[0]; break;
                     case "--fb": SocialUsers.FbId = user[0]; SocialUsers.FbName = user.Length > 1 ? user[1] : user[0]; break;
                     case "--google": SocialUsers.GoogleId = user[0]; SocialUsers.GoogleName = user.Length > 1 ? user[1] : user[0]; break;
+                    case "--drop": GameServer.DropAfter = float.Parse(value, CultureInfo.InvariantCulture); break;
                     default: throw new ArgumentException("Unknown option " + args[i]);
                 }
             }
@@ -217,7 +219,11 @@ namespace Host
             Run(Settle);
         }
 
-        /// <summary>Press on one object, move the pointer onto the other over a few frames, release.</summary>
+        /// <summary>
+        /// Press on one object, move the pointer onto the other over a few frames, release. A UI
+        /// object gets the drag's events as the event system gives them, at the pointer's screen
+        /// position in pixels.
+        /// </summary>
         void Drag(string fromName, string toName)
         {
             GameObject from = Look.Find(fromName), to = Look.Find(toName);
@@ -227,19 +233,31 @@ namespace Host
                 return;
             }
             Vector3 start = from.transform.position, end = to.transform.position;
+            PointerEventData pointer = new PointerEventData { position = ScreenPoint(from.transform, start) };
             Engine.MousePosition = start;
             Engine.MouseDown = Engine.MouseHeld = true;
+            foreach (IBeginDragHandler handler in from.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(pointer);
             Frame();
             const int steps = 8;
             for (int i = 1; i <= steps; i++)
             {
                 Engine.MousePosition = Vector3.Lerp(start, end, i / (float)steps);
+                pointer.position = ScreenPoint(from.transform, Engine.MousePosition);
+                foreach (IDragHandler handler in from.GetComponents<IDragHandler>()) handler.OnDrag(pointer);
                 Frame();
             }
             Engine.MouseUp = true;
             Engine.MouseHeld = false;
+            foreach (IEndDragHandler handler in from.GetComponents<IEndDragHandler>()) handler.OnEndDrag(pointer);
             Frame();
             Run(Settle);
+        }
+
+        /// <summary>Screen pixels from the bottom left of a point given around the object's canvas.</summary>
+        static Vector2 ScreenPoint(Transform t, Vector3 point)
+        {
+            while (t.parent != null && t.GetComponent<Canvas>() == null) t = t.parent;
+            return new Vector2(point.x - t.position.x + Screen.width / 2, point.y - t.position.y + Screen.height / 2);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Tests
     /// </summary>
     public sealed class Driver : IDisposable
     {
-        static readonly string[] own = { "Host", "Domino", "Stubs", "LitJson" };
+        static readonly string[] own = { "Host", "Domino", "Stubs", "GameServer", "LitJson" };
 
         readonly string[] options;
         readonly StringWriter output = new StringWriter();
@@ -61,6 +61,15 @@ namespace Tests
         public string Look()
         {
             return Send("look");
+        }
+
+        /// <summary>
+        /// Calls a static method in this session's own copy of an assembly, such as a stand-in's
+        /// switch for tests (Stubs, Unibiller.SetPaying); call it again after a restart.
+        /// </summary>
+        public object CallStatic(string assembly, string type, string method, params object[] args)
+        {
+            return context.LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type).GetMethod(method).Invoke(null, args);
         }
 
         public bool Quit

@@ -110,6 +110,7 @@ namespace Tests
                 string before = Bones(table.Look());
 
                 driver.Restart();
+                Lobby(driver);
                 driver.Send("tap single");
                 driver.Send("tap draw/play");
                 Assert.Contains("unfinished game", driver.Look());
@@ -140,9 +141,20 @@ namespace Tests
             }
         }
 
-        static void Pick(Driver driver, string game, int players)
+        /// <summary>Into the lobby: past the first start's sign-in and the day's bonus that a new server offers.</summary>
+        static void Lobby(Driver driver)
         {
             if (driver.Look().Contains("guest")) driver.Send("tap guest");
+            if (new Table(driver).State == "daily")
+            {
+                driver.Send("tap collect");
+                driver.Send("tap message_ok");
+            }
+        }
+
+        static void Pick(Driver driver, string game, int players)
+        {
+            Lobby(driver);
             driver.Send("tap single");
             int x = -500 + 250 * (Array.IndexOf(Keys, game) % 5);
             for (int i = 2; i < players; i++) driver.Send("tap " + game + "/inc");

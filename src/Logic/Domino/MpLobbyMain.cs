@@ -96,7 +96,7 @@ namespace Logic.Domino
                     if ((args[1] as string) == "hide") SetActiveLogic("lobby");
                     break;
                 case "end_adcolony_finished":
-					DoGlobalEvent("on_lobby", "free_coins", AdColonyController.AdAvailable);
+					DoGlobalEvent("on_mp_lobby", "free_coins", AdColonyController.AdAvailable);
                     break;
             }
         }
@@ -111,7 +111,7 @@ namespace Logic.Domino
         private void JoinRoom(RoomData roomData)
         {
             // Unlike creating a room, the room is stored only when the balance covers the bet.
-            if (roomData.Bet > Controller.Balance) SetActiveLogic("appfastbuy", 10, "mp_lobby");
+            if (roomData.Bet > Controller.Balance) SetActiveLogic("appfastbuy", roomData.Bet, "mp_lobby");
             else
             {
                 Controller.Room = roomData;
@@ -121,8 +121,10 @@ namespace Logic.Domino
 
         private void OnEnterFromFilter()
         {
-            DoGlobalEvent("on_mp_lobby", "get_filter");
+            // The main screen reloads the saved filter first, so that a cancelled filter is not
+            // the one sent.
             DoGlobalEvent("on_mp_lobby", "main_screen");
+            DoGlobalEvent("on_mp_lobby", "get_filter");
             // A connection already exists here, so the rooms are requested straight away.
             DoGlobalEvent("on_socket", "get_rooms", filterArgs);
         }
