@@ -327,7 +327,9 @@ namespace Host
 
         /// <summary>
         /// The game-over table: a row for each player with the result, the name, the game's score and the
-        /// last round's score (and the online columns), and the buttons named as GameOver expects them.
+        /// last round's score; online, the coins won or lost take the score's place (score), with the
+        /// game's score under them (gameScore). The buttons are named as GameOver and MpGameOver expect
+        /// them: ok, and other for the rematch.
         /// </summary>
         static void BuildGameOver(Transform game)
         {
@@ -336,7 +338,7 @@ namespace Host
             GameOverComponent over = overObject.Add<GameOverComponent>();
             over.positionHide = Child<Transform>(over.transform, "positionHide", 0, 25, -2);
             over.buttonOk = SimpleButton(over.transform, "ok", -1.5f, -3.4f, new Vector3(2, 0.8f, 0), "OK");
-            over.buttonOther = SimpleButton(over.transform, "other", 1.5f, -3.4f, new Vector3(2, 0.8f, 0), null);
+            over.buttonOther = SimpleButton(over.transform, "other", 1.5f, -3.4f, new Vector3(2, 0.8f, 0), "buttonNewGame");
 
             GameOverTable table = over.table = Node("table", over.transform).Add<GameOverTable>();
             table.positionTop = Child<Transform>(table.transform, "positionTop", 0, 3);
@@ -361,7 +363,7 @@ namespace Host
                 table.pointsPerGame[i] = WorldText(row, "score", 1.5f, 0);
                 table.placeInTable[i] = WorldText(row, "lastRound", 3.5f, 0);
                 GameObject online = table.objectForMultiplayer[i] = Node("online", row);
-                table.scores[i] = WorldText(online.transform, "coins", 1.5f, -0.4f);
+                table.scores[i] = WorldText(online.transform, "gameScore", 1.5f, -0.4f);
                 table.placeOffset[i] = WorldText(online.transform, "placeOffset", 5, 0);
                 table.arrow[i] = WorldSprite(online.transform, "arrow", 4.5f, 0, new Vector3(0.4f, 0.4f, 0)).transform;
             }
@@ -460,7 +462,7 @@ namespace Host
             buttonsObject.Add<ButtonsControllerAssigner>();
             buttonsObject.Add<ButtonsController>().buttons = new[] { SimpleButton(buttonsObject.transform, "Escape", 6.6f, 3.8f, new Vector3(1, 0.6f, 0), "close") };
 
-            menu.insets = new MenuInset[] { MenuBlock(panel), Statistics(panel), Help(panel) };
+            menu.insets = new MenuInset[] { MenuBlock(panel), Statistics(panel), Help(panel), Chat(panel, menu.buttons[3].transform) };
         }
 
         static MenuBlockComponent MenuBlock(Transform panel)

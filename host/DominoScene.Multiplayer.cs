@@ -9,7 +9,8 @@ namespace Host
 {
     /// <summary>
     /// The multiplayer lobby and the game server's client (PhotonController), with the game
-    /// server's stand-in registered behind the Photon library's.
+    /// server's stand-in registered behind the Photon library's; what only the online game adds
+    /// to the game screen: its message and the chat inset of the in-game menu.
     /// </summary>
     public static partial class DominoScene
     {
@@ -61,6 +62,60 @@ namespace Host
 
             lobby.freeCoinsComponent = FreeCoins(content, "FreeCoins", lobby.OnClickFreeCoins);
             lobby.freeCoinsComponent.positionShow.localPosition = new Vector3(0, -330, 0);
+
+            BuildGameMessage();
+        }
+
+        /// <summary>
+        /// The online game's message (on_message_show with a MessageData): the connection lost, the
+        /// room gone. Its button, message, answers the state that waits for it (mp_disconnect).
+        /// </summary>
+        static void BuildGameMessage()
+        {
+            MessageUIWaitResponse message = UiNode("GameMessage", canvas).Add<MessageUIWaitResponse>(m => m.timeShowing = 0.2f);
+            Assigner(message.gameObject, "on_message_show", "on_message_hide");
+            message.messageText = Label(message.transform, "text");
+            message.messageText.transform.localPosition = new Vector3(0, 40, 0);
+            message.textButton = Label(Button(message.transform, "message", () => message.OnClickButton("message")).transform, "label");
+            message.animLoader = Child<AnimationStepRotation>(message.transform, "loader", 0, 100).With(r =>
+            {
+                r.alphaZ = -30;
+                r.deltaTime = 0.1f;
+            });
+        }
+
+        /// <summary>
+        /// The in-game menu's chat inset (its tab shows in online games): the messages, which the
+        /// chat copies from its two bubbles (own and others'), the input field, send and close; the
+        /// mark on the tab tells of a message that came while the chat was closed.
+        /// </summary>
+        static ChatController Chat(Transform panel, Transform tab)
+        {
+            GameObject chatObject = Node("Chat", panel);
+            chatObject.Add<ChatUIAssigner>();
+            ChatController chat = chatObject.Add<ChatController>(c => c.nameInset = "chat");
+            chat.imageNewMessage = WorldSprite(tab, "new", 0.45f, 0.3f, new Vector3(0.2f, 0.2f, 0), -0.01f).gameObject;
+            GameObject chatCanvas = UiNode("ChatCanvas", chat.transform);
+            chatCanvas.Add<Canvas>();
+            chatCanvas.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+            Transform messages = Child<RectTransform>(chatCanvas.transform, "messages", 0, 100);
+            chat.itemMy = ChatItem(messages, "my");
+            chat.itemOponent = ChatItem(messages, "their");
+            chat.inputField = Child<InputField>(chatCanvas.transform, "input", -100, -250);
+            chat.inputField.gameObject.Add<Image>();
+            Button(chatCanvas.transform, "send", chat.OnClickSend).transform.localPosition = new Vector3(400, -250, 0);
+            Button(chatCanvas.transform, "close", chat.OnClickClose).transform.localPosition = new Vector3(0, -350, 0);
+            return chat;
+        }
+
+        static ChatUIItem ChatItem(Transform parent, string name)
+        {
+            ChatUIItem item = Child<ChatUIItem>(parent, name);
+            item.textSender = Label(item.transform, "sender");
+            item.textMessage = Label(item.transform, "text");
+            item.textMessage.transform.localPosition = new Vector3(0, -40, 0);
+            item.gameObject.SetActive(false);
+            return item;
         }
 
         /// <summary>

@@ -28,9 +28,11 @@ namespace Host
             string line = go.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y);
             TextMesh mesh = go.GetComponent<TextMesh>();
             Text text = go.GetComponent<Text>();
+            InputField input = go.GetComponent<InputField>();
             BoneUnity bone = go.GetComponent<BoneUnity>();
             if (mesh != null) line += " \"" + mesh.text.Replace("\n", "\\n") + "\"";
             if (text != null) line += " \"" + text.text.Replace("\n", "\\n") + "\"";
+            if (input != null) line += " \"" + input.text + "\" <input>";
             // Face up is what the bone's sprite shows (BoneGenerator sets "... front" or "... back").
             if (bone != null && bone.Bone != null && bone.SpriteBone != null && bone.SpriteBone.CurrentSpriteName.EndsWith(" front")) line += " [" + bone.Bone.SideA + "|" + bone.Bone.SideB + "]";
             if (IsButton(go)) line += " <button>";
@@ -66,7 +68,8 @@ namespace Host
         {
             return go.GetComponent<TextMesh>() != null && go.GetComponent<TextMesh>().text.Length > 0
                 || go.GetComponent<Text>() != null && go.GetComponent<Text>().text.Length > 0
-                || go.GetComponent<BoneUnity>() != null;
+                || go.GetComponent<BoneUnity>() != null
+                || go.GetComponent<InputField>() != null;
         }
 
         static bool IsButton(GameObject go)

@@ -139,6 +139,14 @@ namespace Host
                     while (split < words.Length - 2 && (Look.Find(string.Join(" ", words, 1, split)) == null || Look.Find(string.Join(" ", words, split + 1, words.Length - split - 1)) == null)) split++;
                     Drag(string.Join(" ", words, 1, split), string.Join(" ", words, split + 1, words.Length - split - 1));
                     break;
+                case "type":
+                    // type NAME TEXT: the words typed into an input field.
+                    GameObject typed = words.Length > 1 ? Look.Find(words[1]) : null;
+                    InputField input = typed != null ? typed.GetComponent<InputField>() : null;
+                    if (input == null) output.WriteLine("no input field: " + rest);
+                    else input.text = rest.Substring(words[1].Length).Trim();
+                    Run(Settle);
+                    break;
                 case "key":
                     if (rest != "escape") throw new ArgumentException("Unknown key " + rest);
                     Engine.KeysDown.Add(KeyCode.Escape);

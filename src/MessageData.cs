@@ -9,4 +9,10 @@ public class MessageData
     }
 
     public string Message { get; private set; }
+
+    /// <summary>The text: the message view writes out what it is given.</summary>
+    public override string ToString()
+    {
+        return Message;
+    }
 }
