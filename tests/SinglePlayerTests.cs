@@ -152,7 +152,7 @@ namespace Tests
             }
         }
 
-        static void Pick(Driver driver, string game, int players)
+        internal static void Pick(Driver driver, string game, int players)
         {
             Lobby(driver);
             driver.Send("tap single");
@@ -177,7 +177,7 @@ namespace Tests
             return values(shown.Where(o => o.A >= 0 && o.Y < -2.7)) + " / " + values(shown.Where(o => o.A >= 0 && o.Y >= -2.7 && o.Y < 3.4));
         }
 
-        sealed class Shown
+        internal sealed class Shown
         {
             public string Name, Text;
             public float X, Y;
@@ -189,9 +189,10 @@ namespace Tests
         /// The player at the table: reads the screen, and on the player's turn closes the offered double,
         /// passes, draws from the market or moves a bone of the hand (y -4) that shares a value with a
         /// bone of the field, onto it; else waits. Round results are continued and the game-over table
-        /// left with ok.
+        /// left with ok. Online, the turn is mp_player_run and the round result mp_tournament_over; the
+        /// game-over table (mp_game_over) is left to the test.
         /// </summary>
-        sealed class Table
+        internal sealed class Table
         {
             static readonly Regex Line = new Regex("^(.*) \\((-?[\\d.]+), (-?[\\d.]+)\\)(?: \"(.*)\")?(?: \\[(\\d+)\\|(\\d+)\\])?( <button>)?$");
 
@@ -202,7 +203,7 @@ namespace Tests
                 this.driver = driver;
             }
 
-            public bool DoubleTap;
+            public bool DoubleTap, Online;
             public int Commands, Moves, Draws, Closed;
             public readonly List<string> Sent = new List<string>();
 
@@ -257,11 +258,11 @@ namespace Tests
                 {
                     Send("tap GameOver/ok");
                 }
-                else if (State == "show_result" && button != null)
+                else if (State == (Online ? "mp_tournament_over" : "show_result") && button != null)
                 {
                     Send("tap continue");
                 }
-                else if (State != "player_run" || !Turn(shown))
+                else if (State != (Online ? "mp_player_run" : "player_run") || !Turn(shown))
                 {
                     Send("wait 0.5");
                 }
