@@ -2,7 +2,8 @@
 // project's own rules (Domino.ManagerDraw, ManagerBlocking, ManagerMuggins). It deals the rounds,
 // takes the players' moves (11 place, 12 draw, 13 skip, with their acks), moves for the server's own
 // players and for a player whose time is up, and sends the numbered state messages 30-34, the
-// round over (54, then 18/48 for the next round) and the game over (50).
+// round over (54, then 18/48 for the next round) and, after the ready of the last round, the game
+// over (50).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,6 +47,9 @@ class GameMatch
     int autoSeat = -1;
 
     bool roundOver;
+
+    /// <summary>The round that is over ended the game: its ready leads to the game over, not to another round.</summary>
+    bool gameOver;
 
     public GameMatch(GameServer server, GameRoom room)
     {
@@ -248,16 +252,11 @@ class GameMatch
     {
         roundOver = true;
         int round = ++turn;
-        bool gameOver = (manager.Result & PlayResult.GameOver) == PlayResult.GameOver;
+        gameOver = (manager.Result & PlayResult.GameOver) == PlayResult.GameOver;
         IEnumerable<Player> players = manager.Players.GetEnumerable();
         index++;
         PostAll(string.Join("|", 54, 1, "-", string.Concat(players.Select(p => p.ScoreGame.ToString("000"))), 1,
             string.Join(",", players.Select(Hand)), string.Join(",", players.Select(p => p.Collection.Sum(b => b.GetValue()))), gameOver ? 1 : 0, index));
-        if (gameOver)
-        {
-            GameOver();
-            return;
-        }
         for (int seat = 0; seat < ready.Length; seat++)
         {
             ready[seat] = false;
@@ -269,11 +268,11 @@ class GameMatch
         }
         server.After(RoundWait, () =>
         {
-            if (round == turn && Alive) StartRound();
+            if (round == turn && Alive) NextRound();
         });
     }
 
-    /// <summary>48: who is ready for the next round, which starts once everyone is.</summary>
+    /// <summary>48: who is ready for the next round (or the game over), which comes once everyone is.</summary>
     void SetReady(int seat)
     {
         ready[seat] = true;
@@ -282,7 +281,15 @@ class GameMatch
         {
             server.Push(other.Connection, "48|-|-|" + flags);
         }
-        if (ready.All(r => r)) StartRound();
+        if (ready.All(r => r)) NextRound();
+    }
+
+    void NextRound()
+    {
+        turn++;
+        roundOver = false;
+        if (gameOver) GameOver();
+        else StartRound();
     }
 
     /// <summary>
