@@ -10,17 +10,11 @@ namespace ExitGames.Client.Photon
 {
     public enum ConnectionProtocol
     {
-        Udp,
         Tcp
     }
 
     public enum DebugLevel
     {
-        OFF,
-        ERROR,
-        WARNING,
-        INFO,
-        ALL
     }
 
     public enum StatusCode
@@ -37,7 +31,6 @@ namespace ExitGames.Client.Photon
     {
         public byte OperationCode;
         public short ReturnCode;
-        public string DebugMessage;
         public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
     }
 

@@ -16,8 +16,7 @@ namespace Unibill
     public enum PurchaseType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public class PurchasableItem
@@ -42,7 +41,6 @@ namespace Unibill.Impl
     public enum UnibillState
     {
         SUCCESS,
-        SUCCESS_WITH_ERRORS,
         CRITICAL_ERROR
     }
 }

@@ -10,9 +10,7 @@ namespace com.playGenesis.VkUnityPlugin
 {
     public enum VkApiMethods
     {
-        users_get,
-        friends_get,
-        wall_post
+        users_get
     }
 
     public class Error

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -61,6 +62,27 @@ namespace Tests
         public string Look()
         {
             return Send("look");
+        }
+
+        /// <summary>The controller's state that was printed last.</summary>
+        public string State
+        {
+            get
+            {
+                MatchCollection states = Regex.Matches(Output, "state: (\\w+)");
+                return states.Count == 0 ? null : states[states.Count - 1].Groups[1].Value;
+            }
+        }
+
+        /// <summary>Into the lobby as a guest: past the first start's sign-in and the day's bonus that each new server offers.</summary>
+        public void EnterLobby()
+        {
+            if (State == "login_game") Send("tap guest");
+            if (State == "daily")
+            {
+                Send("tap collect");
+                Send("tap message_ok");
+            }
         }
 
         /// <summary>

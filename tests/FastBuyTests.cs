@@ -12,7 +12,8 @@ namespace Tests
         static Driver TopUp(string bet, params string[] options)
         {
             Driver driver = new Driver(options);
-            LobbyTests.EnterAndCollect(driver);
+            driver.Start();
+            driver.EnterLobby();
             driver.Send("tap multi");
             driver.Send("wait 1");
             driver.Send("tap create_room");
@@ -102,7 +103,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                LobbyTests.EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.Send("tap multi");
                 driver.Send("wait 1");
                 Assert.Contains("AdColony: video played", driver.Send("tap free_coins"));

@@ -6,15 +6,6 @@ namespace Tests
     /// <summary>The lobby's jobs through the start, against the stand-ins of the web server and sign-in.</summary>
     public class LobbyTests
     {
-        /// <summary>The first start: the guest's way in takes the day's bonus, which every new server process offers.</summary>
-        internal static void EnterAndCollect(Driver driver)
-        {
-            driver.Start();
-            driver.Send("tap guest");
-            driver.Send("tap collect");
-            driver.Send("tap message_ok");
-        }
-
         /// <summary>
         /// The startup's init reply offers the day's bonus: collect credits it on the server, the
         /// message tells the reward, and the next init of the day sets the balance that the profile
@@ -53,8 +44,7 @@ namespace Tests
                 Assert.Contains("state: daily", driver.Send("tap vkontakte"));
                 Assert.Contains("textName (0, 0) \"Ivan Petrov\"", driver.Look());
 
-                driver.Send("tap collect");
-                driver.Send("tap message_ok");
+                driver.EnterLobby();
                 driver.Send("tap score");
                 Assert.Contains("leaderName (320, 0) \"1. Ivan Petrov\"", driver.Look());
             }
@@ -70,8 +60,7 @@ namespace Tests
                 File.WriteAllText(Path.Combine(driver.DataPath, "PlayerPrefs.txt"),
                     "i\tselect_enter_in_game\t0\ns\tmy_name\tBob\ni\tscoreboard_muggins_win\t3\ni\tscoreboard_muggins_lose\t1\n");
                 driver.Start();
-                driver.Send("tap collect");
-                driver.Send("tap message_ok");
+                driver.EnterLobby();
 
                 Assert.Contains("state: score", driver.Send("tap score"));
                 string score = driver.Look();
@@ -93,7 +82,8 @@ namespace Tests
         {
             using (Driver driver = new Driver("--fb", "1001:Ann Lee", "--google", "g7:Gina"))
             {
-                EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.Send("tap account");
                 driver.Send("tap facebook");
                 string signedIn = driver.Look();
@@ -120,7 +110,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.Send("tap settings");
                 Assert.Contains("textStateSound (0, 0) \"On\"", driver.Look());
                 driver.Send("tap sound");
@@ -129,8 +120,7 @@ namespace Tests
                 driver.Send("tap bone_red");
 
                 driver.Restart();
-                driver.Send("tap collect");
-                driver.Send("tap message_ok");
+                driver.EnterLobby();
                 driver.Send("tap settings");
                 string settings = driver.Look();
                 Assert.Contains("textStateSound (0, 0) \"Off\"", settings);
@@ -147,7 +137,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 Assert.Contains("state: friends", driver.Send("tap friends"));
                 Assert.Contains("state: lobby", driver.Send("key escape"));
             }
@@ -159,13 +150,13 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.Send("tap quit");
                 Assert.True(driver.Quit);
 
                 driver.Restart();
-                driver.Send("tap collect");
-                driver.Send("tap message_ok");
+                driver.EnterLobby();
                 driver.Send("key escape");
                 Assert.True(driver.Quit);
             }

@@ -13,9 +13,7 @@ namespace Tests
         {
             Driver driver = new Driver();
             driver.Start();
-            driver.Send("tap guest");
-            driver.Send("tap collect");
-            driver.Send("tap message_ok");
+            driver.EnterLobby();
             Assert.Contains("state: mp_lobby", driver.Send("tap multi"));
             driver.Send("wait 1");
             return driver;
@@ -81,8 +79,7 @@ namespace Tests
                 Assert.Contains("textBet (-50, 220) \"5 k - 10 k\"", driver.Look());
 
                 driver.Restart();
-                driver.Send("tap collect");
-                driver.Send("tap message_ok");
+                driver.EnterLobby();
                 driver.Send("tap multi");
                 driver.Send("wait 1");
                 lobby = driver.Look();

@@ -17,9 +17,7 @@ namespace Tests
         static Table Join(Driver driver)
         {
             driver.Start();
-            driver.Send("tap guest");
-            driver.Send("tap collect");
-            driver.Send("tap message_ok");
+            driver.EnterLobby();
             driver.Send("tap multi");
             driver.Send("wait 1");
             driver.Send("tap room_join");

@@ -18,7 +18,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                LobbyTests.EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 Assert.Contains("state: shop_ready", driver.Send("tap shop"));
                 string shop = driver.Look();
                 Assert.Contains("\"2000 chips\"", shop);
@@ -40,7 +41,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                LobbyTests.EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.CallStatic("Stubs", "Unibiller", "SetPaying", true);
                 driver.Send("tap shop");
                 string bought = driver.Send("tap 2000coins");
@@ -67,7 +69,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                LobbyTests.EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.Send("tap shop");
                 string restore = driver.Send("tap restore");
                 int billing = restore.IndexOf("Transactions restored.");
@@ -88,7 +91,8 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                LobbyTests.EnterAndCollect(driver);
+                driver.Start();
+                driver.EnterLobby();
                 driver.Send("tap shop");
                 Assert.Contains("free_coins (0, 0) <button>", driver.Look());
                 Assert.Contains("AdColony: video played", driver.Send("tap free_coins"));

@@ -110,7 +110,7 @@ namespace Tests
                 string before = Bones(table.Look());
 
                 driver.Restart();
-                Lobby(driver);
+                driver.EnterLobby();
                 driver.Send("tap single");
                 driver.Send("tap draw/play");
                 Assert.Contains("unfinished game", driver.Look());
@@ -141,20 +141,9 @@ namespace Tests
             }
         }
 
-        /// <summary>Into the lobby: past the first start's sign-in and the day's bonus that a new server offers.</summary>
-        static void Lobby(Driver driver)
-        {
-            if (driver.Look().Contains("guest")) driver.Send("tap guest");
-            if (new Table(driver).State == "daily")
-            {
-                driver.Send("tap collect");
-                driver.Send("tap message_ok");
-            }
-        }
-
         internal static void Pick(Driver driver, string game, int players)
         {
-            Lobby(driver);
+            driver.EnterLobby();
             driver.Send("tap single");
             int x = -500 + 250 * (Array.IndexOf(Keys, game) % 5);
             for (int i = 2; i < players; i++) driver.Send("tap " + game + "/inc");
@@ -209,11 +198,7 @@ namespace Tests
 
             public string State
             {
-                get
-                {
-                    MatchCollection states = Regex.Matches(driver.Output, "state: (\\w+)");
-                    return states.Count == 0 ? null : states[states.Count - 1].Groups[1].Value;
-                }
+                get { return driver.State; }
             }
 
             public List<Shown> Look()

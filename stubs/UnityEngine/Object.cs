@@ -26,11 +26,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         internal static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;
@@ -99,11 +94,6 @@ namespace UnityEngine
         public static void DestroyObject(Object obj)
         {
             Destroy(obj);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -289,22 +279,17 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+            SendMessage(methodName, null);
         }
 
         public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
             {
                 received |= Engine.Call(mb, methodName, value);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
@@ -319,21 +304,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.GameObjects.FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-        }
-
         public bool CompareTag(string tag)
         {
             return this.tag == tag;
         }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
     }
 
     public class Component : Object
@@ -445,10 +419,6 @@ namespace UnityEngine
             get { return ReferenceEquals(parentTransform, null) ? this : parentTransform.root; }
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         internal string Path
@@ -498,11 +468,6 @@ namespace UnityEngine
             return new Vector3(Divide(p.x, scale0.x), Divide(p.y, scale0.y), Divide(p.z, scale0.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         static float Divide(float a, float b)
         {
             return b == 0 ? 0 : a / b;
@@ -541,11 +506,6 @@ namespace UnityEngine
             Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z);
         }
 
-        public void Translate(Vector3 translation)
-        {
-            position0 += rotation0 * translation;
-        }
-
         /// <summary>A child by name, or by a path of names separated by '/'.</summary>
         public Transform Find(string path)
         {
@@ -558,35 +518,11 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string name)
-        {
-            return Find(name);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; !ReferenceEquals(t, null); t = t.parentTransform)
-            {
-                if (ReferenceEquals(t, other)) return true;
-            }
-            return false;
-        }
     }
 
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
 
         public Rect rect
         {
@@ -609,10 +545,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -622,8 +554,6 @@ namespace UnityEngine
         internal bool started;
 
         internal bool onEnableCalled;
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

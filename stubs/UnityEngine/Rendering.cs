@@ -60,17 +60,12 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
-    }
-
-    public enum TextAlignment
-    {
-        Left, Center, Right
+        UpperLeft, UpperRight
     }
 
     public enum FontStyle
     {
-        Normal, Bold, Italic, BoldAndItalic
+        Normal, Italic
     }
 
     [RequireComponent(typeof(MeshRenderer))]
@@ -81,8 +76,6 @@ namespace UnityEngine
         public Color color = Color.white;
 
         public TextAnchor anchor;
-
-        public TextAlignment alignment;
 
         public int fontSize;
 
@@ -108,11 +101,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return position;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return position;
         }
@@ -233,10 +221,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
 
-        public float volume = 1;
-
-        public bool mute;
-
         public bool loop;
 
         public bool isPlaying { get; private set; }
@@ -257,8 +241,6 @@ namespace UnityEngine
         Color color = Color.white;
 
         public void SetColor(Color color) { this.color = color; }
-
-        public Color GetColor() { return color; }
 
         public void SetAlpha(float alpha) { color.a = alpha; }
 

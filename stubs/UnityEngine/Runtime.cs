@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get { return Engine.Language; } }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-
         public static int targetFrameRate { get; set; }
 
         public static bool runInBackground { get; set; }
@@ -55,15 +53,6 @@ namespace UnityEngine
         {
             Debug.Log("Application.OpenURL " + url);
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        WP8Player = 26
     }
 
     /// <summary>Kept in PlayerPrefs.txt under persistentDataPath: read at the first use, written by Save.</summary>
@@ -153,9 +142,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
     }
 
     public class TextAsset : Object
@@ -221,11 +208,6 @@ namespace UnityEngine
 
         public static float deltaTime { get { return Engine.FrameTime; } }
 
-        public static float realtimeSinceStartup { get { return Engine.GameTime; } }
-
-        public static int frameCount { get { return Engine.FrameCount; } }
-
-        public static float timeScale { get; set; }
     }
 
     public static class Input
@@ -236,21 +218,13 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.MouseUp; }
 
-        public static bool GetMouseButton(int button) { return button == 0 && Engine.MouseHeld; }
-
         public static bool GetKeyDown(KeyCode key) { return Engine.KeysDown.Contains(key); }
 
-        public static int touchCount { get { return 0; } }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Menu = 319
+        Escape = 27
     }
 
     public static class Screen
@@ -265,7 +239,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class SystemInfo
@@ -279,10 +252,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
+        Belarusian, English, Russian
     }
 
     public class YieldInstruction
@@ -319,9 +289,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
 
-        public float progress { get { return isDone ? 1 : 0; } }
-
-        public bool allowSceneActivation { get; set; }
     }
 
     /// <summary>No network here: each download is done at once, with an error and no data.</summary>
@@ -394,11 +361,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
     /// <summary>Android's Java bridge: there is no Java here, as on any player that is not Android.</summary>
     public class AndroidJavaObject
     {
@@ -423,7 +385,6 @@ namespace UnityEngine
 
     public enum TouchScreenKeyboardType
     {
-        Default,
         ASCIICapable
     }
 

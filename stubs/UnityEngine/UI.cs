@@ -15,10 +15,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
 
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray()) call();
@@ -138,6 +134,5 @@ namespace UnityEngine.UI
     {
         public float preferredWidth = -1;
 
-        public float preferredHeight = -1;
     }
 }
