@@ -191,22 +191,25 @@ namespace Host
             tk2dSimpleButton simple = go.GetComponent<tk2dSimpleButton>();
             tk2dEmptyButton empty = go.GetComponent<tk2dEmptyButton>();
             Button button = go.GetComponent<Button>();
+            Action down = null;
+            Action<bool> up = null;
             if (simple != null && simple.enabled && simple.Enabled)
             {
-                Engine.MouseHeld = true;
-                simple.ClickDown();
-                Frame();
-                Engine.MouseHeld = false;
-                simple.ClickUp(true);
-                Engine.MouseUp = true;
+                down = simple.ClickDown;
+                up = simple.ClickUp;
             }
             else if (empty != null && empty.enabled && empty.Enabled)
             {
+                down = empty.ClickDown;
+                up = empty.ClickUp;
+            }
+            if (down != null)
+            {
                 Engine.MouseHeld = true;
-                empty.ClickDown();
+                down();
                 Frame();
                 Engine.MouseHeld = false;
-                empty.ClickUp(true);
+                up(true);
                 Engine.MouseUp = true;
             }
             else if (button != null && button.enabled && button.interactable)
