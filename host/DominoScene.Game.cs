@@ -169,13 +169,8 @@ namespace Host
         /// </summary>
         static FieldComponent BuildField(Transform game, BoneGenerator generator)
         {
-            GameObject fieldObject = Node("Field", game);
-            fieldObject.Add<FieldAssigner>();
-            FieldComponent field = fieldObject.Add<FieldComponent>(f => f.generator = generator);
-            field.positionDL = Child<Transform>(field.transform, "positionDL", -8, -2.5f);
-            field.positionUR = Child<Transform>(field.transform, "positionUR", 8, 2.9f);
+            FieldComponent field = FieldBase<FieldComponent>(Node("Field", game).Add<FieldAssigner>().gameObject, generator);
             field.parent = Child<SmoothMovement>(field.transform, "parent");
-            field.soundTileDown = new[] { Sound(field.transform, "soundTileDown") };
             int[] rotate = { 0, 2, 3, 1 };
             field.sleeve = Array.ConvertAll(rotate, r => Child<FieldSleeve>(field.transform, "sleeve" + r, 0, 0).With(s =>
             {
@@ -185,18 +180,23 @@ namespace Host
             return field;
         }
 
+        /// <summary>What both fields have: the bones' generator, the bounds that the chains keep within, the sound.</summary>
+        static T FieldBase<T>(GameObject fieldObject, BoneGenerator generator) where T : FieldBaseComponent
+        {
+            T field = fieldObject.Add<T>(f => f.generator = generator);
+            field.positionDL = Child<Transform>(field.transform, "positionDL", -8, -2.5f);
+            field.positionUR = Child<Transform>(field.transform, "positionUR", 8, 2.9f);
+            field.soundTileDown = new[] { Sound(field.transform, "soundTileDown") };
+            return field;
+        }
+
         /// <summary>
         /// The Mexican Train field: the shared train (lane 0, also the main lane that takes the opening
         /// double) and a lane for each player, each with its road and its player's name.
         /// </summary>
         static FieldTrainComponent BuildTrain(Transform game, BoneGenerator generator)
         {
-            GameObject trainObject = Node("FieldTrain", game);
-            trainObject.Add<FieldTrainAssigner>();
-            FieldTrainComponent train = trainObject.Add<FieldTrainComponent>(f => f.generator = generator);
-            train.positionDL = Child<Transform>(train.transform, "positionDL", -8, -2.5f);
-            train.positionUR = Child<Transform>(train.transform, "positionUR", 8, 2.9f);
-            train.soundTileDown = new[] { Sound(train.transform, "soundTileDown") };
+            FieldTrainComponent train = FieldBase<FieldTrainComponent>(Node("FieldTrain", game).Add<FieldTrainAssigner>().gameObject, generator);
             train.sleeve = new FieldTrain[5];
             for (int i = 0; i < train.sleeve.Length; i++)
             {
@@ -390,17 +390,7 @@ namespace Host
             dialog.buttonCancel = SimpleButton(dialog.transform, "cancel", 1.2f, -0.6f, new Vector3(2, 0.8f, 0), "buttonCancel");
 
             // The pass message: a popup with a text (the state sends an empty one) and one button.
-            MessageUIWaitResponse pass = UiNode("PassMessage", canvas).Add<MessageUIWaitResponse>(m => m.timeShowing = 0.2f);
-            pass.transform.localPosition = new Vector3(0, -150, 0);
-            Assigner(pass.gameObject, "on_message_pass_show", "on_message_pass_hide");
-            pass.messageText = Label(pass.transform, "text");
-            pass.messageText.transform.localPosition = new Vector3(0, 40, 0);
-            pass.textButton = Label(Button(pass.transform, "pass", () => pass.OnClickButton("pass")).transform, "label");
-            pass.animLoader = Child<AnimationStepRotation>(pass.transform, "loader", 0, 100).With(r =>
-            {
-                r.alphaZ = -30;
-                r.deltaTime = 0.1f;
-            });
+            Popup("PassMessage", "on_message_pass_show", "on_message_pass_hide", "pass").transform.localPosition = new Vector3(0, -150, 0);
 
             GameObject coinsObject = Node("Coins", game, 0, 0.5f, -1.5f);
             Assigner(coinsObject, "on_coints");

@@ -72,16 +72,26 @@ namespace Host
         /// </summary>
         static void BuildGameMessage()
         {
-            MessageUIWaitResponse message = UiNode("GameMessage", canvas).Add<MessageUIWaitResponse>(m => m.timeShowing = 0.2f);
-            Assigner(message.gameObject, "on_message_show", "on_message_hide");
-            message.messageText = Label(message.transform, "text");
-            message.messageText.transform.localPosition = new Vector3(0, 40, 0);
-            message.textButton = Label(Button(message.transform, "message", () => message.OnClickButton("message")).transform, "label");
-            message.animLoader = Child<AnimationStepRotation>(message.transform, "loader", 0, 100).With(r =>
+            Popup("GameMessage", "on_message_show", "on_message_hide", "message");
+        }
+
+        /// <summary>
+        /// A popup (MessageUIWaitResponse) shown and hidden by the events, with a text and one button
+        /// that answers the state with its name.
+        /// </summary>
+        static MessageUIWaitResponse Popup(string name, string show, string hide, string button)
+        {
+            MessageUIWaitResponse popup = UiNode(name, canvas).Add<MessageUIWaitResponse>(m => m.timeShowing = 0.2f);
+            Assigner(popup.gameObject, show, hide);
+            popup.messageText = Label(popup.transform, "text");
+            popup.messageText.transform.localPosition = new Vector3(0, 40, 0);
+            popup.textButton = Label(Button(popup.transform, button, () => popup.OnClickButton(button)).transform, "label");
+            popup.animLoader = Child<AnimationStepRotation>(popup.transform, "loader", 0, 100).With(r =>
             {
                 r.alphaZ = -30;
                 r.deltaTime = 0.1f;
             });
+            return popup;
         }
 
         /// <summary>
