@@ -61,6 +61,8 @@ namespace Host
 
         string lastState;
 
+        ILogicControllerAdvanced watched;
+
         public Session(Options options, TextWriter output)
         {
             this.output = output;
@@ -110,9 +112,23 @@ namespace Host
             for (int n = (int)Math.Ceiling(seconds / Engine.FrameTime); n > 0 && !Quit; n--) Frame();
         }
 
+        /// <summary>
+        /// A frame, then the state. The state is also looked at on each global event, so that a state
+        /// that hands over to another within the frame (as the lobby does to the daily bonus) shows.
+        /// </summary>
         void Frame()
         {
             Engine.Frame();
+            if (GameMainLogic.Controller != null && GameMainLogic.Controller != watched)
+            {
+                watched = GameMainLogic.Controller;
+                watched.OnGlobalEvent += (sender, args) => ReportState();
+            }
+            ReportState();
+        }
+
+        void ReportState()
+        {
             string state = State;
             if (state != null && state != lastState)
             {

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -13,13 +15,12 @@ namespace Tests
         {
             using (Driver driver = new Driver())
             {
-                string start = driver.Start();
-                Assert.Contains("state: init\n", start.Replace("\r", ""));
-                Assert.Contains("state: login_game", start);
+                Assert.Equal(new[] { "init", "login_game" }, States(driver.Start()));
                 Assert.Contains("guest", driver.Look());
 
-                // The web server's first init of the day offers the daily bonus before the lobby.
-                Assert.Contains("state: daily", driver.Send("tap guest"));
+                // The lobby hands over at once to the daily bonus that the web server's first init of
+                // the day offers.
+                Assert.Equal(new[] { "lobby", "daily" }, States(driver.Send("tap guest")));
                 driver.Send("tap collect");
                 Assert.Contains("state: lobby", driver.Send("tap message_ok"));
                 string lobby = driver.Look();
@@ -27,13 +28,16 @@ namespace Tests
                 Assert.Contains("multi", lobby);
                 Assert.DoesNotContain("guest", lobby);
 
-                string again = driver.Restart();
-                Assert.Contains("state: daily", again);
-                Assert.DoesNotContain("login_game", again);
+                Assert.Equal(new[] { "init", "lobby", "daily" }, States(driver.Restart()));
 
                 driver.Send("quit");
                 Assert.True(driver.Quit);
             }
+        }
+
+        static string[] States(string output)
+        {
+            return Regex.Matches(output, "state: (\\w+)").Select(m => m.Groups[1].Value).ToArray();
         }
     }
 }
