@@ -6,10 +6,10 @@ using System.Collections.Generic;
 /// </summary>
 public static class Utils
 {
-    private static readonly Random random = new Random();
+    private static readonly Random random = new Random(UnityEngine.Random.Range(0, int.MaxValue));
 
     /// <summary>
-    /// One generator shared by the whole game.
+    /// One generator shared by the whole game, seeded from the engine's.
     /// </summary>
     public static Random RandomValue
     {
