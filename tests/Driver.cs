@@ -13,8 +13,9 @@ namespace Tests
 {
     /// <summary>
     /// Drives the start as a person does: a session of host/ on its own data folder, fed commands,
-    /// returning what it printed. Each session loads the game afresh, as a new process would, so
-    /// that no static state passes from one start to the next.
+    /// returning what it printed, with the deals seeded so that a run repeats. Each session loads
+    /// the game afresh, as a new process would, so that no static state passes from one start to
+    /// the next.
     /// </summary>
     public sealed class Driver : IDisposable
     {
@@ -28,7 +29,7 @@ namespace Tests
         public Driver(params string[] options)
         {
             DataPath = Path.Combine(Path.GetTempPath(), "domino-test-" + Guid.NewGuid().ToString("N"));
-            this.options = new[] { "--data", DataPath }.Concat(options).ToArray();
+            this.options = new[] { "--data", DataPath, "--seed", "1" }.Concat(options).ToArray();
         }
 
         public string DataPath { get; private set; }

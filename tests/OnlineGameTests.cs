@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void GamePlaysToItsTableThenARematchAndBackToTheLobby()
         {
-            using (Driver driver = new Driver("--seed", "1"))
+            using (Driver driver = new Driver())
             {
                 Table table = Join(driver);
                 Assert.Matches("time[01] \\(7.4, [\\d.]+\\) \"\\d+\"", driver.Look());
@@ -71,7 +71,7 @@ namespace Tests
         [Fact]
         public void ChatOfTheMenuSendsAndShowsTheMessage()
         {
-            using (Driver driver = new Driver("--seed", "1"))
+            using (Driver driver = new Driver())
             {
                 Join(driver);
                 driver.Send("tap chat");
@@ -94,7 +94,7 @@ namespace Tests
         [Fact]
         public void DroppedConnectionShowsTheMessageAndGoesBackToTheLobby()
         {
-            using (Driver driver = new Driver("--seed", "1", "--drop", "10"))
+            using (Driver driver = new Driver("--drop", "10"))
             {
                 Table table = Join(driver);
                 // The client reconnects and asks for its seat, which the server has given away.

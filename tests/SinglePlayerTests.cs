@@ -121,7 +121,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DonkeyClosesADoubleWhenAnotherIsOnTheTable()
+        public void DonkeyClosesADoubleAndPassesTheMoveThatADoubleAllows()
         {
             using (Driver driver = new Driver())
             {
@@ -130,14 +130,22 @@ namespace Tests
                 Table table = new Table(driver);
                 while (table.Closed == 0)
                 {
-                    Assert.True(table.Commands < 6000, "a double can be closed");
-                    if (table.State == "lobby") Pick(driver, "donkey", 2);
+                    Assert.True(table.Commands < 1000, "a double can be closed");
                     table.Step();
                 }
 
                 // The closed double lies face down on the field, and the turn goes on.
                 Assert.Contains(table.Look(), o => o.Name.StartsWith("Bone ") && o.A < 0 && Math.Abs(o.Y) < 3);
                 Assert.DoesNotContain(table.Look(), o => o.Name == "cancel" && o.Button);
+
+                // After a double another double may follow; pass declines it and ends the turn.
+                while (!table.Look().Any(o => o.Name == "pass" && o.Button))
+                {
+                    Assert.True(table.Commands < 1000, "a pass is offered");
+                    table.Step();
+                }
+                Assert.Contains("state: main_block", driver.Send("tap pass"));
+                Assert.DoesNotContain(table.Look(), o => o.Name == "pass" && o.Button);
             }
         }
 
