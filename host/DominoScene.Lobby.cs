@@ -237,7 +237,7 @@ namespace Host
             Fill(freeCoins, "imageFlare", "positionLeft", "positionRight", "positionShow", "positionHide");
             freeCoins.positionHide.localPosition = new Vector3(0, -2000, 0);
             Button(banner.transform, "free_coins", onClick);
-            Label(banner.transform, "label", TextManager.GetString("get_free_coins"));
+            Label(banner.transform, "label", TextManager.GetString("Get Free Chips"));
             return freeCoins;
         }
     }

@@ -109,6 +109,7 @@ namespace Tests
                 driver.Send("wait 1");
                 Assert.Contains("AdColony: video played", driver.Send("tap free_coins"));
                 Assert.Contains("free_coins (0, -330) <button>", driver.Look());
+                Assert.Contains("label (0, -330) \"Get Free Chips\"", driver.Look());
 
                 driver.Send("tap escape");
                 driver.Send("wait 3");

@@ -45,6 +45,7 @@ namespace Tests
                 Assert.Contains("textName (0, 0) \"Ivan Petrov\"", driver.Look());
 
                 driver.EnterLobby();
+                Assert.Contains("label (0, 0) \"Главная\"", driver.Look());
                 driver.Send("tap score");
                 Assert.Contains("leaderName (320, 0) \"1. Ivan Petrov\"", driver.Look());
             }

@@ -12,7 +12,7 @@ namespace Tests
             return File.ReadAllText(Path.Combine(driver.DataPath, "PlayerPrefs.txt"));
         }
 
-        /// <summary>The shop lists its items; an unpaid purchase returns to the shop and credits nothing.</summary>
+        /// <summary>The shop lists its items; an unpaid purchase returns to the shop and credits nothing; escape takes the free-coins banner along.</summary>
         [Fact]
         public void UnpaidPurchaseReturnsToTheShop()
         {
@@ -28,6 +28,8 @@ namespace Tests
 
                 Assert.Contains("Purchase failed: ru.evrevex.domino.2000coins", driver.Send("tap 2000coins"));
                 Assert.Contains("restore", driver.Look());
+                driver.Send("key escape");
+                Assert.DoesNotContain("free_coins", driver.Look());
                 Assert.Contains("i\tgame_balance\t0", Prefs(driver));
             }
         }

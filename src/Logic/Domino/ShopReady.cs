@@ -30,6 +30,7 @@ namespace Logic.Domino
           OnClickBuy((int)args[2]);
           break;
         case "escape":
+          DoGlobalEvent("on_lobby", new object[]{"free_coins", false});
           SetMainLobby();
           break;
       }
