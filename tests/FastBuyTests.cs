@@ -108,8 +108,9 @@ namespace Tests
                 driver.Send("tap multi");
                 driver.Send("wait 1");
                 Assert.Contains("AdColony: video played", driver.Send("tap free_coins"));
-                Assert.Contains("free_coins (0, -330) <button>", driver.Look());
-                Assert.Contains("label (0, -330) \"Get Free Chips\"", driver.Look());
+                string banner = driver.Look();
+                Assert.Contains("free_coins (0, -330) <button>", banner);
+                Assert.Contains("label (0, -330) \"Get Free Chips\"", banner);
 
                 driver.Send("tap escape");
                 driver.Send("wait 3");
