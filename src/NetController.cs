@@ -21,19 +21,19 @@ public class NetController : GameComponent, IGameComponent
 
     public void Init(params object[] p)
     {
-        // Values are inserted with string.Format without escaping, so quotes in names or URLs
-        // would break the JSON.
-        string post = "{{\"id\":{0},\"cmd\":\"{1}\",\"uuid\":\"{2}\",\"username\":\"{3}\",\"version\":\"{4}\",\"score\":{5},\"acc_type\":{6},\"acc_id\":\"{7}\",\"ava_url\":\"{8}\"}}";
+        // The name, account id and avatar URL are written as JSON strings, so quotes in them stay
+        // inside their values.
+        string post = "{{\"id\":{0},\"cmd\":\"{1}\",\"uuid\":\"{2}\",\"username\":{3},\"version\":\"{4}\",\"score\":{5},\"acc_type\":{6},\"acc_id\":{7},\"ava_url\":{8}}}";
         object[] postArgs = new object[] { 
             0, 
             "init",
             AFJsonRpc.DeviceUID,
-            EnvironmentDomino.UserName, 
+            new JsonData(EnvironmentDomino.UserName).ToJson(), 
             MainSettings.BundleVersion, 
             EnvironmentDomino.Score,
             (int)EnvironmentDomino.UserAccountType,
-            EnvironmentDomino.UserAccountId,
-            EnvironmentDomino.UserAvatarURL
+            new JsonData(EnvironmentDomino.UserAccountId).ToJson(),
+            new JsonData(EnvironmentDomino.UserAvatarURL).ToJson()
         };
         jsonRPC.WebRequest(MainSettings.HostHTTP + "/billing/domino/", string.Format(post, postArgs));
     }

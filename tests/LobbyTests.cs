@@ -33,21 +33,24 @@ namespace Tests
             }
         }
 
-        /// <summary>A sign-in with VK at the first start sends the new account to the server before the lobby.</summary>
+        /// <summary>
+        /// A sign-in with VK at the first start sends the new account to the server before the lobby;
+        /// quotes in the name reach it as they are.
+        /// </summary>
         [Fact]
         public void FirstStartSignInWithVkReachesTheServer()
         {
-            using (Driver driver = new Driver("--lang", "ru", "--vk", "42:Ivan Petrov"))
+            using (Driver driver = new Driver("--lang", "ru", "--vk", "42:Ivan \"Vanya\" Petrov"))
             {
                 driver.Start();
                 Assert.Contains("vkontakte", driver.Look());
                 Assert.Contains("state: daily", driver.Send("tap vkontakte"));
-                Assert.Contains("textName (0, 0) \"Ivan Petrov\"", driver.Look());
+                Assert.Contains("textName (0, 0) \"Ivan \"Vanya\" Petrov\"", driver.Look());
 
                 driver.EnterLobby();
                 Assert.Contains("label (0, 0) \"Главная\"", driver.Look());
                 driver.Send("tap score");
-                Assert.Contains("leaderName (320, 0) \"1. Ivan Petrov\"", driver.Look());
+                Assert.Contains("leaderName (320, 0) \"1. Ivan \"Vanya\" Petrov\"", driver.Look());
             }
         }
 
