@@ -76,14 +76,13 @@ public class AfApi : MonoBehaviour
         public string ToPOST()
         {
             string result = "{";
-                result += string.Format("\"id\":{0},", Id);
 
-            List<string> stringsList = new List<string>();
+            List<string> stringsList = new List<string> { string.Format("\"id\":{0}", Id) };
              foreach (string key in Args.Keys) {
                     if (Args[key].GetType() == typeof(int)) stringsList.Add(string.Format("\"{0}\":{1}", key, Args[key]));
-                    // String values are placed between quotes without escaping, so a value
-                    // containing a quote or backslash gives invalid JSON.
-                    if (Args[key].GetType() == typeof(string)) stringsList.Add(string.Format("\"{0}\":\"{1}\"", key, Args[key]));
+                    // String values are written as JSON strings, so a quote or backslash in them is
+                    // escaped.
+                    if (Args[key].GetType() == typeof(string)) stringsList.Add(string.Format("\"{0}\":{1}", key, new LitJson.JsonData((string)Args[key]).ToJson()));
                     if (Args[key].GetType() == typeof(string[]) ||
                         Args[key].GetType() == typeof(int[]) ||
                         Args[key].GetType() == typeof(float[]) ||
@@ -94,7 +93,6 @@ public class AfApi : MonoBehaviour
                       	stringsList.Add(string.Format("\"{0}\":{1}", key, ((LitJson.JsonData)Args[key]).ToJson()));
                     }
                 }
-            // With no args the result is {"id":N,} with a trailing comma.
             result += string.Join(",", stringsList.ToArray());
             result += "}";
             return result;

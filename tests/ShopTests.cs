@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 using Xunit;
 
 namespace Tests
@@ -60,6 +62,20 @@ namespace Tests
                 Assert.Contains("i\tgame_balance\t2000", prefs);
                 Assert.Contains("i\tads_disable\t1", prefs);
             }
+        }
+
+        /// <summary>
+        /// The store's request body is JSON also with no arguments and with a quote or backslash in a
+        /// string value, which no request of the start carries.
+        /// </summary>
+        [Fact]
+        public void StoreRequestBodyIsJson()
+        {
+            AfApi.AfApiRequest bare = new AfApi.AfApiRequest("send_restore_local_buy");
+            Assert.Equal(bare.Id, JsonDocument.Parse(bare.ToPOST()).RootElement.GetProperty("id").GetInt32());
+
+            AfApi.AfApiRequest quoted = new AfApi.AfApiRequest("buy_local_item", new Dictionary<string, object> { { "productId", "a \"b\" \\c" } });
+            Assert.Equal("a \"b\" \\c", JsonDocument.Parse(quoted.ToPOST()).RootElement.GetProperty("productId").GetString());
         }
 
         /// <summary>
