@@ -48,9 +48,9 @@ public class AfApi : MonoBehaviour
             // added.
             if (Args == null) { Args = new Dictionary<string, object>();}
 
-            // Dictionary.Add throws if "id" is already a key, so calling ToUrlArgs twice on one
-            // request, or passing an "id" arg, fails.
-            Args.Add("id", Id.ToString());
+            // "id" is set, not added, so calling ToUrlArgs twice on one request, or passing an "id"
+            // arg, sends the request's Id.
+            Args["id"] = Id.ToString();
 
             List<string> stringsList = new List<string>();
 
@@ -100,8 +100,8 @@ public class AfApi : MonoBehaviour
 
         public string ToPOST(string par) {
             string result = "{";
-                result += string.Format("\"id\":{0},", Id);
-            Debug.Log(" RESULT = " + result+"}");
+                result += string.Format("\"id\":{0}}}", Id);
+            Debug.Log(" RESULT = " + result);
             return result;
         }
     }
