@@ -226,13 +226,20 @@ public class AFJsonRpc : MonoBehaviour
                 {
                     data = JsonMapper.ToObject(response.Text);
                    
+                    string error = null;
                     try
                     {
-                       string error = (string)data["error"];
+                       error = data["error"].ToJson();
                        Debug.LogError(error);
-                        this.OnJsonRpcError(data);
                     }
                     catch
+                    {
+                    }
+                    if (error != null)
+                    {
+                        this.OnJsonRpcError(data);
+                    }
+                    else
                     {
                         this.OnJsonRpcResponse(data);
                     }
