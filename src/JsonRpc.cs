@@ -182,6 +182,7 @@ public class AFJsonRpc : MonoBehaviour
         catch (Exception exp)
         {
             Debug.Log("Web Request Exception: \n" + exp.Message);
+            busy = false;
             this.OnHttpError(10002, exp);
             yield break;
         }
@@ -194,6 +195,7 @@ public class AFJsonRpc : MonoBehaviour
         }
         activeTimeRequest = false;
         counterTimeRequest = 0;
+        busy = false;
         
         if (!request.isDone)
         {
