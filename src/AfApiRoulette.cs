@@ -5,7 +5,7 @@ using Logic;
 
 /// <summary>
 /// Turns AfApi responses into logic results: "response_jsonrpc" on success,
-/// "response_jsonrpc_rpcerror" when the JSON has a non-empty "error" string, and
+/// "response_jsonrpc_rpcerror" when the JSON has a non-empty "error" string or object, and
 /// "response_jsonrpc_error" for HTTP failures.
 /// </summary>
 [RequireComponent(typeof(AfApi))]
@@ -44,16 +44,17 @@ public class AfApiRoulette : GameComponent {
                 case "201":
                     try {
                         LitJson.JsonData json = apiresponse.Result.ToJson();
+                        string str = null;
                         try {
-                            // The cast throws when "error" is missing or is not a string, and the
-                            // catch then treats the reply as a success.
-                            string str = (string)json["error"];
-                            if (str == string.Empty || str == null)  OnJsonRpcResponse(json);
-                            else OnJsonRpcError(json);
+                            // Reading "error" throws when it is missing or null, and the reply is
+                            // then a success; an error object counts as a non-empty error.
+                            LitJson.JsonData error = json["error"];
+                            str = error.IsString ? (string)error : error.ToJson();
                         }
                         catch {
-                            OnJsonRpcResponse(json);
                         }
+                        if (str == string.Empty || str == null)  OnJsonRpcResponse(json);
+                        else OnJsonRpcError(json);
                     }
                     catch (System.Exception ex) {
                         // 10000 is used as the status when a 200/201 body cannot be parsed as
