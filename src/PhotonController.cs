@@ -353,7 +353,7 @@ public class PhotonController : GameComponent, IGameComponent
       {
           Send(gameCommand);
       }
-      if (CheckStartsWith(response, "10", "11", "12", "13", "18"))
+      if (CheckStartsWith(response, "10|", "11|", "12|", "13|", "18|"))
       {
           // Fourth character is the status field for two-digit codes: "10|0|7" resyncs
           // indexRequest to 7, any other status advances it by one.
