@@ -43,8 +43,9 @@ public class PhotonController : GameComponent, IGameComponent
       state = PhotonStateWork.Master;
       client.Connect();
 
-      // A second Connect after leaving the master starts another PingSender instance alongside any
-      // running one.
+      // A running PingSender is stopped first, so a second Connect after leaving the master keeps
+      // one ping loop.
+      StopCoroutine("PingSender");
       StartCoroutine("PingSender");
       pingReques = pingResponse = 0;
   }
