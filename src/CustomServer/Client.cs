@@ -24,7 +24,7 @@ namespace CustomServer
         private Dictionary<byte, object> createParams;
 
         private PhotonPeer peer;
-        private PhotonState statePhoton;
+        private PhotonState statePhoton = PhotonState.Disconnected;
 
         public event Action<string> OnDataReceived;
         public event Action OnConnecting;
