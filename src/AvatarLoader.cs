@@ -108,5 +108,6 @@ public class AvatarLoader : MonoBehaviour
 		{
 			loadItem.callback(defaultTexture);
 		}
+		www.Dispose();
 	}
 }
