@@ -57,7 +57,7 @@ public class NetController : GameComponent, IGameComponent
                 // answer then arrives through HandleOnJsonRpcResponse.
                 if (leaderboardData == null) {
                     // The random parameter makes each request URL distinct.
-                    jsonRPC.GetHost("/lb/domino/", "cmd={0}&uuid={1}&count={2}&f={3}", "get_around", uuid, 10, Utils.RandomValue.Next());
+                    jsonRPC.GetHost("/lb/domino/", "cmd={0}&uuid={1}&count={2}&f={3}", "get_around", uuid, CountItemInTop, Utils.RandomValue.Next());
                 }
                 OnResult(this, new LogicEventArgs("response", "get_around", leaderboardData));
                 break;
