@@ -70,6 +70,57 @@ namespace Tests
             AssertRoundOver(PlayToEnd(game, "draw"), bones);
         }
 
+        [Fact]
+        public void TwoNamedPlayersPlayOnWhenTheStocksLastBoneFits()
+        {
+            // As the game server's stand-in does: exactly as many names as players.
+            Manager manager = new ManagerDraw(2, new[] { "Ann", "Bob" });
+            Assert.Equal(new[] { "Ann", "Bob" }, manager.Players.GetNames());
+
+            // The field [6|6]; neither hand fits it, the stock's last bone does.
+            List<Bone> set = TakeAll(manager);
+            manager.Players[0].Push(Find(set, 6, 6));
+            manager.Players[0].Push(Find(set, 0, 0));
+            manager.Players[1].Push(Find(set, 1, 1));
+            manager.Heap.Push(Find(set, 5, 6));
+            manager.Players.Index = 0;
+            manager.SetAction(new PlayerAction(Find(set, 6, 6)));
+            manager.NextPlayer();
+
+            manager.AddingBone();
+
+            Assert.Equal(PlayResult.None, manager.Result);
+        }
+
+        [Fact]
+        public void MugginsSpinnerArmsLeaveWithTheirDoubleAndTheComputerScoresOnThem()
+        {
+            Manager manager = CreateManager("muggins", 2);
+            List<Bone> set = TakeAll(manager);
+            foreach (Bone bone in new[] { Find(set, 2, 5), Find(set, 2, 6), Find(set, 5, 5), Find(set, 3, 5), Find(set, 5, 6), Find(set, 0, 3) })
+            {
+                manager.Players[0].Push(bone);
+            }
+            manager.Players[1].Push(Find(set, 1, 1));
+            manager.Heap.Push(Find(set, 4, 4));
+            manager.Players.Index = 0;
+            manager.SetAction(new PlayerAction(Find(set, 2, 5)));
+            Move(manager, 0, 2, 6);
+
+            // The first double opens arms 2 and 3 with copies of it; undone, it takes them along.
+            Move(manager, 1, 5, 5);
+            Assert.Equal(4, manager.Field.GetAvailable().Count);
+            manager.CancelAction();
+            Assert.Empty(manager.Field[2]);
+            Assert.Empty(manager.Field[3]);
+
+            // Ends 6 and 3: [5|6] on a spinner's arm makes 6 + 3 + 6 = 15, on the 6 only 5 + 3.
+            Move(manager, 1, 5, 5);
+            Move(manager, 1, 3, 5);
+            manager.SetAction(manager.Algorithm.SelectAction());
+            Assert.Equal(15, manager.AdditionalPoints);
+        }
+
         [Theory]
         [InlineData(null, 2, "No name")]
         [InlineData("", 2, "No name")]
@@ -91,6 +142,30 @@ namespace Tests
             DominoController controller = new DominoController(null, name);
             controller.CreateManager(name, count);
             return controller.Manager;
+        }
+
+        // A case's own round: every bone taken back from the hands and the stock, to be dealt by hand.
+        private static List<Bone> TakeAll(Manager manager)
+        {
+            manager.RoundInit();
+            List<Bone> set = manager.Heap.Collection.Concat(manager.Players.GetEnumerable().SelectMany(p => p.Collection)).ToList();
+            manager.Heap.Collection.Clear();
+            foreach (Player player in manager.Players.GetEnumerable())
+            {
+                player.Collection.Clear();
+            }
+            return set;
+        }
+
+        private static Bone Find(List<Bone> bones, int a, int b)
+        {
+            return bones.Single(bone => bone.SideA == a && bone.SideB == b);
+        }
+
+        // The current player lays the bone from the hand onto the end of the tail.
+        private static void Move(Manager manager, int tail, int a, int b)
+        {
+            manager.SetAction(new PlayerAction(tail, manager.Field[tail].Last(), Find(manager.Players.Current.Collection, a, b)));
         }
 
         // SyncGame: a fresh manager of the same variant takes the saved round.

@@ -30,7 +30,9 @@ namespace Domino
 
             foreach (PlayerAction pl in availableActions)
             {
-                int freeValue = pl.BoneField.GetFreeValue();
+                // A double end pairs on its one value, also an arm's untouched copy of the spinner,
+                // whose GetFreeValue is the pip sum.
+                int freeValue = pl.BoneField.IsDouble ? pl.BoneField.SideA : pl.BoneField.GetFreeValue();
 
                 foreach (Bone bone in availablePlayer)
                 {

@@ -192,7 +192,7 @@ namespace Domino {
 
 		/// <summary>
 		/// On the first move the bone is copied into several tails. On later moves the action's own
-		/// instance is appended, which CancelAction later removes by reference.
+		/// instance is appended, which CancelAction later removes by Id, with any copies of it.
 		/// </summary>
 		public virtual void Run(PlayerAction action) {
 			if (this.countRun == 0) {
@@ -324,7 +324,7 @@ namespace Domino {
 				for (int i=0; i<this.tails.Length; i++) {
 					int j = 0;
 					while (j < this.tails[i].Count) {
-						if(ReferenceEquals(action.BoneMove, this.tails[i][j])) {
+						if(action.BoneMove.Equals(this.tails[i][j])) {
 							this.tails[i].RemoveAt(j);
 						} else {
 							++j;

@@ -260,9 +260,8 @@ namespace Domino {
 
 		protected virtual string[] GetRandomNames(int count, string[] names) {
 			string[] result = new string[count];
-			// Picks a consecutive run of names from a random offset. This needs more names than
-			// players, or the modulo divides by zero.
-			int offset = (random.Next() % (names.Length - count));
+			// Picks a consecutive run of names from a random offset, the last one included.
+			int offset = (random.Next() % (names.Length - count + 1));
 			for (int i=0; i<count; i++) {
 				result[i] = names[offset + i];
 			}

@@ -34,7 +34,7 @@ namespace Domino
 			putAside = (data >> 1) & 7;
 			indexPlayer = (data >> 4) & 7;
 			boneMove = BonesCollection.FindBoneById ((data >> 7) & 127, heap.Collection);
-			boneField = BonesCollection.FindBoneById ((data >> 14) & 127, heap.Collection);
+			boneField = BonesCollection.FindBoneById ((data >> 14) & 127, field.Collection);
 		}
 
 		public PlayerAction (int tailIndex, Bone field, Bone move)

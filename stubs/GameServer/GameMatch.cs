@@ -58,8 +58,8 @@ class GameMatch
         requests = new int[room.Size];
         sent = room.Seats.Select(s => new List<string>()).ToArray();
         ready = new bool[room.Size];
-        // The names are the room's; the managers pick theirs from more names than players.
-        string[] names = Enumerable.Repeat(string.Empty, room.Size + 1).ToArray();
+        // The names are the room's.
+        string[] names = Enumerable.Repeat(string.Empty, room.Size).ToArray();
         switch (room.Game)
         {
             case 10:
