@@ -87,14 +87,9 @@ namespace Host
             {
                 ILogicControllerAdvanced controller = GameMainLogic.Controller;
                 if (controller == null || controller.Active == null) return null;
-                foreach (object entries in (IEnumerable)controller)
+                foreach (KeyValuePair<string, ILogic> pair in (IEnumerable)controller)
                 {
-                    IEnumerator e = (IEnumerator)entries;
-                    while (e.MoveNext())
-                    {
-                        KeyValuePair<string, ILogic> pair = (KeyValuePair<string, ILogic>)e.Current;
-                        if (pair.Value == controller.Active) return pair.Key;
-                    }
+                    if (pair.Value == controller.Active) return pair.Key;
                 }
                 return controller.Active.GetType().Name;
             }

@@ -28,8 +28,10 @@ namespace Logic
 
         public virtual void DoGlobalEvent(object sender, LogicEventArgs args)
         {
-            // Throws when no handler has subscribed to OnGlobalEvent.
-            OnGlobalEvent(sender, args);
+            if (OnGlobalEvent != null)
+            {
+                OnGlobalEvent(sender, args);
+            }
         }
 
         public virtual void DoGlobalEvent(object sender, string event_name)
@@ -64,8 +66,7 @@ namespace Logic
 
         public IEnumerator GetEnumerator()
         {
-            // Yields a single item, the dictionary enumerator itself, and not each entry.
-            yield return logics.GetEnumerator();
+            return logics.GetEnumerator();
         }
 
         public virtual void Do(params object[] args)
