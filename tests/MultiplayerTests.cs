@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Logic.Domino;
 using Xunit;
 
 namespace Tests
@@ -179,6 +181,32 @@ namespace Tests
                 Assert.Contains("state: mp_lobby\n", driver.Send("wait 30").Replace("\r", ""));
                 Assert.DoesNotContain("playerName", driver.Look());
             }
+        }
+
+        [Fact]
+        public void CancelledRoomIgnoresLateRepliesAndASecondCancelOnlyLeaves()
+        {
+            // The stand-in reconnects at once, so the wait after a cancel is driven directly: the
+            // room's replies still on the way, then the cancel pressed again. The room is entered
+            // before anything listens to the controller's events.
+            if (!TextManager.IsLoaded)
+            {
+                TextManager.LoadLanguage("Domino_English");
+            }
+            DominoController controller = new DominoController(null, "draw");
+            controller.Room = new RoomData("1:Anna:2:25:9:100:1:host:5055:master");
+            controller.SetActiveLogic("mp_lobby_room", "join");
+            List<string> sent = new List<string>();
+            controller.OnGlobalEvent += (sender, e) => { if (e.EventName == "on_socket") sent.Add(e[0] as string); };
+            controller.Do("button", "cancel");
+            Assert.Equal(new[] { "logout" }, sent);
+
+            controller.Do("socket", "response", "57|1|0|Anna,Guest|0|30|1");
+            controller.Do("socket", "response", "60|1|0|11|2");
+            controller.Do("button", "cancel");
+
+            Assert.IsType<Lobby>(controller.Active);
+            Assert.Equal(new[] { "logout" }, sent);
         }
     }
 }

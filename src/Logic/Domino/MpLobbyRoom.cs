@@ -106,9 +106,8 @@ namespace Logic.Domino
                 DoGlobalEvent("on_socket_disconnect");
                 DoGlobalEvent("on_mp_lobby_hide");
                 SetActiveLogic("lobby");
+                return;
             }
-            // Without a second cancel this goes on running after SetActiveLogic("lobby") and sends
-            // room_exit or logout on top of it.
             if (pressReady)
             {
                 DoGlobalEvent("on_socket", "room_exit");
@@ -155,12 +154,11 @@ namespace Logic.Domino
             {
                 DoGlobalEvent("on_socket", "logout");
             }
-            if (typeRes[0] == "52" && typeRes[1] == "1") OnSocketRoomCreate(typeRes, room);
-            // A null room is skipped here only; the 52, 57 and 60 handlers would throw on a null
-            // room.
+            // A null room (the player cancelled, or creation failed) is skipped: the handlers read it.
+            if (typeRes[0] == "52" && typeRes[1] == "1" && room != null) OnSocketRoomCreate(typeRes, room);
             if (typeRes[0] == "53" && typeRes[1] == "1" && room != null) OnSocketRoomFilling(typeRes, room);
-            if (typeRes[0] == "57" && typeRes[1] == "1") OnSocketRoomCompleted(typeRes, room);
-            if (typeRes[0] == "60" && typeRes[1] == "1") OnSocketReady(typeRes, room);
+            if (typeRes[0] == "57" && typeRes[1] == "1" && room != null) OnSocketRoomCompleted(typeRes, room);
+            if (typeRes[0] == "60" && typeRes[1] == "1" && room != null) OnSocketReady(typeRes, room);
             if (typeRes[0] == "30" && typeRes[1] == "1") OnSocketGameInitialization(data);
         }
 
