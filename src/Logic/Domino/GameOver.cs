@@ -29,6 +29,11 @@ namespace Logic.Domino
 				if (--countLose < 0) countLose = 0;
 				SaveData.Set(save_key, countLose);
 			}
+			else
+			{
+				countWin = SaveData.Get("scoreboard_" + Controller.NameGame + "_win", 0);
+				countLose = SaveData.Get("scoreboard_" + Controller.NameGame + "_lose", 0);
+			}
 
 			// The save is removed whether the game was won or lost, so GameInit starts a new one
 			// next time.

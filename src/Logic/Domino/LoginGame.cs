@@ -95,7 +95,7 @@ namespace Logic.Domino
 
         public override void OnExit(params object[] args)
         {
-			DoGlobalEvent("on_lobby", "bg_content", false);
+			DoGlobalEvent("on_lobby", "bg_content", true);
 			DoGlobalEvent("on_lobby", "button_show");
         }
 

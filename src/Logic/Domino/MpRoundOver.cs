@@ -29,6 +29,7 @@ namespace Logic.Domino
         public override void OnEnter(params object[] args)
 		{
 		    responseOver = string.Empty;
+            onClickReady = false;
             onSendReady = false;
             // One flag per seat, rebuilt each round so the avatar ready marks start cleared.
             readyState = new bool[Manager.Players.Count];
