@@ -48,14 +48,18 @@ public class AnchorPosition : MonoBehaviour
 		mHorisontal = anchorHorizontal;
 
 		node = transform;
-		// The static list and flag are reset in each Awake, so all anchors must wake before any
-		// Start adds itself.
-		monitorIsRunning = false;
-		anchorsList = new List<AnchorPosition> ();
+		// The first anchor makes the static list; a later one joins it and the running monitor.
+		if (anchorsList == null) {
+			monitorIsRunning = false;
+			anchorsList = new List<AnchorPosition> ();
+		}
 	}
 	private void OnDestroy ()
 	{
-		anchorsList = null;
+		anchorsList.Remove (this);
+		if (anchorsList.Count == 0) {
+			monitorIsRunning = false;
+		}
 	}
 
 	private void Start ()
@@ -73,10 +77,12 @@ public class AnchorPosition : MonoBehaviour
 	{
 		int width = 0;
 		int height = 0;
+		int count = 0;
 		while (true) {
 			yield return null;
 			
-			if (width != Screen.width || height != Screen.height) {
+			// A new size, or an anchor that has joined or left, places every anchor again.
+			if (width != Screen.width || height != Screen.height || count != anchorsList.Count) {
 				// The camera is assumed to be centered on the origin, so the top-right world point
 				// gives the half extents.
 				Vector3 size = mainCamera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, 0.0f));
@@ -86,6 +92,7 @@ public class AnchorPosition : MonoBehaviour
 				}
 				width = Screen.width;
 				height = Screen.height;
+				count = anchorsList.Count;
 			}
 		}
 	}

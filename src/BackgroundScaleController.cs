@@ -23,13 +23,19 @@ public class BackgroundScaleController : MonoBehaviour
 			mainCamera = Camera.main;
 		}
 		
-		monitorIsRunning = false;
-		currentList = new List<BackgroundScaleController> ();
+		// The first background makes the static list; a later one joins it and the running monitor.
+		if (currentList == null) {
+			monitorIsRunning = false;
+			currentList = new List<BackgroundScaleController> ();
+		}
 	}
 	
 	private void OnDestroy ()
 	{
-		currentList = null;
+		currentList.Remove (this);
+		if (currentList.Count == 0) {
+			monitorIsRunning = false;
+		}
 	}
 	
 	private void Start ()
@@ -47,10 +53,12 @@ public class BackgroundScaleController : MonoBehaviour
 	{
 		int width = 0;
 		int height = 0;
+		int count = 0;
 		while (true) {
 			yield return null;
 			
-			if (width != Screen.width || height != Screen.height) {
+			// A new size, or a background that has joined or left, stretches every one again.
+			if (width != Screen.width || height != Screen.height || count != currentList.Count) {
 				// Doubling the corner point gives the full visible width and height when the
 				// camera is centered on the origin.
 				Vector3 size = mainCamera.ScreenToWorldPoint (screen = new Vector3 (Screen.width, Screen.height)) * 2.0f;
@@ -60,6 +68,7 @@ public class BackgroundScaleController : MonoBehaviour
 				}
 				width = Screen.width;
 				height = Screen.height;
+				count = currentList.Count;
 			}
 		}
 	}

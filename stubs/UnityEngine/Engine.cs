@@ -114,6 +114,7 @@ namespace UnityEngine
             QuitRequested = false;
             KeysDown.Clear();
             MouseDown = MouseUp = MouseHeld = false;
+            Screen.SetResolution(1280, 720, true);
             PlayerPrefs.Unload();
         }
 

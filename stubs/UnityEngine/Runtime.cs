@@ -229,11 +229,18 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1280; } }
+        public static int width { get; private set; } = 1280;
 
-        public static int height { get { return 720; } }
+        public static int height { get; private set; } = 720;
 
         public static int sleepTimeout { get; set; }
+
+        /// <summary>The display takes a new size (as a turned device does); the game reads it from then on.</summary>
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
     }
 
     public static class SleepTimeout

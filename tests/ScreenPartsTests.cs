@@ -1,0 +1,86 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static Host.SceneBuilder;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    /// <summary>
+    /// Screen parts that the start's scenes don't reach in these ways, built on the engine stand-in
+    /// as a scene holds them and run frame by frame on the game clock.
+    /// </summary>
+    public class ScreenPartsTests
+    {
+        public ScreenPartsTests()
+        {
+            Engine.Reset();
+        }
+
+        static void Run(float seconds)
+        {
+            for (int n = (int)Math.Ceiling(seconds / Engine.FrameTime); n > 0; n--) Engine.Frame();
+        }
+
+        static AnchorPosition Anchor(string name, float x)
+        {
+            return Node(name, null).Add<AnchorPosition>(a =>
+            {
+                a.anchorHorizontal = AnchorPosition.AnchorHorizontal.Left;
+                a.anchor = new Vector3(x, 0, 0);
+            });
+        }
+
+        static BackgroundScaleController Background(string name)
+        {
+            GameObject go = Node(name, null);
+            return go.Add<BackgroundScaleController>(b => b.sprite = Child<MeshRenderer>(go.transform, "sprite"));
+        }
+
+        /// <summary>
+        /// Anchors and backgrounds follow a new screen size after one of them is destroyed, and
+        /// after another one is made once the scene has started.
+        /// </summary>
+        [Fact]
+        public void AnchorsAndBackgroundsFollowTheScreenWhenOneGoesOrComesLater()
+        {
+            AnchorPosition anchor = null, goneAnchor = null, lateAnchor = null;
+            BackgroundScaleController background = null, goneBackground = null, lateBackground = null;
+            Engine.Build(() =>
+            {
+                Node("Camera", null).Add<Camera>();
+                anchor = Anchor("anchor", 10);
+                goneAnchor = Anchor("goneAnchor", 20);
+                background = Background("background");
+                goneBackground = Background("goneBackground");
+            });
+            Run(0.1f);
+            Assert.Equal(-1270f, anchor.transform.position.x);
+            Assert.Equal(2560f, background.sprite.transform.localScale.x);
+
+            Object.Destroy(goneAnchor.gameObject);
+            Object.Destroy(goneBackground.gameObject);
+            Run(0.1f);
+            Screen.SetResolution(1920, 1080, true);
+            Run(0.1f);
+            Assert.Equal(-1910f, anchor.transform.position.x);
+            Assert.Equal(3840f, background.sprite.transform.localScale.x);
+
+            Engine.Build(() =>
+            {
+                lateAnchor = Anchor("lateAnchor", 30);
+                lateBackground = Background("lateBackground");
+            });
+            Run(0.1f);
+            Assert.Equal(-1890f, lateAnchor.transform.position.x);
+            Assert.Equal(3840f, lateBackground.sprite.transform.localScale.x);
+            Screen.SetResolution(1280, 720, true);
+            Run(0.1f);
+            Assert.Equal(-1270f, anchor.transform.position.x);
+            Assert.Equal(-1250f, lateAnchor.transform.position.x);
+            Assert.Equal(2560f, background.sprite.transform.localScale.x);
+            Assert.Equal(2560f, lateBackground.sprite.transform.localScale.x);
+        }
+
+    }
+}
