@@ -16,9 +16,9 @@ public class LobbyUIBaseController : GameComponent, IGameComponent {
 	#region Public
 	public override void Show (params object[] args)
 	{
-		// Show is ignored while the canvas is active, so a second call during a fade starts
-		// nothing.
-		if (!canvas.activeSelf) {
+		// Show is ignored once the canvas is shown; while the curtain is on (a fade), it fades in
+		// from where the fade is.
+		if (!canvas.activeSelf || curtain.enabled) {
 			canvas.SetActive (true);
 			StartCoroutine (Showing ());
 		}

@@ -82,5 +82,30 @@ namespace Tests
             Assert.Equal(2560f, lateBackground.sprite.transform.localScale.x);
         }
 
+        /// <summary>A lobby screen asked to show while it fades out fades back in and stays.</summary>
+        [Fact]
+        public void LobbyScreenShownDuringItsHideStaysShown()
+        {
+            LobbyUIBaseController screen = null;
+            Engine.Build(() =>
+            {
+                screen = UiNode("Screen", null).Add<LobbyUIBaseController>(s => s.timeCurtain = 0.3f);
+                Fill(screen, "canvas", "curtain");
+            });
+            Run(0.1f);
+            screen.Hide();
+            Run(1);
+            screen.Show();
+            Run(1);
+            Assert.False(screen.curtain.enabled);
+
+            screen.Hide();
+            Run(0.1f);
+            screen.Show();
+            Run(1);
+            Assert.True(screen.canvas.activeSelf);
+            Assert.False(screen.curtain.enabled);
+        }
+
     }
 }
