@@ -175,7 +175,7 @@ public class tk2dSimpleButton : MonoBehaviour
             sprite.spriteId = idSpriteEnable;
         }
 
-        if (!buttonDisable && targetObject && messageName.Length > 0)
+        if (!buttonDisable && upOnButton && targetObject && messageName.Length > 0)
         {
             targetObject.SendMessage(messageName);
         }

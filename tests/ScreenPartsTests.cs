@@ -107,5 +107,37 @@ namespace Tests
             Assert.False(screen.curtain.enabled);
         }
 
+        sealed class Receiver : MonoBehaviour
+        {
+            public int presses;
+
+            void OnPressed()
+            {
+                presses++;
+            }
+        }
+
+        /// <summary>A 2D Toolkit button sends its target its message when released on it, not when released elsewhere.</summary>
+        [Fact]
+        public void SimpleButtonSendsItsMessageOnlyWhenReleasedOnIt()
+        {
+            Receiver target = null;
+            tk2dSimpleButton button = null;
+            Engine.Build(() =>
+            {
+                target = Node("Target", null).Add<Receiver>();
+                button = Node("Button", null).Add<tk2dSimpleButton>(b =>
+                {
+                    b.targetObject = target.gameObject;
+                    b.messageName = "OnPressed";
+                });
+            });
+            button.ClickDown();
+            button.ClickUp(false);
+            Assert.Equal(0, target.presses);
+            button.SendPress();
+            Assert.Equal(1, target.presses);
+        }
+
     }
 }
