@@ -21,6 +21,7 @@ public class FreeCoinsComponent : MonoBehaviour {
 	public Transform positionShow;
 	public Transform positionHide;
 	private bool isActive;
+	private bool isPlaced;
 	public SmoothMovement smooth;
 
 	public bool IsActive
@@ -31,12 +32,15 @@ public class FreeCoinsComponent : MonoBehaviour {
 
 	#region Unity
 	/// <summary>
-	/// Banner starts at the hidden position; Show must be called to bring it in.
+	/// Banner starts at the hidden position, unless a Show has placed it while it was inactive; Show
+	/// must be called to bring it in.
 	/// </summary>
 	void Start () {
 		isActive = true;
 		node = imageFlare.transform;
-		smooth.Node.localPosition = positionHide.localPosition;
+		if (!isPlaced) {
+			smooth.Node.localPosition = positionHide.localPosition;
+		}
 		Reset ();
 	}
 	#endregion
@@ -50,6 +54,7 @@ public class FreeCoinsComponent : MonoBehaviour {
 			smooth.Move (positionShow.localPosition, showingTime, null);
 		} else {
 			smooth.Node.localPosition = positionShow.localPosition;
+			isPlaced = true;
 		}
 	}
 

@@ -139,5 +139,26 @@ namespace Tests
             Assert.Equal(1, target.presses);
         }
 
+        /// <summary>The free-coins banner shown while its object is off is in its shown place when the object comes on.</summary>
+        [Fact]
+        public void FreeCoinsBannerShownBeforeItsFirstActivationStaysShown()
+        {
+            FreeCoinsComponent banner = null;
+            Engine.Build(() =>
+            {
+                GameObject go = UiNode("FreeCoins", null);
+                go.SetActive(false);
+                banner = go.Add<FreeCoinsComponent>(f => f.showingTime = 0.3f);
+                banner.smooth = go.Add<SmoothMovement>();
+                Fill(banner, "imageFlare", "positionLeft", "positionRight", "positionShow", "positionHide");
+                banner.positionShow.localPosition = new Vector3(0, 100, 0);
+                banner.positionHide.localPosition = new Vector3(0, -2000, 0);
+            });
+            banner.Show();
+            banner.gameObject.SetActive(true);
+            Run(0.5f);
+            Assert.Equal(100f, banner.transform.localPosition.y);
+        }
+
     }
 }
