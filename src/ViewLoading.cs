@@ -68,7 +68,7 @@ public class ViewLoading : SimpleMovement
         meshLoading.anchor = TextAnchor.UpperRight;
         // The right anchor is used while deleting, so the remaining text stays pinned to the right
         // edge as characters are removed from the front.
-        meshLoading.transform.localPosition = new Vector3(startPosition.x + size.x * 0.5f, startPosition.y - size.y * 0.5f, startPosition.z);
+        meshLoading.transform.localPosition = new Vector3(startPosition.x + size.x * 0.5f, startPosition.y + size.y * 0.5f, startPosition.z);
     }
 
     void SetLeft()

@@ -160,5 +160,23 @@ namespace Tests
             Assert.Equal(100f, banner.transform.localPosition.y);
         }
 
+        /// <summary>The loading caption keeps its top edge while it types and while it erases.</summary>
+        [Fact]
+        public void LoadingCaptionStaysAtItsHeightWhileErasing()
+        {
+            ViewLoading view = null;
+            Engine.Build(() =>
+            {
+                GameObject go = Node("Loading", null);
+                view = go.Add<ViewLoading>(v => v.meshLoading = Child<TextMesh>(go.transform, "text"));
+            });
+            view.Show("Loading");
+            Run(0.3f);
+            float typing = view.meshLoading.transform.localPosition.y;
+            Run(1.1f);
+            Assert.Equal(TextAnchor.UpperRight, view.meshLoading.anchor);
+            Assert.Equal(typing, view.meshLoading.transform.localPosition.y);
+        }
+
     }
 }
