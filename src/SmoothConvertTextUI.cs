@@ -26,7 +26,7 @@ public class SmoothConvertTextUI : MonoBehaviour
         {
             if (currentValue != value)
             {
-                if (gameObject.activeSelf)
+                if (gameObject.activeInHierarchy)
                 {
                     StartCoroutine(ChangeBalance(currentValue, value));
                 }
@@ -41,15 +41,18 @@ public class SmoothConvertTextUI : MonoBehaviour
 
     public void Set(int value)
     {
-        if (currentValue != value)
-        {
-            StartCoroutine(ChangeBalance(currentValue, value));
-            currentValue = value;
-        }
+        Value = value;
     }
     public void Set(int from, int to)
     {
-        StartCoroutine(ChangeBalance(from, to));
+        if (gameObject.activeInHierarchy)
+        {
+            StartCoroutine(ChangeBalance(from, to));
+        }
+        else
+        {
+            targetText.text = to.ToString();
+        }
         currentValue = to;
     }
 
@@ -73,7 +76,7 @@ public class SmoothConvertTextUI : MonoBehaviour
             }
         }
         int counter = 0;
-        while (from != to && (counter++) < iterations)
+        while (id == idCoroutine && from != to && (counter++) < iterations)
         {
             targetText.text = (from = from + delta).ToString();
             yield return new WaitForSeconds(delay);

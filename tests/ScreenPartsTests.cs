@@ -178,5 +178,19 @@ namespace Tests
             Assert.Equal(typing, view.meshLoading.transform.localPosition.y);
         }
 
+        /// <summary>A balance set while its object is off shows the new value.</summary>
+        [Fact]
+        public void BalanceSetWhileHiddenShowsTheValue()
+        {
+            SmoothConvertTextUI balance = null;
+            Engine.Build(() =>
+            {
+                GameObject go = UiNode("Balance", null);
+                balance = go.Add<SmoothConvertTextUI>(b => b.targetText = Label(go.transform, "text"));
+            });
+            balance.gameObject.SetActive(false);
+            balance.Set(500);
+            Assert.Equal("500", balance.targetText.text);
+        }
     }
 }
