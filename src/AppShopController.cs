@@ -164,6 +164,7 @@ public class AppShopController : GameComponent, IGameComponent {
 		GetComponent<CoinsView>().Destroy();
 		GetComponent<BoardsView>().Destroy();
 		GetComponent<BgsView>().Destroy();
+		GetComponent<BoostersView>().Destroy();
 	}
 
 	public void SetFreeCoinsBtnState(params object[] args) {

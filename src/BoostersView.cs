@@ -1,9 +1,10 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Logic.Domino;
 
 /// <summary>
-/// Booster category view; items are only instantiated, not tracked, so they cannot be locked or
-/// cleared from here.
+/// Booster category view; items are kept only so that Destroy can clear them, so they cannot be
+/// locked from here.
 /// </summary>
 public class BoostersView : AssignerBase, IAssigner {
 	public GameObject scrollView;
@@ -12,6 +13,7 @@ public class BoostersView : AssignerBase, IAssigner {
 	public GameObject headerDisabledBoardsSpr;
 
 	public GameObject container;
+	List<GameObject> boosters = new List<GameObject>();
 
 	public BoostersView () {
 	}
@@ -47,10 +49,20 @@ public class BoostersView : AssignerBase, IAssigner {
 		GameObject item = (GameObject)Instantiate(Resources.Load("InAppCoins"));
 		
 		item.transform.SetParent(container.transform, false);
+
+		boosters.Add (item);
 	}
 
 	public void OnClickBtn (ItemModel im) {
 		Debug.Log(" on click btn");
 		SendActiveLogic(new object[]{"end_on_item_click", im});
+	}
+
+	public void Destroy () {
+		// Removes from the front until empty, destroying each item once.
+		while (boosters.Count > 0) {
+			Destroy(boosters[0]);
+			boosters.Remove(boosters[0]);
+		}
 	}
 }
