@@ -85,6 +85,7 @@ public class LeaderboardLobby : MonoBehaviour
         for (int i = 0; i < top.Count && counter < items.Length; i++, counter++)
         {
             SetValueItem(counter, top[i].rank, top[i].username, top[i].score);
+            SetColorItem(counter, top[i].rank == player.rank ? colorSelect : colorDefault);
         }
 
         if (scores.Count > 0)
@@ -173,6 +174,7 @@ public class LeaderboardLobby : MonoBehaviour
         {
             names[index].text = " . . . ";
             scores[index].text = string.Empty;
+            SetColorItem(index, colorDefault);
         }
     }
 
@@ -201,6 +203,7 @@ public class LeaderboardLobby : MonoBehaviour
         {
             names[index].text = string.Empty;
             scores[index].text = string.Empty;
+            SetColorItem(index, colorDefault);
         }
     }
 
