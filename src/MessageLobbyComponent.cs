@@ -53,7 +53,10 @@ public class MessageLobbyComponent : SmoothAppearanceUIComponent, IGameComponent
 		public override void Hide (params object[] args)
 	{
 			SetButtonEnable (false);
-			StartCoroutine (Hidding (Hidded));
+			// A hidden popup has nothing to fade out, and no coroutine can start on it.
+			if (gameObject.activeSelf) {
+				StartCoroutine (Hidding (Hidded));
+			}
 
 	}
 	
