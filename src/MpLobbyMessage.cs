@@ -12,6 +12,8 @@ public class MpLobbyMessage : MonoBehaviour {
 
 	internal void Show(string message)
 	{
+		// A newer message cancels the pending hide of an earlier ShowAndHide.
+		StopAllCoroutines ();
 		this.gameObject.SetActive (true);
 		this.textMessage.text = message;
 		this.animationRotate.gameObject.SetActive (true);
