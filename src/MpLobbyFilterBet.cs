@@ -110,6 +110,8 @@ public class MpLobbyFilterBet : MonoBehaviour
         {
             PointBet= number;
         }
+
+        Save();
     }
 
     float HandleOnMoveMax(float x)
