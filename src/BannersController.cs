@@ -89,6 +89,8 @@ public class BannersController : AssignerBase
     void Show()
 	{
 		isShow = true;
+		// The lobby buttons stay off while the banner is open, so a pending re-enable is dropped.
+		timerOn = false;
 
 		Controller.DoGlobalEvent(this, new LogicEventArgs("on_lobby", "button_disable", null));
 
