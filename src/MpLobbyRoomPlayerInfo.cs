@@ -15,6 +15,8 @@ public class MpLobbyRoomPlayerInfo : MonoBehaviour
     public Color colorNormat;
     public Color colorWaitPLayer;
 
+    string avatarUrl;
+
     public bool IsReady
     {
         get { return imageReady.enabled; }
@@ -25,9 +27,11 @@ public class MpLobbyRoomPlayerInfo : MonoBehaviour
     {   
         SetAvatar(AvatarLoader.DefaultSprite);
 
+        // Only the avatar of the slot's current player is set, if an earlier download ends later.
+        avatarUrl = avatar;
         AvatarLoader.GetAvatar(avatar, delegate(Texture2D texture)
         {
-            SetAvatar(AvatarLoader.CreateSprite(texture));
+            if (avatarUrl == avatar) SetAvatar(AvatarLoader.CreateSprite(texture));
         });
 
         playerName.fontStyle = FontStyle.Normal;
@@ -38,6 +42,7 @@ public class MpLobbyRoomPlayerInfo : MonoBehaviour
     public void SetEmpty()
     {
         IsReady = false;
+        avatarUrl = null;
         SetAvatar(AvatarLoader.DefaultSprite);
 
         playerName.fontStyle = FontStyle.Italic;
