@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using Logic.Domino;
 
 /// <summary>
-/// Booster category view; items are kept only so that Destroy can clear them, so they cannot be
-/// locked from here.
+/// Booster category view; items are kept only so that Destroy can clear them; they are not locked
+/// from here.
 /// </summary>
 public class BoostersView : AssignerBase, IAssigner {
 	public GameObject scrollView;
