@@ -79,10 +79,10 @@ public class FieldBaseSleeve : MonoBehaviour {
             return fBone.Smooth.MoveTo.y + this.field.parent.MoveTo.y - this.field.positionDL.position.y < koef;
         }
         if (direct.x > 0) { // На право
-            return this.field.positionUR.position.x - fBone.Smooth.MoveTo.x + this.field.parent.MoveTo.x < koef;
+            return this.field.positionUR.position.x - fBone.Smooth.MoveTo.x - this.field.parent.MoveTo.x < koef;
         }
         if (direct.y > 0) { // Вверх
-            return this.field.positionUR.position.y - fBone.Smooth.MoveTo.y + this.field.parent.MoveTo.y < koef;
+            return this.field.positionUR.position.y - fBone.Smooth.MoveTo.y - this.field.parent.MoveTo.y < koef;
         }
         return false;
     }

@@ -132,6 +132,7 @@ namespace Tests
                 {
                     Assert.True(table.Commands < 1000, "a double can be closed");
                     table.Step();
+                    ColumnTurnsAtTheEdge(table);
                 }
 
                 // The closed double lies face down on the field, and the turn goes on.
@@ -143,10 +144,24 @@ namespace Tests
                 {
                     Assert.True(table.Commands < 1000, "a pass is offered");
                     table.Step();
+                    ColumnTurnsAtTheEdge(table);
                 }
                 Assert.Contains("state: main_block", driver.Send("tap pass"));
                 Assert.DoesNotContain(table.Look(), o => o.Name == "pass" && o.Button);
             }
+        }
+
+        /// <summary>
+        /// Four tails cross at the double: a column (up and down) through a row. The column goes on up
+        /// while the board has room, and turns only within a tile's length of the board's top edge (2.9).
+        /// </summary>
+        static void ColumnTurnsAtTheEdge(Table table)
+        {
+            List<Shown> field = table.Look().Where(o => o.A >= 0 && o.Y >= -2.7 && o.Y < 3.4).ToList();
+            if (table.State != "player_run" || field.Count == 0) return;
+            float x = field.GroupBy(o => o.X).OrderByDescending(g => g.Count()).First().Key;
+            float y = field.GroupBy(o => o.Y).OrderByDescending(g => g.Count()).First().Key;
+            if (field.Any(o => o.Y > y && o.X != x)) Assert.True(field.Where(o => o.X == x).Max(o => o.Y) > 1.9f, "the column reaches within a tile of the top edge before it turns");
         }
 
         internal static void Pick(Driver driver, string game, int players)
