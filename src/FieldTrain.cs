@@ -151,7 +151,7 @@ public class FieldTrain : MonoBehaviour {
   private void SetPosition(SmoothMovement fBone, SmoothMovement mBone) {
     // The second entry is the lane's first real tile and sits exactly at the parent origin.
     if (collection.Count == 2) {
-      mBone.MoveTo = parent.localPosition;
+      mBone.MoveTo = Vector3.zero;
       return;
     }
 
