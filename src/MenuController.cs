@@ -203,6 +203,9 @@ public class MenuController : GameComponent, IGameComponent
 
     void Hidded(bool completed)
     {
+        // Ignored if a show started during the fade-out.
+        if (!completed)
+            return;
         state = MenuState.Hide;
         IsShow = false;
         activeButton = null;
