@@ -78,11 +78,11 @@ public class ReadyController : GameComponent, IGameComponent
   }
   while(time > 0 && timerOnButton);
 
-  // Whether the timer ran out or was stopped by a press, the label loses its count; if the button
-  // is still enabled the wait counts as a press.
+  // Whether the timer ran out or was stopped by a press, the label loses its count; a timer that
+  // ran out while the button is enabled counts as a press.
   buttonText.text = text;
 
-  if (buttonContinue.Enabled)
+  if (timerOnButton && buttonContinue.Enabled)
   {
    HandleOnClickDone(this, new System.EventArgs());
   }
