@@ -151,7 +151,7 @@ public class StatisticComponent : MenuInset, IGameComponent
         for (int i = 0, length = playerItems.Length; i < length; i++)
         {
             if (fishArray[i][0] != null)
-                DestroyObject(fishArray[i][0]);
+                DestroyImmediate(fishArray[i][0]);
             for (int j = 1; j < countItems; j++)
             {
                 playerItems[i][j - 1].text = playerItems[i][j].text;
@@ -166,8 +166,8 @@ public class StatisticComponent : MenuInset, IGameComponent
                 }
             }
         }
-        // Destroyed fish compare equal to null in Unity, so they are removed from the list here
-        // before SetRender touches them.
+        // The fish are destroyed at once and so compare equal to null in Unity; they are removed from
+        // the list here before SetRender touches them.
         for (int i = 0; i < fishesCollection.Count; )
         {
             if (fishesCollection[i] == null)
