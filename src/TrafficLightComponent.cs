@@ -56,7 +56,7 @@ public class TrafficLightComponent : GameComponent
     public override void Hide(params object[] args)
     {
         base.Hide(args);
-        spriteA.color = spriteB.color = alpha_0;
+        spriteA.color = spriteB.color = pointer.color = alpha_0;
         if (soundBell.audio.isPlaying) soundBell.audio.Stop();
     }
 
@@ -98,12 +98,13 @@ public class TrafficLightComponent : GameComponent
     IEnumerator SetAlpha(tk2dSprite s, Color from, Color to, float time)
     {
         float counterTime = 0;
-        // Stops early when hidden, but always snaps to the target colour at the end.
+        // Stops early when hidden; only a light still shown snaps to the target colour at the end.
         while (IsShow && (counterTime += Time.deltaTime) < time)
         {
             s.color = Color.Lerp(from, to, counterTime / time);
             yield return null;
         }
-        s.color = to;
+        if (IsShow)
+            s.color = to;
     }
 }
