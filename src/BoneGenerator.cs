@@ -145,6 +145,8 @@ public class BoneGenerator : GameComponent, IGameComponent {
         } else if (Bone.CountValuesBone > 7) {
             this.changeColor = true;
             nameSpritePoint = "Domino-white point";
+        } else {
+            this.changeColor = false;
         }
         // Clears any earlier tint when colouring is off, since pooled dots keep their colour.
         if (!this.changeColor) {
