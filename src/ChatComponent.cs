@@ -21,6 +21,7 @@ public class ChatComponent : MenuInset, IGameComponent
 
     public override void Show(params object[] args)
     {
+        IsShow = true;
         imageNewMessage.SetActive(false);
         uiComponent.Show();
     }
@@ -46,6 +47,7 @@ public class ChatComponent : MenuInset, IGameComponent
 
     public override void Hide(params object[] args)
     {
+        IsShow = false;
         imageNewMessage.SetActive(false);
         uiComponent.Hide();
     }
