@@ -50,8 +50,8 @@ public class FieldTrainScrollView : MonoBehaviour {
   }
 
   private IEnumerator FingerHold() {
-    float x = fieldTrain.parent.localPosition.x - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
-    float delta = x;
+    float delta = fieldTrain.parent.localPosition.x - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+    float x = fieldTrain.parent.localPosition.x;
 
     float pL = transform.position.x;
     float fbL = fieldTrain.Collection[1].Node.position.x - fieldTrain.parent.localPosition.x;
@@ -69,9 +69,9 @@ public class FieldTrainScrollView : MonoBehaviour {
 
       fieldTrain.parent.localPosition = Vector3.right * xMouse;
 
-      x = xMouse;
-      // x was just set to xMouse, so speedMove is always 0 and the return starts with speed 0.
+      // The release speed is the last frame's move.
       speedMove = xMouse - x;
+      x = xMouse;
 
       yield return null;
     }
