@@ -61,7 +61,7 @@ public class AvatarPlayer : MonoBehaviour
 		image.transform.localScale = new Vector3(
 			scale.x * sizeDefault.x / size.x,
 			scale.y * sizeDefault.y / size.y,
-			sizeDefault.z);
+			scale.z);
 	}
 
 	public void NotConnect()
@@ -92,11 +92,10 @@ public class AvatarPlayer : MonoBehaviour
 	
 	public void Timer(float time)
 	{
-		// Only rivals show a countdown; entering Timer skips SetState, so the old state's visuals
-		// are not cleared first.
+		// Only rivals show a countdown.
 		if (avatarRival && state != State.Timer)
 		{
-			state = State.Timer;
+			SetState(State.Timer);
 			image.color = colorInactive;
 			spriteTimer.renderer.enabled = true;
 			textTimer.renderer.enabled = true;

@@ -210,6 +210,6 @@ public class GameOverTable : MonoBehaviour
         var scale = image.transform.localScale;
         // Scale is multiplied by default/current size so a picture of any pixel size fills the
         // same box; a zero-sized sprite would divide by zero.
-        image.transform.localScale = new Vector3(scale.x * sizeDefault.x / size.x, scale.y * sizeDefault.y / size.y, sizeDefault.z);
+        image.transform.localScale = new Vector3(scale.x * sizeDefault.x / size.x, scale.y * sizeDefault.y / size.y, scale.z);
     }
 }
