@@ -281,7 +281,7 @@ public class PlayerController : PlayerBaseComponent, IGameComponent
 
     // Puts bones in place at once with no animation, to rebuild a hand that already existed.
     CollectionPush(boneCollection[i], uBone);
-    uBone.Node.rotation = positionA.localRotation;
+    uBone.Node.localRotation = positionA.localRotation;
     uBone.Node.localScale = localScale;
     uBone.Node.localPosition = positionBones[i];
 
