@@ -47,8 +47,7 @@ public class CurtainController : GameComponent, IGameComponent
 	}
 
 	/// <summary>
-	/// A timeout of zero or less sets the color at once and never runs the callback, so no OnResult
-	/// is raised.
+	/// A timeout of zero or less sets the color and runs the callback at once.
 	/// </summary>
 	void SetAlpha (SpriteRenderer sprite, float alpha, float timeout, Action callback)
 	{
@@ -57,6 +56,7 @@ public class CurtainController : GameComponent, IGameComponent
 			StartCoroutine (SetAlphaCour (sprite, sprite.color, B, timeout, callback));
 		} else {
 			sprite.color = B;
+			callback ();
 		}
 	}
 	
