@@ -27,6 +27,7 @@ public class ConverterTextMesh : GameComponent,IGameComponent
 		if(args.Length > 0) {
 			meshPoints.text = args[0].ToString();
 		}
+		StopAllCoroutines();
 		StartCoroutine(Play(meshPoints, meshPoints.transform));
 	}
 	

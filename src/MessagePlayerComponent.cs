@@ -50,6 +50,7 @@ public class MessagePlayerComponent : GameComponent, IGameComponent
     /// </summary>
     public override void Hide(params object[] args)
     {
+        StopCoroutine("Hiding");
         isHidding = false;
         mesh.renderer.enabled = false;
         sprite.renderer.enabled = false;

@@ -44,7 +44,8 @@ public class MessageSimpleUIComponent : SmoothAppearanceUIComponent, IGameCompon
 	public override void Hide (params object[] args)
 	{
 		SetButtonEnable (false);
-		StartCoroutine (Hidding (Hidded));
+		if (this.gameObject.activeInHierarchy)
+			StartCoroutine (Hidding (Hidded));
 	}
 	
 	void Hidded(bool completion) {
