@@ -47,7 +47,7 @@ public class PhotonController : GameComponent, IGameComponent
       // one ping loop.
       StopCoroutine("PingSender");
       StartCoroutine("PingSender");
-      pingReques = pingResponse = 0;
+      pingRequest = pingResponse = 0;
   }
 
   public override void  Do(params object[] args)
@@ -160,7 +160,7 @@ public class PhotonController : GameComponent, IGameComponent
           case "skip":
               return string.Format("13|{0}", indexRequest);
           case "balance":
-              return string.Format("130");
+              return "130";
           default:
               throw new ArgumentException("Unknown command: " + Utils.ToString(args));
       }
@@ -258,7 +258,7 @@ public class PhotonController : GameComponent, IGameComponent
       get { return (state == PhotonStateWork.Game) && (client.State == Client.PhotonState.Connected); }
   }
 
-  int pingReques = 0;
+  int pingRequest = 0;
   int pingResponse = 0;
 
   readonly int MaxPongDrop = 3;
@@ -270,7 +270,7 @@ public class PhotonController : GameComponent, IGameComponent
           if (IsSendPing)
           {
               client.OpCustom("112");
-              pingReques++;
+              pingRequest++;
 
               yield return new WaitForSeconds(pingInterval);
 
@@ -278,17 +278,17 @@ public class PhotonController : GameComponent, IGameComponent
               {
                   // Three unanswered pings (about nine seconds at a three-second interval) force a
                   // disconnect, which reconnects in Game state.
-                  if (pingReques - pingResponse >= MaxPongDrop)
+                  if (pingRequest - pingResponse >= MaxPongDrop)
                   {
                       client.Disconnect();
 
                       // Counters are equalized so the drop is not repeated while reconnecting.
-                      pingResponse = pingReques;//skip queue
+                      pingResponse = pingRequest;//skip queue
                   }
               }
               else
               {
-                  pingResponse = pingReques;
+                  pingResponse = pingRequest;
               }
           }
           
@@ -331,7 +331,7 @@ public class PhotonController : GameComponent, IGameComponent
   void OnResponse(string response)
   {
       // Any response counts as a pong.
-      pingResponse = pingReques;
+      pingResponse = pingRequest;
 
       if (response == "ping")
       {
@@ -360,8 +360,8 @@ public class PhotonController : GameComponent, IGameComponent
           // indexRequest to 7, any other status advances it by one.
           if (response[3] == '0')
           {
-              var ss = response.Split('|');
-              indexRequest = int.Parse(ss[2]);
+              var fields = response.Split('|');
+              indexRequest = int.Parse(fields[2]);
           }
           else
           {
