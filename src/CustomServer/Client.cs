@@ -94,8 +94,7 @@ namespace CustomServer
             // and the rest a string array at key 202. Empty fields are dropped by the split, so
             // positions shift if a field is blank.
             var splitArgs = GetSplitArgs(args);
-            var customParams = new Dictionary<byte, object>();
-            customParams = GetCustomParams(splitArgs);
+            var customParams = GetCustomParams(splitArgs);
 
             // Code 1 is kept whole so CreateRoom can read its fields after the reconnect; it still
             // falls through to the generic send below.
@@ -191,7 +190,6 @@ namespace CustomServer
         private void OnCustomOperation(OperationResponse operationResponse)
         {
             // Indexes into Parameters without checks; a response lacking key 201 or 202 throws.
-            var code = (short) operationResponse.Parameters[201];
             var args = GetResponseArgs(operationResponse.Parameters);
             OnDataReceived(args);
         }
@@ -249,10 +247,10 @@ namespace CustomServer
             op[255] = roomId;
             
             var subList = new System.Collections.Hashtable();
-            string[] subdlist=(string[])param[202];
+            string[] fields=(string[])param[202];
             // Expects at least six fields after code 1: index 2 is the byte under key 255, 3 the
             // bet, 4 and 5 the args. Fewer fields throw IndexOutOfRangeException.
-            string[] args = new string[] {(subdlist[4]),(subdlist[5])};
+            string[] args = new string[] {(fields[4]),(fields[5])};
             subList.Add("args", args);
             subList.Add("bet", ((string[]) param[202])[3]);
             subList.Add("logicId", 6);
@@ -273,8 +271,8 @@ namespace CustomServer
 
         private List<string> GetSplitArgs(string args)
         {
-            char[] sepapateRule = {'|'};
-            return new List<string>(args.Split(sepapateRule, StringSplitOptions.RemoveEmptyEntries));
+            char[] separators = {'|'};
+            return new List<string>(args.Split(separators, StringSplitOptions.RemoveEmptyEntries));
         }
 
         private Dictionary<byte, object> GetCustomParams(List<string> args)
@@ -294,15 +292,15 @@ namespace CustomServer
         {
             var code = (short) parameters[201];
             var args = (string[]) parameters[202];
-            var rezult = string.Format("{0}|", code.ToString());
+            var result = string.Format("{0}|", code.ToString());
             foreach (string item in args)
             {
-                rezult += string.Format("{0}|", item);
+                result += string.Format("{0}|", item);
             }
             
-            rezult = rezult.Substring(0, rezult.Length - 1);
+            result = result.Substring(0, result.Length - 1);
             
-            return rezult;
+            return result;
         }
 
         private void SetState(PhotonState state)
