@@ -180,15 +180,15 @@ public class SocialAuthController : GameComponent
         });
     }
 
-    void HandleFbAuthStateChanged(object sender, string e)
+    void HandleFbAuthStateChanged(object sender, string message)
     {
         // FbApi messages are '|'-separated as kind|status|fields. For get_user_data with ok the
-        // fields are id|first|last|avatar URL, so "get_user_data|ok|42|Ann|Lee|url" gives t[2] =
+        // fields are id|first|last|avatar URL, so "get_user_data|ok|42|Ann|Lee|url" gives fields[2] =
         // "42".
-        string[] t = e.Split(new char[] { '|' });
+        string[] fields = message.Split(new char[] { '|' });
 
 
-        switch (t[0])
+        switch (fields[0])
         {
             case "auth":
 
@@ -196,7 +196,7 @@ public class SocialAuthController : GameComponent
                 // is raised.
                 if (FB.IsLoggedIn)
                 {
-                    if (t[1] == "ok")
+                    if (fields[1] == "ok")
                     {
                         Debug.LogError("FB AUTH OK");
                         fbapi.GetUserData();
@@ -209,15 +209,15 @@ public class SocialAuthController : GameComponent
                 }
                 break;
             case "get_user_data":
-                if (t[1] == "ok")
+                if (fields[1] == "ok")
                 {
-                    Debug.LogError("FB >> id = " + t[2] + " first name = " + t[3] + " last name = " + t[4]);
-                    friendsName += "FB >> id = " + t[2] + " first name = " + t[3] + " last name = " + t[4];
+                    Debug.LogError("FB >> id = " + fields[2] + " first name = " + fields[3] + " last name = " + fields[4]);
+                    friendsName += "FB >> id = " + fields[2] + " first name = " + fields[3] + " last name = " + fields[4];
                     // Cached as id|first|last|avatar, in the same order as the incoming message.
-                    PlayerPrefs.SetString("fb_user_info", t[2] + "|" + t[3] + "|" + t[4] + "|" + t[5]);
+                    PlayerPrefs.SetString("fb_user_info", fields[2] + "|" + fields[3] + "|" + fields[4] + "|" + fields[5]);
                     PlayerPrefs.Save();
 
-                    SetAuthData(t[2], string.Format("{0} {1}", t[3], t[4]), AuthType.FB, t[5]);
+                    SetAuthData(fields[2], string.Format("{0} {1}", fields[3], fields[4]), AuthType.FB, fields[5]);
                     OnResult(this, new LogicEventArgs("end_auth_ok"));
                 }
                 else
@@ -239,27 +239,26 @@ public class SocialAuthController : GameComponent
         // Asks for photo_200 besides the default id and names, with the API version fixed at 5.33.
         vks = vkState.getData;
         vkDataOk = false;
-        string q = "users.get?user_id=" + VkApi.currentToken.user_id + "&fields=photo_200&v=5.33&access_token=" + VkApi.currentToken.access_token;
-        vkapi.Call(q, HandleVkResponseRecieved, VkApiMethods.users_get);
+        string query = "users.get?user_id=" + VkApi.currentToken.user_id + "&fields=photo_200&v=5.33&access_token=" + VkApi.currentToken.access_token;
+        vkapi.Call(query, HandleVkResponseRecieved, VkApiMethods.users_get);
     }
 
-    void HandleVkResponseRecieved(VkResponseRaw arg1, object[] arg2)
+    void HandleVkResponseRecieved(VkResponseRaw response, object[] args)
     {
-        Debug.Log(arg2[0]);
-        Debug.Log(arg1.text);
+        Debug.Log(args[0]);
+        Debug.Log(response.text);
 
         // Only a users_get reply that has text and no error is parsed; any other reply is reported
         // as end_data_fail.
-        if (((int)arg2[0]) == (int)VkApiMethods.users_get && (arg1.text != null) && (arg1.ei == null))
+        if (((int)args[0]) == (int)VkApiMethods.users_get && (response.text != null) && (response.ei == null))
         {
-            Dictionary<string, object> raw = Facebook.MiniJSON.Json.Deserialize(arg1.text) as Dictionary<string, object>;
+            Dictionary<string, object> raw = Facebook.MiniJSON.Json.Deserialize(response.text) as Dictionary<string, object>;
             friendsName += raw["response"];
 
             // The first entry of the response array is taken as the signed-in user.
-            List<System.Object> lst = (List<object>)raw["response"];
-            friendsName += lst[0];
-            Dictionary<string, object> firstPersonInfo = new Dictionary<string, object>();
-            firstPersonInfo = lst[0] as Dictionary<string, object>;
+            List<System.Object> users = (List<object>)raw["response"];
+            friendsName += users[0];
+            Dictionary<string, object> firstPersonInfo = users[0] as Dictionary<string, object>;
             // The avatar stays empty when the profile has no photo_200.
             string photoUrl = string.Empty;
 
