@@ -44,28 +44,28 @@ public class BadInternetComponent : GameComponent, IGameComponent
 
 	public void SetBackground (bool enable)
 	{
-		Color B = enable ? showColor : hideColor;
-		StartCoroutine (SetAlphaBackground (background, background.color, B, 0.5f));
+		Color target = enable ? showColor : hideColor;
+		StartCoroutine (SetAlphaBackground (background, background.color, target, 0.5f));
 	}
 
-	IEnumerator SetAlphaBackground (SpriteRenderer sprite, Color A, Color B, float timeout)
+	IEnumerator SetAlphaBackground (SpriteRenderer sprite, Color from, Color to, float timeout)
 	{
 		// Each fade takes a new id, so a later fade stops an earlier one and the stale fade never
 		// writes its final color.
 		int id = ++idBackground;
 		float counterTime = 0f;
-		float r = 0.0f;
+		float progress = 0.0f;
 		while (id == idBackground) {
 			counterTime += Time.deltaTime;
-			r = counterTime / timeout;
-			if (r >= 1f) {
+			progress = counterTime / timeout;
+			if (progress >= 1f) {
 				break;
 			}
-			sprite.color = Color.Lerp (A, B, r);
+			sprite.color = Color.Lerp (from, to, progress);
             yield return null;
         }
 		if (id == idBackground) {
-			sprite.color =  B;
+			sprite.color =  to;
 		}
 	}
 }
