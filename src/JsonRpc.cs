@@ -368,9 +368,9 @@ public class AFJsonRpc : MonoBehaviour
                 System.Net.WebResponse response = request.EndGetResponse(result);
 
                 UnityEngine.Debug.Log ("OK!");
-                using (StreamReader streamReader1 = new StreamReader(response.GetResponseStream()))
+                using (StreamReader streamReader = new StreamReader(response.GetResponseStream()))
                 {
-                    string resultString = streamReader1.ReadToEnd();
+                    string resultString = streamReader.ReadToEnd();
                     UnityEngine.Debug.Log(resultString);
                     responseResult = resultString;
                 }
