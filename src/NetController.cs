@@ -19,7 +19,7 @@ public class NetController : GameComponent, IGameComponent
         OnResult(this, new LogicEventArgs("response_http_error", statusCode, error));
     }
 
-    public void Init(params object[] p)
+    public void Init(params object[] args)
     {
         // The name, account id and avatar URL are written as JSON strings, so quotes in them stay
         // inside their values.
