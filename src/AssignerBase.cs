@@ -24,11 +24,11 @@ public class AssignerBase: MonoBehaviour, IAssigner
 	{
 		// Components are gathered in Awake so that Start can subscribe to all of them. Components
 		// added later are not seen.
-		Component[] cmps = GetComponents(typeof(IGameComponent));
-		gameComponents = new IGameComponent[cmps.Length];
+		Component[] components = GetComponents(typeof(IGameComponent));
+		gameComponents = new IGameComponent[components.Length];
 		for (int i = 0;i<gameComponents.Length;i++)
 		{
-			gameComponents[i] = cmps[i] as IGameComponent;
+			gameComponents[i] = components[i] as IGameComponent;
 		}
 	}
 
@@ -144,16 +144,16 @@ public class AssignerBase: MonoBehaviour, IAssigner
     /// </summary>
     void CallMethod(IGameComponent gc, MethodInfo mi, object[] input)
     {
-        ParameterInfo[] mps = mi.GetParameters();
-        bool ParamArrayFinal = false;
-        if (mps.Length > 0)
-            ParamArrayFinal = mps[mps.Length - 1].GetCustomAttributes(typeof(System.ParamArrayAttribute), false).Length > 0;
+        ParameterInfo[] parameters = mi.GetParameters();
+        bool lastIsParamArray = false;
+        if (parameters.Length > 0)
+            lastIsParamArray = parameters[parameters.Length - 1].GetCustomAttributes(typeof(System.ParamArrayAttribute), false).Length > 0;
 
-        if (ParamArrayFinal)
+        if (lastIsParamArray)
         {
             // Find the number of normal and parameter-array arguments
-            int normalArgumentCount = mps.Length - 1;
-            object[] paramArray = new object[mps.Length];
+            int normalArgumentCount = parameters.Length - 1;
+            object[] paramArray = new object[parameters.Length];
 
             for (int i = 0; i < normalArgumentCount; i++)
             {
@@ -161,7 +161,7 @@ public class AssignerBase: MonoBehaviour, IAssigner
             }
 
             // Find the type of the parameter-array items
-            Type itemType = mps[normalArgumentCount].ParameterType.GetElementType();
+            Type itemType = parameters[normalArgumentCount].ParameterType.GetElementType();
 
             // Create the parameter-array and fill it with the extra arguments.
             Array itemArray = Array.CreateInstance(itemType, input.Length - normalArgumentCount);
