@@ -99,28 +99,28 @@ public class AnchorPosition : MonoBehaviour
 
 	void RestorePosition ()
 	{
-		Vector3 ret = node.position;
+		Vector3 position = node.position;
 		
 		switch (anchorVertical) {
 		case AnchorVertical.Top:
 			// anchor holds the distance inward from the edge. Center axes keep their current
 			// coordinate.
-			ret.y = screenSize.y - anchor.y;
+			position.y = screenSize.y - anchor.y;
 			break;
 		case AnchorVertical.Bottom:
-			ret.y = -screenSize.y + anchor.y;
+			position.y = -screenSize.y + anchor.y;
 			break;
 		}
 		
 		switch (anchorHorizontal) {
 		case AnchorHorizontal.Left:
-			ret.x = -screenSize.x + anchor.x;
+			position.x = -screenSize.x + anchor.x;
 			break;
 		case AnchorHorizontal.Right:
-			ret.x = screenSize.x - anchor.x;
+			position.x = screenSize.x - anchor.x;
 			break;
 		}
-		node.position = ret;
+		node.position = position;
 	}
 
 	Vector3 GetVectorAnchor (Vector3 position)

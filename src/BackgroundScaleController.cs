@@ -82,8 +82,8 @@ public class BackgroundScaleController : MonoBehaviour
 			sprite.transform.localScale = spriteScale = Vector3.one;
 		}
 
-		Vector3 divine = sprite.bounds.size;
-		spriteScale = new Vector3 (screenSize.x / (divine.x / spriteScale.x), screenSize.y / (divine.y / spriteScale.y), 1.0f);
+		Vector3 boundsSize = sprite.bounds.size;
+		spriteScale = new Vector3 (screenSize.x / (boundsSize.x / spriteScale.x), screenSize.y / (boundsSize.y / spriteScale.y), 1.0f);
 		// On screens narrower than 16:9, width takes the height scale to keep the aspect ratio and
 		// crop the sides.
 		if (screenSize.x / screenSize.y < (16.0f / 9.0f)) {
