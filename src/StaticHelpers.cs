@@ -35,24 +35,23 @@ public static class StaticHelpers
 	
 	public static string ToBase64(this string str)
 	{
-		string s = str;
-		Debug.LogError(s);
+		Debug.LogError(str);
 		// Only the first 40 characters are encoded.
-		s = s.Length > 40 ? s.Substring(0, 40) : s;
+		str = str.Length > 40 ? str.Substring(0, 40) : str;
 
 		// Takes the raw UTF-16 bytes, 2 per char; for example, 40 chars become 80 bytes and 108
 		// Base64 characters. FromBase64 reverses this.
-		byte[] texbuffer = new byte[s.Length * sizeof(char)];
-		System.Buffer.BlockCopy(s.ToCharArray(), 0, texbuffer, 0, texbuffer.Length);
-		return Convert.ToBase64String(texbuffer);
+		byte[] bytes = new byte[str.Length * sizeof(char)];
+		System.Buffer.BlockCopy(str.ToCharArray(), 0, bytes, 0, bytes.Length);
+		return Convert.ToBase64String(bytes);
 	}
 	
 	public static string FromBase64(this string str)
 	{
-		byte[] texbyte = Convert.FromBase64String(str);
-		char[] texchr  = new char[texbyte.Length / sizeof(char)];
-		System.Buffer.BlockCopy(texbyte, 0, texchr, 0, texbyte.Length);
-		return new string(texchr);
+		byte[] bytes = Convert.FromBase64String(str);
+		char[] chars  = new char[bytes.Length / sizeof(char)];
+		System.Buffer.BlockCopy(bytes, 0, chars, 0, bytes.Length);
+		return new string(chars);
 	}
 
 	public static bool SendResponse = false;
