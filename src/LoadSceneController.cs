@@ -24,11 +24,11 @@ public class LoadSceneController : MonoBehaviour
         DontDestroyOnLoad(gameObject);
 
         // Keeps the loading screen up for at least 3 seconds, even if the scene loads sooner.
-        float deltaTime = Time.time + 3;
+        float endTime = Time.time + 3;
         curtain.enabled = false;
 
-        var async = Application.LoadLevelAsync("Domino");
-        while (deltaTime > Time.time)
+        Application.LoadLevelAsync("Domino");
+        while (endTime > Time.time)
         {
             yield return null;
         }
@@ -42,7 +42,7 @@ public class LoadSceneController : MonoBehaviour
         // The fade to black only runs when not entering a game directly.
         if (!EnvironmentDomino.SelectEnterInGame)
         {
-            yield return StartCoroutine(ShowCurtain(0.4f));
+            yield return StartCoroutine(ShowCurtain(ViewSetting.TimeShowCurtainFast));
         }
 
         Destroy(gameObject);
