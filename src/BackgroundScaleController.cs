@@ -86,7 +86,7 @@ public class BackgroundScaleController : MonoBehaviour
 		spriteScale = new Vector3 (screenSize.x / (boundsSize.x / spriteScale.x), screenSize.y / (boundsSize.y / spriteScale.y), 1.0f);
 		// On screens narrower than 16:9, width takes the height scale to keep the aspect ratio and
 		// crop the sides.
-		if (screenSize.x / screenSize.y < (16.0f / 9.0f)) {
+		if (screenSize.x / screenSize.y < ViewSetting.MinAspectRatio) {
 			spriteScale.x = spriteScale.y;
 		}
 		

@@ -32,10 +32,10 @@ public class CameraWidthCorrection : MonoBehaviour
         {
             width = Screen.width;
             height = Screen.height;
-            float aspect= ((float)width / (float)height);
-            if (aspect < 1.7777778f)
+            float aspect= ((float)width / height);
+            if (aspect < ViewSetting.MinAspectRatio)
             {
-                cameraCorrect.orthographicSize = defaultSize * (1.7777778f/aspect);
+                cameraCorrect.orthographicSize = defaultSize * (ViewSetting.MinAspectRatio/aspect);
             }
             else
             {
