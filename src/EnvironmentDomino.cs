@@ -59,9 +59,9 @@ public static class EnvironmentDomino
     public static class Analitic
 	{
 		private static GoogleAnalyticsV3 googleAnalyticsV3;
-		public static void Init(GoogleAnalyticsV3 gAnalitics)
+		public static void Init(GoogleAnalyticsV3 tracker)
 		{
-			googleAnalyticsV3 = gAnalitics;
+			googleAnalyticsV3 = tracker;
 		}
 		public static void LogScreen(string title)
 		{

@@ -43,7 +43,7 @@ public class MainSettings : MonoBehaviour
 	/// <value><c>true</c> if music in the menu is playing; otherwise, <c>false</c>.</value>
 	public static bool Music
 	{
-		get { return PlayerPrefs.GetInt("music_settings", 1) == 1 ? true : false; }
+		get { return PlayerPrefs.GetInt("music_settings", 1) == 1; }
 		set { PlayerPrefs.SetInt("music_settings", value ? 1 : 0); }
 	}
 
