@@ -32,7 +32,7 @@ public class BoneGenerator : GameComponent, IGameComponent {
     private Queue<BoneUnity> unusedBones;
     private Point[] points;
     private float deltaShift;
-    private string prefixNemeBone;
+    private string boneType;
     private string nameOpenDomino;
     private string nameCloseDomino;
     private bool changeColor;
@@ -50,8 +50,8 @@ public class BoneGenerator : GameComponent, IGameComponent {
     /// </summary>
     public void Refresh() {
         string bone = MainSettings.BoneType;
-        if (this.prefixNemeBone != bone) {
-            this.prefixNemeBone = bone;
+        if (this.boneType != bone) {
+            this.boneType = bone;
             this.SetSpriteBackDomino(bone);
         }
     }
@@ -65,7 +65,7 @@ public class BoneGenerator : GameComponent, IGameComponent {
         // Re-picks the dot sprite when the number of values per side has changed, since sides with
         // more than seven values switch to coloured white dots.
         if (this.countValuePoint != Bone.CountValuesBone) {
-            this.SetSpritePointDomino(this.prefixNemeBone);
+            this.SetSpritePointDomino(this.boneType);
             this.countValuePoint = Bone.CountValuesBone;
         }
 
@@ -255,12 +255,12 @@ public class BoneGenerator : GameComponent, IGameComponent {
         collection.Clear();
     }
     private void CreateSide(Vector3 center, int value, BoneUnity boneUnity) {
-        int num = value - value % 2;
+        int evenValue = value - value % 2;
         Transform nodeTemp = boneUnity.Node;
 
         // Odd values start at the centre dot, even ones skip it: 5 uses entries 0 to 4, 4 uses 1
         // to 4, 0 draws nothing. Values above 8 would run past the nine entries.
-        for (int i = (value == num ? 1 : 0); i <= num; ++i) {
+        for (int i = (value == evenValue ? 1 : 0); i <= evenValue; ++i) {
             BonePoint tempPoint = this.GetFreePoint();
 
             if (this.changeColor) {
