@@ -122,9 +122,9 @@ public class ChatController : MenuInset, IGameComponent
         }
     }
 
-    public void ReceivedMessage(string sender, string message, bool index)
+    public void ReceivedMessage(string sender, string message, bool isMine)
     {
-        var item = index ? itemMy : itemOponent;
+        var item = isMine ? itemMy : itemOponent;
         // The template bubble is cloned beside itself with its scale; the template chooses the
         // right or left style.
         ChatUIItem newItem = Instantiate(item) as ChatUIItem;

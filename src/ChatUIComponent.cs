@@ -97,9 +97,9 @@ public class ChatUIComponent : GameComponent, IGameComponent
         OnClickButton("escape");
     }
 
-    public void ReceivedMessage(string sender, string message, bool index)
+    public void ReceivedMessage(string sender, string message, bool isMine)
     {
-        var item = index ? itemMy : itemOponent;
+        var item = isMine ? itemMy : itemOponent;
         ChatUIItem newItem = UnityEngine.Object.Instantiate(item) as ChatUIItem;
         newItem.gameObject.SetActive(true);
         newItem.transform.SetParent(item.transform.parent);
