@@ -15,13 +15,13 @@ public class CurtainAssigner : AssignerBase {
                 DoMethod("HideFast");
 				break;
 			case "on_curtain_back":
-				CallMetthod("SetBackground",args.Args);
+				CallMethod("SetBackground",args.Args);
 				break;
 			case "on_curtain_fore":
-				CallMetthod("SetForeground",args.Args);
+				CallMethod("SetForeground",args.Args);
 				break;
 			case "on_curtain_field":
-                CallMetthod("SetField", args.Args);
+                CallMethod("SetField", args.Args);
 				break;
 		}
 	}
@@ -29,11 +29,11 @@ public class CurtainAssigner : AssignerBase {
 		SendActiveLogic(args.EventName);
 	}
 
-	void CallMetthod(string namemathod,object[] args)
+	void CallMethod(string methodName,object[] args)
 	{
 		// args must hold at least two items. The optional third item names the target component,
 		// and string.Empty is passed when it is absent.
-		object compname = (args.Length>2)? args[2] : string.Empty;
-        DoMethod(namemathod, args[0], args[1], compname); 
+		object componentName = (args.Length>2)? args[2] : string.Empty;
+        DoMethod(methodName, args[0], args[1], componentName); 
 	}
 }

@@ -51,11 +51,11 @@ public class CurtainController : GameComponent, IGameComponent
 	/// </summary>
 	void SetAlpha (SpriteRenderer sprite, float alpha, float timeout, Action callback)
 	{
-		Color B = new Color(1,1,1,alpha);
+		Color target = new Color(1,1,1,alpha);
 		if (timeout > 0f) {
-			StartCoroutine (SetAlphaCour (sprite, sprite.color, B, timeout, callback));
+			StartCoroutine (SetAlphaCour (sprite, sprite.color, target, timeout, callback));
 		} else {
-			sprite.color = B;
+			sprite.color = target;
 			callback ();
 		}
 	}
