@@ -25,7 +25,7 @@ public class FieldBaseSleeve : MonoBehaviour {
 
     protected void SetPosition(BoneUnity fBone, BoneUnity mBone) {
         // A normal tile joining lengthwise advances by the mean of width and height.
-        float koef = (this.size.x + this.size.y) * 0.5f;
+        float step = (this.size.x + this.size.y) * 0.5f;
         if (this.CheckLimitExceded(fBone)) {
             // At a turn the new tile is shifted half a width further along the old direction so it
             // meets the corner.
@@ -37,23 +37,23 @@ public class FieldBaseSleeve : MonoBehaviour {
             // A double at the corner is crosswise, so the tile steps by the height without extra
             // shift.
             if (fBone.Bone.IsDouble) {
-                koef = this.size.y;
+                step = this.size.y;
                 shiftTotal = Vector3.zero;
             }
 
             if (mBone.Bone.IsDouble) {
-                koef = this.size.x;
+                step = this.size.x;
             }
 
-            mBone.Smooth.MoveTo = fBone.Smooth.MoveTo + this.direction[this.numberRotation] * koef * this.field.scale + shiftTotal;
+            mBone.Smooth.MoveTo = fBone.Smooth.MoveTo + this.direction[this.numberRotation] * step * this.field.scale + shiftTotal;
         } else {
             // Same-kind tiles (both doubles or both not) step a full height, as does a tile after
             // the root of a vertical chain.
             if (fBone.Bone.IsDouble == mBone.Bone.IsDouble || this.verticalSleeve && fBone.Bone == this.collection[0].Bone) {
-                koef = this.size.y;
+                step = this.size.y;
             }
 
-            mBone.Smooth.MoveTo = fBone.Smooth.MoveTo + this.direction[this.numberRotation] * koef * this.field.scale;
+            mBone.Smooth.MoveTo = fBone.Smooth.MoveTo + this.direction[this.numberRotation] * step * this.field.scale;
         }
 
         // Angle is the tile's own turn plus a quarter for each direction change.
@@ -67,22 +67,21 @@ public class FieldBaseSleeve : MonoBehaviour {
     /// direction.
     /// </summary>
     protected bool CheckLimitExceded(BoneUnity fBone) {
-        float koef = this.field.scale * (this.size.x + this.size.y) * 0.5f;
-        koef = this.field.scale * this.size.y;
+        float margin = this.field.scale * this.size.y;
 
         Vector3 direct = this.direction[this.numberRotation];
 
         if (direct.x < 0) { // На лево
-            return fBone.Smooth.MoveTo.x + this.field.parent.MoveTo.x - this.field.positionDL.position.x < koef;
+            return fBone.Smooth.MoveTo.x + this.field.parent.MoveTo.x - this.field.positionDL.position.x < margin;
         }
         if (direct.y < 0) { // Вниз
-            return fBone.Smooth.MoveTo.y + this.field.parent.MoveTo.y - this.field.positionDL.position.y < koef;
+            return fBone.Smooth.MoveTo.y + this.field.parent.MoveTo.y - this.field.positionDL.position.y < margin;
         }
         if (direct.x > 0) { // На право
-            return this.field.positionUR.position.x - fBone.Smooth.MoveTo.x - this.field.parent.MoveTo.x < koef;
+            return this.field.positionUR.position.x - fBone.Smooth.MoveTo.x - this.field.parent.MoveTo.x < margin;
         }
         if (direct.y > 0) { // Вверх
-            return this.field.positionUR.position.y - fBone.Smooth.MoveTo.y - this.field.parent.MoveTo.y < koef;
+            return this.field.positionUR.position.y - fBone.Smooth.MoveTo.y - this.field.parent.MoveTo.y < margin;
         }
         return false;
     }
