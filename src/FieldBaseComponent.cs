@@ -60,13 +60,13 @@ public class FieldBaseComponent : GameComponent, IGameComponent {
     /// Replays a saved game by laying each action with its matching tile at zero speed; both lists
     /// must be the same length.
     /// </summary>
-    protected void Recovery(List<PlayerAction> listA, List<BoneUnity> listB) {
-        if (listA.Count != listB.Count) {
-            throw new Exception(String.Format("Incorrect arguments! Actions: {0}; bones: {1}", listA.Count, listB.Count));
+    protected void Recovery(List<PlayerAction> actions, List<BoneUnity> bones) {
+        if (actions.Count != bones.Count) {
+            throw new Exception(String.Format("Incorrect arguments! Actions: {0}; bones: {1}", actions.Count, bones.Count));
         }
 
-        for (int i = 0; i < listA.Count; i++) {
-            this.Add(listA[i], listB[i], 0);
+        for (int i = 0; i < actions.Count; i++) {
+            this.Add(actions[i], bones[i], 0);
         }
     }
 

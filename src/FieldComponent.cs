@@ -263,19 +263,19 @@ public class FieldComponent : FieldBaseComponent, IGameComponent, IFieldComponen
     /// </summary>
     protected void Align(float speed) {
         if (this.collection.Count > 0) {
-            Vector2 minMax = this.collection[0].Smooth.MoveTo;
-            Vector2 maxMax = this.collection[0].Smooth.MoveTo;
+            Vector2 min = this.collection[0].Smooth.MoveTo;
+            Vector2 max = this.collection[0].Smooth.MoveTo;
 
             for (int i = 1; i < this.collection.Count; i++) {
-                Vector3 temp = this.collection[i].Smooth.MoveTo;
+                Vector3 target = this.collection[i].Smooth.MoveTo;
 
-                if (temp.x < minMax.x) { minMax.x = temp.x; }
-                if (temp.y < minMax.y) { minMax.y = temp.y; }
-                if (temp.x > maxMax.x) { maxMax.x = temp.x; }
-                if (temp.y > maxMax.y) { maxMax.y = temp.y; }
+                if (target.x < min.x) { min.x = target.x; }
+                if (target.y < min.y) { min.y = target.y; }
+                if (target.x > max.x) { max.x = target.x; }
+                if (target.y > max.y) { max.y = target.y; }
             }
 
-            this.parent.Move((maxMax + minMax) * -0.5f, speed);
+            this.parent.Move((max + min) * -0.5f, speed);
         }
     }
 
