@@ -110,10 +110,10 @@ public class FieldTrain : MonoBehaviour {
   /// commit stay pending until the next call.
   /// </summary>
   internal void Commit(float speed) {
-    foreach (var node in commitCollection) {
-      node.Move(speed);
-      node.Scale(speed);
-      node.Rotate(Quaternion.Euler(node.RotateTo), speed);
+    foreach (var commit in commitCollection) {
+      commit.Move(speed);
+      commit.Scale(speed);
+      commit.Rotate(Quaternion.Euler(commit.RotateTo), speed);
     }
     commitCollection.Clear();
   }

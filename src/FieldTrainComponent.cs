@@ -92,15 +92,15 @@ public class FieldTrainComponent : FieldBaseComponent, IGameComponent, IFieldCom
   /// </summary>
   public void SetPlayers(int count) {
     float top = positionUR.localPosition.y;
-    float b = positionDL.localPosition.y;
-    float step = (b - top) / (++count + 1);
+    float bottom = positionDL.localPosition.y;
+    float step = (bottom - top) / (++count + 1);
 
     for (int i = 0; i < count; i++) {
       int index = i == 0 ? i : count - i;
 
-      var p = sleeve[index].Node.localPosition;
-      p.y = top + step * (i + 1);
-      sleeve[index].Node.localPosition = p;
+      var position = sleeve[index].Node.localPosition;
+      position.y = top + step * (i + 1);
+      sleeve[index].Node.localPosition = position;
     }
 
     for (int i = count; i < sleeve.Length; i++) {
@@ -116,14 +116,14 @@ public class FieldTrainComponent : FieldBaseComponent, IGameComponent, IFieldCom
     List<BoneUnity> result = new List<BoneUnity>();
     if (bones != null && bones.Count > 0) {
       for (int i = 0; i < sleeve.Length; i++) {
-        var count = sleeve[i].Collection.Count - 1;
-        if (count < 0) {
+        var last = sleeve[i].Collection.Count - 1;
+        if (last < 0) {
           continue;
         }
 
-        if (sleeve[i].IsAvailable && Domino.BonesCollection.CheckInclude(sleeve[i].Collection[count].Bone, bones)) {
-          sleeve[i].Collection[count].Bone.Sleeve = i;
-          result.Add(sleeve[i].Collection[count]);
+        if (sleeve[i].IsAvailable && Domino.BonesCollection.CheckInclude(sleeve[i].Collection[last].Bone, bones)) {
+          sleeve[i].Collection[last].Bone.Sleeve = i;
+          result.Add(sleeve[i].Collection[last]);
         }
       }
     }
@@ -202,9 +202,9 @@ public class FieldTrainComponent : FieldBaseComponent, IGameComponent, IFieldCom
   /// Flags are indexed by lane; lanes that are already blocked are skipped so the marker is not
   /// placed twice.
   /// </summary>
-  protected void Blocked(bool[] index) {
-    for (int i = 0; i < index.Length; i++) {
-      if (index[i] && !sleeve[i].IsBlocked) {
+  protected void Blocked(bool[] blocked) {
+    for (int i = 0; i < blocked.Length; i++) {
+      if (blocked[i] && !sleeve[i].IsBlocked) {
         sleeve[i].Blocked();
       }
     }

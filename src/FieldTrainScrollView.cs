@@ -53,8 +53,8 @@ public class FieldTrainScrollView : MonoBehaviour {
     float delta = fieldTrain.parent.localPosition.x - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
     float x = fieldTrain.parent.localPosition.x;
 
-    float pL = transform.position.x;
-    float fbL = fieldTrain.Collection[1].Node.position.x - fieldTrain.parent.localPosition.x;
+    float laneX = transform.position.x;
+    float firstBoneX = fieldTrain.Collection[1].Node.position.x - fieldTrain.parent.localPosition.x;
 
     while (isFingerHold) {
       var xMouse = Camera.main.ScreenToWorldPoint(Input.mousePosition).x + delta;
@@ -63,8 +63,8 @@ public class FieldTrainScrollView : MonoBehaviour {
       // this object's x.
       if (xMouse < 0) {
         xMouse = 0;
-      } else if (fbL + xMouse > pL) {
-        xMouse = pL - fbL;
+      } else if (firstBoneX + xMouse > laneX) {
+        xMouse = laneX - firstBoneX;
       }
 
       fieldTrain.parent.localPosition = Vector3.right * xMouse;
