@@ -214,16 +214,16 @@ public class FingerController : GameComponent, IGameComponent
    }
    else
    {
-    BoneUnity uFelnBone = null;
+    BoneUnity uFieldBone = null;
 
     if (targetObject.Node.localPosition.y > minHeightBone)
     {
-     uFelnBone = FindNearestBone(targetObject.Smooth.Node.position);
+     uFieldBone = FindNearestBone(targetObject.Smooth.Node.position);
     }
 
-    if (uFelnBone) //Drop
+    if (uFieldBone) //Drop
     {
-     OnResult(this, new LogicEventArgs("button", "bone", targetObject, uFelnBone));
+     OnResult(this, new LogicEventArgs("button", "bone", targetObject, uFieldBone));
     }
     else //Reverse
     {
