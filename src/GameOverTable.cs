@@ -29,14 +29,14 @@ public class GameOverTable : MonoBehaviour
 
     public void SetAvatars(string[] avatarsURL)
     {
-        // Each avatar loads asynchronously; the local copy s keeps each callback bound to its own
-        // renderer rather than the loop variable.
+        // Each avatar loads asynchronously; the local copy avatar keeps each callback bound to its
+        // own renderer rather than the loop variable.
         for (int i = 0; i < avatarsURL.Length; i++)
         {
-            SpriteRenderer s = avatars[i];
+            SpriteRenderer avatar = avatars[i];
             AvatarLoader.GetAvatar(avatarsURL[i], delegate(Texture2D texture)
             {
-                SetSprite(s,AvatarLoader.CreateSprite(texture));
+                SetSprite(avatar,AvatarLoader.CreateSprite(texture));
             });
         }
     }
