@@ -106,11 +106,11 @@ public class PlayerBaseComponent : GameComponent, IGameComponent
    return;
   }
 
-  bool reserted = false;
+  bool sorted = false;
 
-  while (!reserted)
+  while (!sorted)
   {
-   reserted = true;
+   sorted = true;
 
    for (int i = 1; i < collection.Count; i++)
    {
@@ -120,12 +120,12 @@ public class PlayerBaseComponent : GameComponent, IGameComponent
      {
       if (collection[j].Node.localPosition.x > collection[i].Node.localPosition.x)
       {
-       BoneUnity simple = collection[i];
+       BoneUnity moved = collection[i];
 
        collection.RemoveAt(i);
-       collection.Insert(j, simple);
+       collection.Insert(j, moved);
 
-       reserted = false;
+       sorted = false;
        // Set to 1 and not 0 because the loop's i++ runs after the break.
        i = 1;
        break;
