@@ -161,26 +161,26 @@ public class PlayerController : PlayerBaseComponent, IGameComponent
 
  public void BoneSort(int id)
  {
-  int[] bids = new int[collection.Count];
+  int[] sortedIds = new int[collection.Count];
 
-  for (int i = 0; i < bids.Length; i++)
+  for (int i = 0; i < sortedIds.Length; i++)
   {
-   bids[i] = collection[i].Id;
+   sortedIds[i] = collection[i].Id;
   }
 
-  Array.Sort(bids);
+  Array.Sort(sortedIds);
 
-  List<BoneUnity> utemp = new List<BoneUnity>();
+  List<BoneUnity> parked = new List<BoneUnity>();
 
   for (int i = 0; i < collection.Count; i++)
   {
-   // Where a slot holds the wrong id, the current bone is parked in utemp and the bone with the
+   // Where a slot holds the wrong id, the current bone is parked and the bone with the
    // sorted id is found in the hand or the parked list, then animated into this slot's position.
-   if (bids[i] != collection[i].Id)
+   if (sortedIds[i] != collection[i].Id)
    {
-    utemp.Add(collection[i]);
-    BoneUnity uBone = FindBoneById(bids[i], collection, utemp);
-    uBone.Smooth.Move(utemp[utemp.Count - 1].Node.localPosition, uBone.Node.localPosition, 1);
+    parked.Add(collection[i]);
+    BoneUnity uBone = FindBoneById(sortedIds[i], collection, parked);
+    uBone.Smooth.Move(parked[parked.Count - 1].Node.localPosition, uBone.Node.localPosition, 1);
 
     collection[i] = uBone;
    }
@@ -224,9 +224,9 @@ public class PlayerController : PlayerBaseComponent, IGameComponent
   }
  }
 
- void Open(int index, List<Bone> list, int score)
+ void Open(int idPlayer, List<Bone> list, int score)
  {
-  if (id == index)
+  if (id == idPlayer)
   {
    if (collection.Count > 0)
    {
@@ -369,20 +369,20 @@ public class PlayerController : PlayerBaseComponent, IGameComponent
 
   this.positionBones = new Vector3[count];
 
-  Vector3 vector = this.positionB.localPosition - this.positionA.localPosition;
-  Vector3 vector2 = this.positionA.localPosition + vector / 2f;
+  Vector3 span = this.positionB.localPosition - this.positionA.localPosition;
+  Vector3 center = this.positionA.localPosition + span / 2f;
 
-  float num = size.x * 1.1f;
-  float num2 = size.x;
-  float b = (count < 2) ? 0f : LimitingValues(vector.x / (float)(count - 1) - num, num * 0.05f);
-  float b2 = (count < 2) ? 0f : LimitingValues(vector.y / (float)(count - 1) - num2, num2 * 0.05f);
+  float stepX = size.x * 1.1f;
+  float stepY = size.x;
+  float gapX = (count < 2) ? 0f : LimitingValues(span.x / (count - 1) - stepX, stepX * 0.05f);
+  float gapY = (count < 2) ? 0f : LimitingValues(span.y / (count - 1) - stepY, stepY * 0.05f);
 
-  vector = new Vector3(vector2.x - (num + b) * (float)(count - 1) / 2f, vector2.y - (num2 + b2) * (float)(count - 1) / 2f, vector2.z);
+  Vector3 first = new Vector3(center.x - (stepX + gapX) * (count - 1) / 2f, center.y - (stepY + gapY) * (count - 1) / 2f, center.z);
 
   for (int i = 0; i < count; i++)
   {
-   this.positionBones[i].x = (vector.x + (float)i * (num + b)) * this.directionVector.x;
-   this.positionBones[i].y = (vector.y + (float)i * (num2 + b2)) * this.directionVector.y;
+   this.positionBones[i].x = (first.x + i * (stepX + gapX)) * this.directionVector.x;
+   this.positionBones[i].y = (first.y + i * (stepY + gapY)) * this.directionVector.y;
    // Each slot sits a little nearer the camera than the one before, so later bones draw on top.
    this.positionBones[i].z = deltaBoneZ * (i + 1);
   }
