@@ -193,7 +193,7 @@ public class RivalController : PlayerBaseComponent
             uBone.Bone = bone;
             uBone.Node.parent = transform;
             // Captured before the Add, so only the first tile dealt stays visible once it lands.
-            bool f = collection.Count == 0;
+            bool first = collection.Count == 0;
             collection.Add(uBone);
             SetCounter = collection.Count;
             uBone.Smooth.QuaternionFrom = uBone.Node.localRotation;
@@ -201,7 +201,7 @@ public class RivalController : PlayerBaseComponent
             uBone.Smooth.Scale(positionBoneClose.localScale, timeMove);
             uBone.Smooth.Move(uBone.Node.localPosition, positionBoneClose.localPosition, timeMove, delegate(bool e)
             {
-                uBone.SetRenderer(f);
+                uBone.SetRenderer(first);
                 // The init event fires once, from the last tile's move callback. With zero bodies
                 // it never fires.
                 if (index == count - 1) OnResult(this, new LogicEventArgs("on_player_init", id));
@@ -213,9 +213,9 @@ public class RivalController : PlayerBaseComponent
     /// Lays the hidden tiles out face up in a row and counts the round score up to the final value.
     /// The list must hold at least as many tiles as the collection.
     /// </summary>
-    void Open(int index, List<Bone> list, int score)
+    void Open(int idPlayer, List<Bone> list, int score)
     {
-        if ((id == index) && (collection.Count > 0))
+        if ((id == idPlayer) && (collection.Count > 0))
         {
             SetCounter = 0;
 
@@ -289,11 +289,11 @@ public class RivalController : PlayerBaseComponent
     IEnumerator ShowerCounter()
     {
         float timeout = 0;
-        Color c1 = new Color(1, 1, 1, 0);
-        backCounterSprite.color = boneCounter.color = c1;
+        Color transparent = new Color(1, 1, 1, 0);
+        backCounterSprite.color = boneCounter.color = transparent;
         while ((timeout += Time.deltaTime) < 1)
         {
-            Color color = Color.Lerp(c1, Color.white, timeout);
+            Color color = Color.Lerp(transparent, Color.white, timeout);
             backCounterSprite.color = boneCounter.color = color;
             yield return null;
         }
