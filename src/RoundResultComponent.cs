@@ -49,16 +49,16 @@ public class RoundResultComponent : MenuInset, IGameComponent
 
             // Step between items; a single entry divides by zero, which for floats gives an
             // infinite step rather than an exception.
-            float position = (positionRight.localPosition.y - positionLeft.localPosition.y)/(dataCollection.Length - 1);
-            Vector3 position0 = Vector3.up * positionRight.localPosition.y;
+            float step = (positionRight.localPosition.y - positionLeft.localPosition.y)/(dataCollection.Length - 1);
+            Vector3 position = Vector3.up * positionRight.localPosition.y;
 
             for (int i = 0; i < items.Length; i++)
             {
                 if (i < dataCollection.Length)
                 {
-                    items[i].transform.localPosition = position0;
+                    items[i].transform.localPosition = position;
                     items[i].Show();
-                    position0.y -= position;
+                    position.y -= step;
 
                 }
                 else
