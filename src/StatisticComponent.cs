@@ -135,10 +135,10 @@ public class StatisticComponent : MenuInset, IGameComponent
     /// <summary>
     /// Example: round 12 with memory 5 shows "12 (5)"; memory 0 or below shows just "12".
     /// </summary>
-    string GetTextScore(int round, int memry)
+    string GetTextScore(int round, int memory)
     {
-        if (memry > 0)
-            return string.Format("{0} ({1})", round, memry);
+        if (memory > 0)
+            return string.Format("{0} ({1})", round, memory);
         return round.ToString();
     }
 
@@ -323,9 +323,9 @@ public class StatisticComponent : MenuInset, IGameComponent
             }
             for (int i = 0; i < count && index < players.History.Count; i++)
             {
-                int position = players.History[index++];
                 int round = players.History[index++];
-                playerItems[i][indexRecord].text = GetTextScore(position, round);
+                int memory = players.History[index++];
+                playerItems[i][indexRecord].text = GetTextScore(round, memory);
             }
         }
         for (int i = 0; i < players.Count; i++)
