@@ -68,9 +68,9 @@ public class MenuBlockComponent : MenuInset, IGameComponent
     /// A null list sets every button; otherwise listed buttons get the value and all others get the
     /// opposite.
     /// </summary>
-    void SetButtonEnable(bool enable, string[] array)
+    void SetButtonEnable(bool enable, string[] names)
     {
-        if (array == null)
+        if (names == null)
         {
             for (int i = 0; i < buttons.Length; i++)
             {
@@ -82,7 +82,7 @@ public class MenuBlockComponent : MenuInset, IGameComponent
             for (int i = 0; i < buttons.Length; i++)
             {
                 // Buttons are matched by GameObject name, case-sensitive.
-                if (Array.IndexOf(array, buttons[i].name) > -1)
+                if (Array.IndexOf(names, buttons[i].name) > -1)
                 {
                     buttons[i].Enabled = enable;
                 }else

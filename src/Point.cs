@@ -26,9 +26,9 @@ public class Point{
 	/// Throws NullReferenceException for a null argument. This overload does not replace
 	/// object.Equals or GetHashCode.
 	/// </summary>
-	public bool Equals(Point obj)
+	public bool Equals(Point other)
     {
-		return ((X == obj.X) && (Y == obj.Y));
+		return ((X == other.X) && (Y == other.Y));
 	}
 	
 	public override string ToString()

@@ -40,12 +40,12 @@ public class TrafficLightComponent : GameComponent
             if (MainSettings.Music) soundBell.audio.Play();
 
             BoneUnity body = args[0] as BoneUnity;
-            Vector3 p = body.Smooth.MoveTo;
+            Vector3 position = body.Smooth.MoveTo;
             // The pointer sits one tile width to the right of where the tile is moving to, in the
             // tile's parent space.
-            p.x += body.SpriteBone.renderer.bounds.size.x;
+            position.x += body.SpriteBone.renderer.bounds.size.x;
             pointer.transform.parent = body.Smooth.Node.parent;
-            pointer.transform.localPosition = p;
+            pointer.transform.localPosition = position;
             switcher = true;
             StartCoroutine(SetAlpha(spriteA, alpha_0, alpha_1, timeOn));
             StartCoroutine(SetAlpha(pointer, alpha_0, alpha_1, timeOn));
@@ -95,16 +95,16 @@ public class TrafficLightComponent : GameComponent
     {
     }
 
-    IEnumerator SetAlpha(tk2dSprite s, Color from, Color to, float time)
+    IEnumerator SetAlpha(tk2dSprite sprite, Color from, Color to, float time)
     {
         float counterTime = 0;
         // Stops early when hidden; only a light still shown snaps to the target colour at the end.
         while (IsShow && (counterTime += Time.deltaTime) < time)
         {
-            s.color = Color.Lerp(from, to, counterTime / time);
+            sprite.color = Color.Lerp(from, to, counterTime / time);
             yield return null;
         }
         if (IsShow)
-            s.color = to;
+            sprite.color = to;
     }
 }
