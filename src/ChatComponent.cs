@@ -10,7 +10,7 @@ public class ChatComponent : MenuInset, IGameComponent
     public GameObject imageNewMessage;
     public override event Action<string> OnInsetClick;
 
-    private System.Action method;
+    private System.Action callback;
     private bool isWait;
 
     public override bool IsShow
@@ -78,9 +78,9 @@ public class ChatComponent : MenuInset, IGameComponent
         isWait = true;
         yield return new WaitForSeconds(time);
         isWait = false;
-        if (method != null)
+        if (callback != null)
         {
-            method();
+            callback();
         }
     }
 
@@ -95,7 +95,7 @@ public class ChatComponent : MenuInset, IGameComponent
 	    IsShow = false;
         isWait = false;
         
-        method = null;
+        callback = null;
 
         uiComponent.Hide();
         // Subscribes whatever handlers OnInsetClick holds at this moment; handlers added later are

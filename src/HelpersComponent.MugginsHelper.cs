@@ -73,7 +73,7 @@ public class MugginsHelper : GameComponent, IGameComponent
         }
     }
 
-    private IEnumerator SetColor(Color from, Color to, Action method)
+    private IEnumerator SetColor(Color from, Color to, Action callback)
     {
         float counterTime = tRenderer;
 
@@ -84,9 +84,9 @@ public class MugginsHelper : GameComponent, IGameComponent
             yield return null;
         }
 
-        if (method != null)
+        if (callback != null)
         {
-            method();
+            callback();
         }
     }
 
