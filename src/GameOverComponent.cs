@@ -43,8 +43,8 @@ public class GameOverComponent : ComponentMovement, IGameComponent {
 
     // Buttons stay hidden briefly so an early tap is not taken; the delay is longer when
     // advertising was shown.
-    float pauseOn = data.isAdvertising ? 2.0f : 0.25f;
-    Pause(pauseOn, () => {
+    float delay = data.isAdvertising ? 2.0f : 0.25f;
+    Pause(delay, () => {
       buttonOk.gameObject.SetActive(true);
       buttonOther.gameObject.SetActive(true);
     });
