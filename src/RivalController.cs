@@ -20,7 +20,7 @@ public class RivalController : PlayerBaseComponent
 
     public tk2dSprite backCounterSprite;
 
-    int setCounter = 0;
+    int counter = 0;
 
     MeshRenderer backSprite;
 
@@ -29,12 +29,12 @@ public class RivalController : PlayerBaseComponent
     /// positive count shows the badge and fades it in. Setting the current value again does
     /// nothing.
     /// </summary>
-    int SetCounter
+    int Counter
     {
-        get { return setCounter; }
+        get { return counter; }
         set
         {
-            if (setCounter != value)
+            if (counter != value)
             {
                 if (value == 0)
                 {
@@ -43,14 +43,14 @@ public class RivalController : PlayerBaseComponent
                 }
                 else
                 {
-                    if (setCounter == 0)
+                    if (counter == 0)
                     {
                         backCounterSprite.renderer.enabled = true;
                         StartCoroutine(ShowerCounter());
                     }
                     boneCounter.text = value.ToString();
                 }
-                setCounter = value;
+                counter = value;
             }
         }
     }
@@ -114,7 +114,7 @@ public class RivalController : PlayerBaseComponent
     void BonePullAll()
     {
         OnResult(this, new LogicEventArgs("on_player_pull_all", id, collection));
-        SetCounter = 0;
+        Counter = 0;
     }
 
     public void BonePush(int idPlayer, Bone bone, BoneUnity body)
@@ -134,7 +134,7 @@ public class RivalController : PlayerBaseComponent
                 // Only the bottom tile is drawn, so the stack looks like a single back. The
                 // counter carries the real number.
                 body.SetRenderer(collection.Count <= 1);
-                SetCounter = collection.Count;
+                Counter = collection.Count;
                 OnResult(this, new LogicEventArgs("on_player_push", bone, body));
             });
         }
@@ -153,8 +153,8 @@ public class RivalController : PlayerBaseComponent
         messageComponent.Hide();
         // Forces the old value away from zero so that the next assignment always runs the hide
         // branch, even when the counter is already zero.
-        setCounter = -1;
-        SetCounter = 0;
+        counter = -1;
+        Counter = 0;
         selectSprite.renderer.enabled = false;
     }
 
@@ -175,7 +175,7 @@ public class RivalController : PlayerBaseComponent
     void Awake()
     {
         collection = new List<BoneUnity>();
-        SetCounter = 0;
+        Counter = 0;
         selectSprite.renderer.enabled = false;
         namePlayer.text = string.Empty;
     }
@@ -195,7 +195,7 @@ public class RivalController : PlayerBaseComponent
             // Captured before the Add, so only the first tile dealt stays visible once it lands.
             bool first = collection.Count == 0;
             collection.Add(uBone);
-            SetCounter = collection.Count;
+            Counter = collection.Count;
             uBone.Smooth.QuaternionFrom = uBone.Node.localRotation;
             uBone.Smooth.Rotate(positionBoneClose.localRotation, timeMove);
             uBone.Smooth.Scale(positionBoneClose.localScale, timeMove);
@@ -217,7 +217,7 @@ public class RivalController : PlayerBaseComponent
     {
         if ((id == idPlayer) && (collection.Count > 0))
         {
-            SetCounter = 0;
+            Counter = 0;
 
             Bounds bounds = backSprite.bounds;
             float width = bounds.size.x;
@@ -280,7 +280,7 @@ public class RivalController : PlayerBaseComponent
             collection.Add(body);
         }
 
-        SetCounter = collection.Count;
+        Counter = collection.Count;
     }
 
     /// <summary>
@@ -312,6 +312,6 @@ public class RivalController : PlayerBaseComponent
         OnResult(this, new LogicEventArgs("on_player_pull", bone, body));
         collection.RemoveAt(index);
 
-        SetCounter = collection.Count;
+        Counter = collection.Count;
     }
 }
