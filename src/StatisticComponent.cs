@@ -212,7 +212,7 @@ public class StatisticComponent : MenuInset, IGameComponent
     {
         if (playerName.Length > maxLengthName)
         {
-            if (!InsertN(ref playerName, maxLengthName))
+            if (!InsertBreak(ref playerName, maxLengthName))
             
                 playerName = playerName.Insert(maxLengthName, "\n");
             
@@ -224,7 +224,7 @@ public class StatisticComponent : MenuInset, IGameComponent
     /// Scans back from index maxLength toward the start; a space is replaced by the break, any
     /// other separator is kept and the break goes before it.
     /// </summary>
-    static bool InsertN(ref string playerName, int maxLength)
+    static bool InsertBreak(ref string playerName, int maxLength)
     {
         string separators = " !@#$%^&*()_+=-[]{},.";
         for (int i = 0; i < maxLength; i++)
