@@ -160,11 +160,11 @@ public class FieldComponent : FieldBaseComponent, IGameComponent, IFieldComponen
 
                 // Rebuilds a single line: one chain reversed, then the double, then the other
                 // chain without its shared root, laid out from the double.
-                List<BoneUnity> tmpCollection = new List<BoneUnity>(this.ReverseList(this.sleeve[numberFirst].collection));
-                tmpCollection.Insert(0, uMove);
+                List<BoneUnity> line = new List<BoneUnity>(this.ReverseList(this.sleeve[numberFirst].collection));
+                line.Insert(0, uMove);
 
                 for (int i = 1; i < this.sleeve[numberNext].collection.Count; i++) {
-                    tmpCollection.Add(this.sleeve[numberNext].collection[i]);
+                    line.Add(this.sleeve[numberNext].collection[i]);
                 }
 
                 for (int i = 0; i < this.sleeve.Length; i++) {
@@ -172,11 +172,11 @@ public class FieldComponent : FieldBaseComponent, IGameComponent, IFieldComponen
                     this.sleeve[i].InitBone(uMove);
                 }
 
-                for (int i = 1; i < tmpCollection.Count; i++) {
+                for (int i = 1; i < line.Count; i++) {
                     // Relaid tiles start at zero scale so they grow back into place.
-                    tmpCollection[i].Smooth.ScaleTo = Vector3.zero;
+                    line[i].Smooth.ScaleTo = Vector3.zero;
                   
-                    this.sleeve[numberNext].Add(tmpCollection[i - 1], tmpCollection[i]);
+                    this.sleeve[numberNext].Add(line[i - 1], line[i]);
                 }
 
                 replaceBone = true;
