@@ -160,11 +160,11 @@ public class FieldComponent : FieldBaseComponent, IGameComponent, IFieldComponen
 
                 // Rebuilds a single line: one chain reversed, then the double, then the other
                 // chain without its shared root, laid out from the double.
-                List<BoneUnity> tmpCollection = new List<BoneUnity>(this.ReverseList(this.sleeve[numberFirst].collection));
-                tmpCollection.Insert(0, uMove);
+                List<BoneUnity> line = new List<BoneUnity>(this.ReverseList(this.sleeve[numberFirst].collection));
+                line.Insert(0, uMove);
 
                 for (int i = 1; i < this.sleeve[numberNext].collection.Count; i++) {
-                    tmpCollection.Add(this.sleeve[numberNext].collection[i]);
+                    line.Add(this.sleeve[numberNext].collection[i]);
                 }
 
                 for (int i = 0; i < this.sleeve.Length; i++) {
@@ -172,11 +172,11 @@ public class FieldComponent : FieldBaseComponent, IGameComponent, IFieldComponen
                     this.sleeve[i].InitBone(uMove);
                 }
 
-                for (int i = 1; i < tmpCollection.Count; i++) {
+                for (int i = 1; i < line.Count; i++) {
                     // Relaid tiles start at zero scale so they grow back into place.
-                    tmpCollection[i].Smooth.ScaleTo = Vector3.zero;
+                    line[i].Smooth.ScaleTo = Vector3.zero;
                   
-                    this.sleeve[numberNext].Add(tmpCollection[i - 1], tmpCollection[i]);
+                    this.sleeve[numberNext].Add(line[i - 1], line[i]);
                 }
 
                 replaceBone = true;
@@ -263,19 +263,19 @@ public class FieldComponent : FieldBaseComponent, IGameComponent, IFieldComponen
     /// </summary>
     protected void Align(float speed) {
         if (this.collection.Count > 0) {
-            Vector2 minMax = this.collection[0].Smooth.MoveTo;
-            Vector2 maxMax = this.collection[0].Smooth.MoveTo;
+            Vector2 min = this.collection[0].Smooth.MoveTo;
+            Vector2 max = this.collection[0].Smooth.MoveTo;
 
             for (int i = 1; i < this.collection.Count; i++) {
-                Vector3 temp = this.collection[i].Smooth.MoveTo;
+                Vector3 target = this.collection[i].Smooth.MoveTo;
 
-                if (temp.x < minMax.x) { minMax.x = temp.x; }
-                if (temp.y < minMax.y) { minMax.y = temp.y; }
-                if (temp.x > maxMax.x) { maxMax.x = temp.x; }
-                if (temp.y > maxMax.y) { maxMax.y = temp.y; }
+                if (target.x < min.x) { min.x = target.x; }
+                if (target.y < min.y) { min.y = target.y; }
+                if (target.x > max.x) { max.x = target.x; }
+                if (target.y > max.y) { max.y = target.y; }
             }
 
-            this.parent.Move((maxMax + minMax) * -0.5f, speed);
+            this.parent.Move((max + min) * -0.5f, speed);
         }
     }
 

@@ -20,7 +20,7 @@ public class RivalController : PlayerBaseComponent
 
     public tk2dSprite backCounterSprite;
 
-    int setCounter = 0;
+    int counter = 0;
 
     MeshRenderer backSprite;
 
@@ -29,12 +29,12 @@ public class RivalController : PlayerBaseComponent
     /// positive count shows the badge and fades it in. Setting the current value again does
     /// nothing.
     /// </summary>
-    int SetCounter
+    int Counter
     {
-        get { return setCounter; }
+        get { return counter; }
         set
         {
-            if (setCounter != value)
+            if (counter != value)
             {
                 if (value == 0)
                 {
@@ -43,14 +43,14 @@ public class RivalController : PlayerBaseComponent
                 }
                 else
                 {
-                    if (setCounter == 0)
+                    if (counter == 0)
                     {
                         backCounterSprite.renderer.enabled = true;
                         StartCoroutine(ShowerCounter());
                     }
                     boneCounter.text = value.ToString();
                 }
-                setCounter = value;
+                counter = value;
             }
         }
     }
@@ -114,7 +114,7 @@ public class RivalController : PlayerBaseComponent
     void BonePullAll()
     {
         OnResult(this, new LogicEventArgs("on_player_pull_all", id, collection));
-        SetCounter = 0;
+        Counter = 0;
     }
 
     public void BonePush(int idPlayer, Bone bone, BoneUnity body)
@@ -134,7 +134,7 @@ public class RivalController : PlayerBaseComponent
                 // Only the bottom tile is drawn, so the stack looks like a single back. The
                 // counter carries the real number.
                 body.SetRenderer(collection.Count <= 1);
-                SetCounter = collection.Count;
+                Counter = collection.Count;
                 OnResult(this, new LogicEventArgs("on_player_push", bone, body));
             });
         }
@@ -153,8 +153,8 @@ public class RivalController : PlayerBaseComponent
         messageComponent.Hide();
         // Forces the old value away from zero so that the next assignment always runs the hide
         // branch, even when the counter is already zero.
-        setCounter = -1;
-        SetCounter = 0;
+        counter = -1;
+        Counter = 0;
         selectSprite.renderer.enabled = false;
     }
 
@@ -175,7 +175,7 @@ public class RivalController : PlayerBaseComponent
     void Awake()
     {
         collection = new List<BoneUnity>();
-        SetCounter = 0;
+        Counter = 0;
         selectSprite.renderer.enabled = false;
         namePlayer.text = string.Empty;
     }
@@ -193,15 +193,15 @@ public class RivalController : PlayerBaseComponent
             uBone.Bone = bone;
             uBone.Node.parent = transform;
             // Captured before the Add, so only the first tile dealt stays visible once it lands.
-            bool f = collection.Count == 0;
+            bool first = collection.Count == 0;
             collection.Add(uBone);
-            SetCounter = collection.Count;
+            Counter = collection.Count;
             uBone.Smooth.QuaternionFrom = uBone.Node.localRotation;
             uBone.Smooth.Rotate(positionBoneClose.localRotation, timeMove);
             uBone.Smooth.Scale(positionBoneClose.localScale, timeMove);
             uBone.Smooth.Move(uBone.Node.localPosition, positionBoneClose.localPosition, timeMove, delegate(bool e)
             {
-                uBone.SetRenderer(f);
+                uBone.SetRenderer(first);
                 // The init event fires once, from the last tile's move callback. With zero bodies
                 // it never fires.
                 if (index == count - 1) OnResult(this, new LogicEventArgs("on_player_init", id));
@@ -213,11 +213,11 @@ public class RivalController : PlayerBaseComponent
     /// Lays the hidden tiles out face up in a row and counts the round score up to the final value.
     /// The list must hold at least as many tiles as the collection.
     /// </summary>
-    void Open(int index, List<Bone> list, int score)
+    void Open(int idPlayer, List<Bone> list, int score)
     {
-        if ((id == index) && (collection.Count > 0))
+        if ((id == idPlayer) && (collection.Count > 0))
         {
-            SetCounter = 0;
+            Counter = 0;
 
             Bounds bounds = backSprite.bounds;
             float width = bounds.size.x;
@@ -280,7 +280,7 @@ public class RivalController : PlayerBaseComponent
             collection.Add(body);
         }
 
-        SetCounter = collection.Count;
+        Counter = collection.Count;
     }
 
     /// <summary>
@@ -289,11 +289,11 @@ public class RivalController : PlayerBaseComponent
     IEnumerator ShowerCounter()
     {
         float timeout = 0;
-        Color c1 = new Color(1, 1, 1, 0);
-        backCounterSprite.color = boneCounter.color = c1;
+        Color transparent = new Color(1, 1, 1, 0);
+        backCounterSprite.color = boneCounter.color = transparent;
         while ((timeout += Time.deltaTime) < 1)
         {
-            Color color = Color.Lerp(c1, Color.white, timeout);
+            Color color = Color.Lerp(transparent, Color.white, timeout);
             backCounterSprite.color = boneCounter.color = color;
             yield return null;
         }
@@ -312,6 +312,6 @@ public class RivalController : PlayerBaseComponent
         OnResult(this, new LogicEventArgs("on_player_pull", bone, body));
         collection.RemoveAt(index);
 
-        SetCounter = collection.Count;
+        Counter = collection.Count;
     }
 }
