@@ -25,8 +25,8 @@ namespace Domino
         {
         }
 
-        public Bone(Bone prototupe)
-            : this(prototupe.SideA, prototupe.SideB, prototupe.Id)
+        public Bone(Bone prototype)
+            : this(prototype.SideA, prototype.SideB, prototype.Id)
         {
         }
 

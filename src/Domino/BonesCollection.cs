@@ -61,15 +61,15 @@ namespace Domino {
 		/// bone has that Id.
 		/// </summary>
 		public Bone Pull(int id) {
-			Bone bRemoveed = null;
+			Bone removed = null;
 			for (int i=0; i<this.collection.Count; i++) {
 				if (this.collection[i].Id == id) {
-					bRemoveed = this.collection[i];
+					removed = this.collection[i];
 					this.collection.RemoveAt(i);
-					return bRemoveed;
+					return removed;
 				}
 			}
-			return bRemoveed;
+			return removed;
 		}
 
 		/// <summary>
