@@ -23,7 +23,7 @@ namespace Domino
 		int historyLength;
 		string historyString;
 		
-		int histiryFishes;
+		int historyFishes;
 
 		public PlayersController (int count, int startBones, string[] names)
 		{
@@ -73,7 +73,7 @@ namespace Domino
 			string[] data = recoveryString.Split ('|');
 			index = int.Parse (data [0]);
 			if (int.Parse (data [1]) == Count) {
-				histiryFishes = int.Parse (data [2]);
+				historyFishes = int.Parse (data [2]);
 				SetHistory (data [3]);
 				int offset = 4;
 				for (int i = 0; i < players.Length; i++) {
@@ -97,17 +97,17 @@ namespace Domino
 		{
 			result.Append (index.ToString () + '|');
 			result.Append (Count.ToString () + '|');
-			result.Append (histiryFishes.ToString () + '|');
+			result.Append (historyFishes.ToString () + '|');
 			// The history is Base64 and player data use ':', so neither holds the '|' separator.
 			// Names that contain '|' would shift the fields.
-			result.Append (GetHistiry () + '|');
+			result.Append (GetHistory () + '|');
 			for (int i = 0; i < players.Length; i++) {
 				result.Append (players [i].GetData () + '|');
 			}
 			result.Append (snapshotNames);
 		}
 
-		#region histiry
+		#region history
 
 		public List<byte> History {
 			get { return history; }
@@ -116,7 +116,7 @@ namespace Domino
 		/// <summary>
 		/// Caches the Base64 string and re-encodes only when the history length has changed.
 		/// </summary>
-		private string GetHistiry ()
+		private string GetHistory ()
 		{
 			if (historyLength == history.Count) {
 				return historyString;
@@ -161,9 +161,9 @@ namespace Domino
 			return players;
 		}
 
-		public int HistiryFishes
+		public int HistoryFishes
 		{
-			get { return histiryFishes; }
+			get { return historyFishes; }
 		}
 		/// <summary>
 		/// Scoring в конце раунда.
@@ -175,13 +175,13 @@ namespace Domino
 			this.result = result;
 			// Keeps one bit per round, newest lowest, set when the round ended in a fish. With an
 			// int, only the last 32 rounds are kept.
-			histiryFishes <<= 1;
+			historyFishes <<= 1;
 			if ((result & PlayResult.Win) == PlayResult.Win) {
 				players [lastPlayer].CounterWin++;
 			}
 			if ((result & PlayResult.Fish) == PlayResult.Fish) {
 				players [lastPlayer].CounterFish++;
-				histiryFishes++;
+				historyFishes++;
 			}
 
 			for (int i = 0; i < Count; i++) {
