@@ -5,7 +5,7 @@ namespace Domino {
 		/// <summary>
 		/// Количество хвостов поля
 		/// </summary>
-		public readonly int CountTailt;
+		public readonly int CountTails;
 		/// <summary>
 		/// Ground blocked flags
 		/// </summary>
@@ -27,7 +27,7 @@ namespace Domino {
 		private StringBuilder history;
 
 		public Field(int countTails) : base() {
-			CountTailt = countTails;
+			CountTails = countTails;
 			this.tails = new System.Collections.Generic.List<Domino.Bone>[countTails];
 			this.blockedTrain = new bool[countTails];
 			this.counterPoint = new int[Bone.CountValuesBone];
@@ -65,11 +65,11 @@ namespace Domino {
 			byte[] tail = Convert.FromBase64String(args[0]);
 			// Byte 0 must equal the tail count, and at least 3 bytes are required; any other
 			// layout is rejected.
-			if (tail.Length < 3 || tail[0] != this.CountTailt) {
+			if (tail.Length < 3 || tail[0] != this.CountTails) {
 				throw new Exception("Error recovery data");
 			}
-			int index = this.CountTailt + 1;
-			for (int i=0; i<this.CountTailt; i++) {
+			int index = this.CountTails + 1;
+			for (int i=0; i<this.CountTails; i++) {
 				this.tails[i] = new System.Collections.Generic.List<Bone>();
 				// A tail byte packs the bone Id in the upper six bits and SideFree in the lower
 				// two. For example, 0x1D gives Id 7 and side 1.
@@ -130,15 +130,15 @@ namespace Domino {
 		public void Snapshot(StringBuilder result) {
 			// Bone entries start after the tail-count byte and the per-tail lengths. With 2 tails,
 			// that is at index 3.
-			int startIndex = 1 + this.CountTailt;
+			int startIndex = 1 + this.CountTails;
 			int size = 0;
-			for (int i=0; i<this.CountTailt; i++) {
+			for (int i=0; i<this.CountTails; i++) {
 				size += tails[i].Count;
 			}
 			byte[] tailsData = new byte[size + startIndex];
 			// [0] - Количество хвостов
-			tailsData[0] = (byte)this.CountTailt;
-			for (int i=0; i<this.CountTailt; i++) {
+			tailsData[0] = (byte)this.CountTails;
+			for (int i=0; i<this.CountTails; i++) {
 				// [1..n] - Количество костей в каждом хвосте
 				tailsData[i + 1] = (byte)this.tails[i].Count;
 				for (int j=0;j<this.tails[i].Count; j++) {
@@ -181,7 +181,7 @@ namespace Domino {
 			this.countDouble = 0;
 			this.collection.Clear();
 			this.history = new StringBuilder();
-			for (int i=0; i<this.CountTailt; i++) {
+			for (int i=0; i<this.CountTails; i++) {
 				this.tails[i] = new System.Collections.Generic.List<Bone>();
 				this.blockedTrain[i] = false;
 			}

@@ -80,7 +80,7 @@ namespace Domino
         {
             Bone bone;
             int res = 0;
-            int[] tempRes = Utils.CreateArray(field.CountTailt + 1, 0);
+            int[] tempRes = Utils.CreateArray(field.CountTails + 1, 0);
             if (field.Collection.Count == 1)
             {
                 bone = field.Collection[0];
@@ -88,7 +88,7 @@ namespace Domino
             }
             else
             {
-                for (int i = 0; i < field.CountTailt; i++)
+                for (int i = 0; i < field.CountTails; i++)
                 {
                     // Arms 2 and 3 count only once they have more than one bone, because their
                     // first bone is the shared spinner.

@@ -26,7 +26,7 @@ namespace Logic.Domino
 		    DoGlobalEvent("on_menu_main", "button_enable", null);
 		    DoGlobalEvent("on_market", "init", Bone.CountInCollection);
 		    // More than two tails switches the field to its multi-train mode.
-		    DoGlobalEvent("on_field", "mode", Manager.Field.CountTailt > 2);
+		    DoGlobalEvent("on_field", "mode", Manager.Field.CountTails > 2);
 
 		    countInitPlayer = 0;
             foreach (Player player in Manager.Players.GetEnumerable())

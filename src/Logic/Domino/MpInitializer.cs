@@ -28,7 +28,7 @@ namespace Logic.Domino
             DoGlobalEvent("on_statistics", "reset");
             DoGlobalEvent("on_gameplay", "start", Controller.NameGame);
             // More than two open ends means the field uses the cross layout mode.
-            DoGlobalEvent("on_field", "mode", Manager.Field.CountTailt > 2);
+            DoGlobalEvent("on_field", "mode", Manager.Field.CountTails > 2);
             DoGlobalEvent("on_menu_main", "button_disable", new string[] { "Anew" });
             DoGlobalEvent("on_players_show", Manager.Players.Count);
             DoGlobalEvent("on_game_menu_multiplayer");
