@@ -184,7 +184,7 @@ public class GameOverTable : MonoBehaviour
         {
             names[i].text = data.names[i];
             pointsPerGame[i].text = data.scores[i].ToString();
-            placeInTable[i].text = data.lasrRound[i].ToString();
+            placeInTable[i].text = data.lastRound[i].ToString();
 
             gameResult[i].renderer.enabled = false;
         }

@@ -20,7 +20,7 @@ namespace Domino
         public int[] placeInTable;
         public int[] placeOffset;
         public int[] scores;
-        public int[] lasrRound;
+        public int[] lastRound;
 
         public List<int> winnersPlayers;
         public List<int> losersPlayers;

@@ -45,7 +45,7 @@ namespace Logic.Domino
                 args.scores = Manager.Players.GetAllScoreGame();
                 args.winnersPlayers = winnersPlayers;
                 args.losersPlayers = losersPlayers;
-                args.lasrRound = GetScoreLastRound();
+                args.lastRound = GetScoreLastRound();
             }
             args.names = Manager.Players.GetNames();
             DoGlobalEvent("on_message_go_show", args);
