@@ -16,7 +16,7 @@ namespace Domino
         public List<int> winnersPlayers;
         public List<int> losersPlayers;
         public int[] scores;
-        public int[] summBones;
+        public int[] sumBones;
         public int[] pointsPerGame;
         public int[] placeInTable;
         public int[] placeOffset;
@@ -95,7 +95,7 @@ namespace Domino
             }
 
             // Sum of the bones left in each hand.
-            summBones = ArrayParse(args[6].Split(','));
+            sumBones = ArrayParse(args[6].Split(','));
 
             // Any value other than "0" also ends the game.
             if (args[7] != "0") manager.Result |= PlayResult.GameOver;

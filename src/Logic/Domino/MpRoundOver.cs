@@ -47,7 +47,7 @@ namespace Logic.Domino
 
             for (int i = 0; i < Manager.Players.Count; i++)
 			{
-                DoGlobalEvent("on_player", "open", i, Manager.Players[i].Collection, MManager.DataTournament.summBones[i]);
+                DoGlobalEvent("on_player", "open", i, Manager.Players[i].Collection, MManager.DataTournament.sumBones[i]);
             }
 
 		    DoGlobalEvent("on_socket_queue", false);
