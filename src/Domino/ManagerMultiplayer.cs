@@ -22,7 +22,7 @@ namespace Domino
         public ManagerMultiplayer(Manager manager)
         {
             this.manager = manager;
-            CountResponce = 0;
+            CountResponse = 0;
             CountInitialization = 0;
             CountPlayer = manager.Players.Count;
             heap = manager.Heap;
@@ -47,7 +47,7 @@ namespace Domino
 
         public int CountPlayer { get; set; }
 
-        public int CountResponce { get; set; }
+        public int CountResponse { get; set; }
 
         public int CountInitialization { get; private set; }
 
@@ -72,7 +72,7 @@ namespace Domino
 
         public void Response(string[] args)
         {
-            CountResponce++;
+            CountResponse++;
             // DataOld keeps the previous snapshot so callers can compare; when messages 50 or 54
             // arrive, both point to the same object.
             DataOld = Data;
