@@ -66,19 +66,19 @@ namespace Domino
         /// </summary>
         private int FindMinDouble()
         {
-            // Starting at CountValuesBone puts d above any side value, so the first double found
+            // Starting at CountValuesBone puts minValue above any side value, so the first double found
             // always replaces it.
-            int id = -1, d = Bone.CountValuesBone;
+            int id = -1, minValue = Bone.CountValuesBone;
             for (int i = 0; i < players.Count; i++)
             {
                 for (int k = 0; k < players[i].Collection.Count; k++)
                 {
                     if (players[i].Collection[k].IsDouble)
                     {
-                        int tempD = players[i].Collection[k].SideA;
-                        if (tempD < d)
+                        int value = players[i].Collection[k].SideA;
+                        if (value < minValue)
                         {
-                            d = tempD;
+                            minValue = value;
                             id = i;
                         }
                     }
@@ -197,16 +197,16 @@ namespace Domino
 
         private int GetPlayersWithDouble()
         {
-            int nd = 0;
+            int count = 0;
             for (int i = 0; i < players.Count; i++)
             {
                 if (CheckHasDouble(players[i].Collection))
                 {
-                    nd++;
+                    count++;
                 }
             }
 
-            return nd;
+            return count;
         }
 
         private bool CheckHasDouble(System.Collections.Generic.List<Bone> collection)
@@ -237,12 +237,12 @@ namespace Domino
             // Only the first two available ends are compared.
             if (available.Count > 1)
             {
-                var tempBone1 = available[0];
-                var tempBone2 = available[1];
+                var endA = available[0];
+                var endB = available[1];
 
-                if (tempBone1.GetFreeValue() == tempBone2.GetFreeValue())
+                if (endA.GetFreeValue() == endB.GetFreeValue())
                 {
-                    return (tempBone1.IsDouble || tempBone2.IsDouble) ? 3 : 2;
+                    return (endA.IsDouble || endB.IsDouble) ? 3 : 2;
                 }
             }
 
