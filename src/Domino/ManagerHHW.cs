@@ -79,33 +79,33 @@ namespace Domino
                 }
                 else
                 {
-                    int temp1 = 0;
+                    int tiedCount = 0;
                     for (int i = 0; i < players.Count; i++)
                     {
                         if (players[i].ScoreRound == players[playerMaxId].ScoreRound)
                         {
-                            temp1++;
+                            tiedCount++;
                         }
                     }
 
-                    int temp2 = 0;
+                    int share = 0;
                     for (int i = 0; i < players.Count; i++)
                     {
                         if (i != playerMaxId)
                         {
-                            temp2 += players[i].ScoreRound;
+                            share += players[i].ScoreRound;
                         }
                     }
 
                     // The other players' pips are split evenly among those tied for the highest
                     // hand. For example, highs of 20 and 20 with a third hand of 6 give 20 + 6 =
                     // 26, and 26 / 2 = 13 each. Integer division drops any remainder.
-                    temp2 = temp2 / temp1;
+                    share = share / tiedCount;
                     for (int i = 0; i < players.Count; i++)
                     {
                         if (players[i].ScoreRound == players[playerMaxId].ScoreRound)
                         {
-                            players[i].ScoreRound += temp2;
+                            players[i].ScoreRound += share;
                             players[i].ScoreGame += players[i].ScoreRound;
                         }
                         else
