@@ -51,7 +51,7 @@ namespace Domino
 
         public override void Scoring()
         {
-            int minScorePlayer, indexPair;
+            int opponentsScore, indexPair;
             {//определяем счет выигравшего и пару выигравшего
                 for (int i = 0; i < players.Count; i++)
                 {
@@ -75,28 +75,28 @@ namespace Domino
                 indexPair = (isDoublesGame) ? GetPairPlayer(indexPlayerStart) : -1;
             }
 
-            minScorePlayer = 0;
+            opponentsScore = 0;
             // Sums the ScoreTemp of everyone except the winner and their partner. These are the
             // points credited to the winning side.
             foreach (var item in players.GetEnumerable())
             {
                 if (item.Id != indexPlayerStart && item.Id != indexPair)
                 {
-                    minScorePlayer += item.ScoreTemp;
+                    opponentsScore += item.ScoreTemp;
                 }
             }
 
             // Holds the flag as it was before this round, so the switch to recorded scoring is
             // noticed only once.
-            var tempSSR = startScoreRecord;
+            var wasScoreRecord = startScoreRecord;
             if (indexPlayerStart > -1)
             {//начисляем очки выигравшему
-                SetScorePlayer(players[indexPlayerStart], minScorePlayer);
+                SetScorePlayer(players[indexPlayerStart], opponentsScore);
             }
 
             if (indexPair > -1)
             {//начисляем очки паре выигравшему
-                SetScorePlayer(players[indexPair], minScorePlayer);
+                SetScorePlayer(players[indexPair], opponentsScore);
             }
 
             // Until the 25-point threshold is reached, points build up in scores[] and show only
@@ -110,7 +110,7 @@ namespace Domino
                     players[i].ScoreRound = 0;
                 }
             }
-            else if (!tempSSR)
+            else if (!wasScoreRecord)
             {
                 for (int i = 0; i < players.Count; i++)
                 {
