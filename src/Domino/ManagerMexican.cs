@@ -48,13 +48,13 @@ namespace Domino
 
         public override void Scoring()
         {
-            for (int i = 0, score = 0, temp; i < players.Count; i++)
+            for (int i = 0, score = 0, value; i < players.Count; i++)
             {
                 for (int k = 0; k < players[i].Collection.Count; k++)
                 {
-                    temp = players[i].Collection[k].GetValue();
+                    value = players[i].Collection[k].GetValue();
                     // A 0-pip bone left in hand counts as 50.
-                    score += (temp == 0) ? 50 : temp;
+                    score += (value == 0) ? 50 : value;
                 }
 
                 players[i].ScoreBones = score;
