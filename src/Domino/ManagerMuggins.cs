@@ -79,12 +79,12 @@ namespace Domino
         public void CalculateScoreInGame(PlayerAction action)
         {
             Bone bone;
-            int res = 0;
-            int[] tempRes = Utils.CreateArray(field.CountTails + 1, 0);
+            int sum = 0;
+            int[] endValues = Utils.CreateArray(field.CountTails + 1, 0);
             if (field.Collection.Count == 1)
             {
                 bone = field.Collection[0];
-                res = bone.GetValue();
+                sum = bone.GetValue();
             }
             else
             {
@@ -96,24 +96,24 @@ namespace Domino
                     {
                         bone = field[i][field[i].Count - 1];
                         // A double at an end counts both halves, and any other bone counts only
-                        // its free side. tempRes[i + 1] keeps each arm's value for GetGeneralData.
-                        res += (tempRes[i + 1] = (bone.IsDouble) ? bone.GetValue() : bone.GetFreeValue());
+                        // its free side. endValues[i + 1] keeps each arm's value for GetGeneralData.
+                        sum += (endValues[i + 1] = (bone.IsDouble) ? bone.GetValue() : bone.GetFreeValue());
                     }
                 }
             }
 
             // A sum of 0 also counts as a multiple of 5 and gives 0 points.
-            if ((res % 5) == 0)
+            if ((sum % 5) == 0)
             {
-                AdditionalPoints = res;
+                AdditionalPoints = sum;
             }
             else
             {
                 AdditionalPoints = 0;
             }
 
-            tempRes[0] = res;
-            helperArguments = tempRes;
+            endValues[0] = sum;
+            helperArguments = endValues;
             players.Current.ScoreRound += AdditionalPoints;
         }
 
@@ -161,8 +161,8 @@ namespace Domino
             // The winner scores the opponents' pips rounded to 5. For example, 17 becomes 15, and
             // the score is never negative. System.Math.Round uses banker's rounding, so a result
             // of 2.5 × 5 rounds down to 10.
-            int temp = MugginsAround(total - players[minBonesScorePlayer].ScoreTemp * 2);
-            players[minBonesScorePlayer].ScoreRound += (temp > 0) ? temp : 0;
+            int award = RoundToFive(total - players[minBonesScorePlayer].ScoreTemp * 2);
+            players[minBonesScorePlayer].ScoreRound += (award > 0) ? award : 0;
 
             for (int i = 0; i < players.Count; i++)
             {
@@ -175,17 +175,17 @@ namespace Domino
             // Packs the five values into 6-bit fields, first value highest. Each value must be
             // under 64 to survive SetGeneralData.
             int[] array = helperArguments as int[];
-            int temp = 0;
+            int packed = 0;
             if (array != null)
             {
                 for (int i = 0; i < array.Length; i++)
                 {
-                    temp <<= 6;
-                    temp += array[i];
+                    packed <<= 6;
+                    packed += array[i];
                 }
             }
 
-            return base.GetGeneralData() + '|' + temp.ToString();
+            return base.GetGeneralData() + '|' + packed.ToString();
         }
 
         protected override void SetGeneralData(string[] args)
@@ -193,20 +193,20 @@ namespace Domino
             base.SetGeneralData(args);
             // args[3] is assumed to be the packed field, and it is unpacked into exactly five
             // values.
-            int temp = int.Parse(args[3]);
+            int packed = int.Parse(args[3]);
             int[] array = new int[5];
             for (int i = array.Length - 1; i >= 0; i--)
             {
-                array[i] = temp & 63;
-                temp >>= 6;
+                array[i] = packed & 63;
+                packed >>= 6;
             }
 
             helperArguments = array;
         }
 
-        private int MugginsAround(int score)
+        private int RoundToFive(int score)
         {
-            return (int)System.Math.Round((double)score / 5d) * 5;
+            return (int)System.Math.Round(score / 5d) * 5;
         }
 
         protected override PlayResult CheckGameOver()
@@ -216,8 +216,7 @@ namespace Domino
 
         protected override void SearchWinner()
         {
-            int playerMinIndex = players.GetScoreGameMax();
-            SetPlayersWin(playerMinIndex);
+            SetPlayersWin(players.GetScoreGameMax());
         }
     }
 }
