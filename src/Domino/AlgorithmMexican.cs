@@ -5,7 +5,6 @@ namespace Domino
         public AlgorithmMexican(Manager manager, bool startHighestCard, int[] startDouble)
             : base(manager, startHighestCard, startDouble)
         {
-            this.manager = manager;
         }
 
         /// <summary>
@@ -14,10 +13,10 @@ namespace Domino
         /// </summary>
         public override bool CheckRetake()
         {
-            int indexMaxCube = Bone.CountValuesBone - manager.RoundId - 1;
+            int requiredDouble = Bone.CountValuesBone - manager.RoundId - 1;
             foreach (Bone bone in manager.Heap.Collection)
             {
-                if (bone.IsDouble && bone.SideA == indexMaxCube)
+                if (bone.IsDouble && bone.SideA == requiredDouble)
                     return true;
             }
             return false;
