@@ -26,17 +26,17 @@ namespace Domino
             // HelperArguments must be an int array whose first element is the current end total,
             // or the next line throws.
             int[] values = manager.HelperArguments as int[];
-            int rate = values[0];
+            int endTotal = values[0];
 
-            foreach (PlayerAction pl in availableActions)
+            foreach (PlayerAction action in availableActions)
             {
                 // A double end pairs on its one value, also an arm's untouched copy of the spinner,
                 // whose GetFreeValue is the pip sum.
-                int freeValue = pl.BoneField.IsDouble ? pl.BoneField.SideA : pl.BoneField.GetFreeValue();
+                int freeValue = action.BoneField.IsDouble ? action.BoneField.SideA : action.BoneField.GetFreeValue();
 
                 foreach (Bone bone in availablePlayer)
                 {
-                    if (pl.BoneField.Pairing(bone))
+                    if (action.BoneField.Pairing(bone))
                     {
                         int balanceValue;
                         if (bone.IsDouble)
@@ -51,7 +51,7 @@ namespace Domino
 
                         // Predicts the new total: the covered end's value leaves and the new free
                         // value enters, e.g. 10 - 3 + 8 = 15.
-                        balanceValue = rate - pl.BoneField.GetFreeValue() + balanceValue;
+                        balanceValue = endTotal - action.BoneField.GetFreeValue() + balanceValue;
                         // A zero total is never chosen, because the comparison is strict against a
                         // starting value of 0.
                         if (balanceValue % 5 == 0 && balanceValue > maxBalanceValue)
@@ -59,8 +59,8 @@ namespace Domino
                             maxBalanceValue = balanceValue;
                             // Writes into a shared action from the field list. A later, better
                             // match overwrites both the bone and the chosen action.
-                            pl.BoneMove = bone;
-                            selectAction = pl;
+                            action.BoneMove = bone;
+                            selectAction = action;
                         }
                     }
                 }
@@ -79,14 +79,14 @@ namespace Domino
         public override PlayerAction SelectAction(List<Bone> available)
         {
             Bone boneMove = null;
-            int freeValue = 0;
+            int maxValue = 0;
 
             foreach (Bone bone in available)
             {
                 int v = bone.GetValue();
-                if (v % 5 == 0 && freeValue < v)
+                if (v % 5 == 0 && maxValue < v)
                 {
-                    freeValue = v;
+                    maxValue = v;
                     boneMove = bone;
                 }
             }
