@@ -94,12 +94,12 @@ namespace Domino
             List<Bone> availablePlayer = manager.Players.Current.GetAvailable(available);
             List<PlayerAction> availableActions = manager.Field.GetAvailablePlayerAction();
 
-            // If the selection is not.
+            // A single playable bone leaves nothing to choose.
             if (availablePlayer.Count == 1)
                 return PlayerAction.AddBoneMove(availableActions, availablePlayer[0]);
             List<Bone> tryCover = new List<Bone>();
             List<int> commonValues;
-            int currentBalanceLimit = 0;
+            int keptValue = 0;
 
             // The filtered doubles are never used in the choice below.
             if (bonesI.Count > 5)
@@ -130,10 +130,10 @@ namespace Domino
             commonValues = BonesCollection.FindCommonValue(bonesI, 2, bonesField, 2);
             if (commonValues.Count > 0)
             {
-                currentBalanceLimit = commonValues.Max();
+                keptValue = commonValues.Max();
                 foreach (Bone bone in available)
                 {
-                    if (bone.GetFreeValue() != currentBalanceLimit)
+                    if (bone.GetFreeValue() != keptValue)
                     {
                         foreach (Bone boneI in availablePlayer)
                         {
@@ -151,12 +151,12 @@ namespace Domino
             commonValues = BonesCollection.FindCommonValue(bonesI, 1, bonesField, 3);
             if (commonValues.Count > 0)
             {
-                currentBalanceLimit = commonValues.Max();
-                if (BonesCollection.GetCountBoneFree(currentBalanceLimit, available) > 0)
+                keptValue = commonValues.Max();
+                if (BonesCollection.GetCountBoneFree(keptValue, available) > 0)
                 {
                     foreach (Bone bone in available)
                     {
-                        if (bone.GetFreeValue() != currentBalanceLimit)
+                        if (bone.GetFreeValue() != keptValue)
                         {
                             foreach (Bone boneI in availablePlayer)
                             {
@@ -175,16 +175,16 @@ namespace Domino
 
             // A value appearing at least three times in hand is kept open. -1 means there is no
             // such value.
-            currentBalanceLimit = BonesCollection.GetValuesFrequentMost(3, bonesI);
-            if (currentBalanceLimit > -1)
+            keptValue = BonesCollection.GetValuesFrequentMost(3, bonesI);
+            if (keptValue > -1)
             {
                 foreach (Bone bone in availablePlayer)
                 {
-                    if (bone.SideA == currentBalanceLimit || bone.SideB == currentBalanceLimit)
+                    if (bone.SideA == keptValue || bone.SideB == keptValue)
                     {
                         foreach (Bone boneField in available)
                         {
-                            if (boneField.GetFreeValue() != currentBalanceLimit && boneField.Pairing(bone))
+                            if (boneField.GetFreeValue() != keptValue && boneField.Pairing(bone))
                             {
                                 tryCover.Add(bone);
                             }
