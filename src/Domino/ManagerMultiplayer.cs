@@ -17,7 +17,6 @@ namespace Domino
         private Heap heap;
         private Manager manager;
 
-        private static Dictionary<string, int> wz;
 
         public ManagerMultiplayer(Manager manager)
         {
@@ -28,7 +27,7 @@ namespace Domino
             heap = manager.Heap;
             Field = manager.Field;
             EmptyCollection = new List<Bone>();
-            // Placeholder bones, one for each bone in the set, for hands whose contents are
+            // Placeholder bones, one for each bone of a hand, for hands whose contents are
             // hidden.
             for (int i = 0; i < manager.CountBones; i++)
                 EmptyCollection.Add(new Bone());
@@ -106,25 +105,25 @@ namespace Domino
         /// </summary>
         public PlayerAction SetRun(Bone bone, int side)
         {
-            PlayerAction pa = new PlayerAction();
-            pa.BoneMove = bone;
-            pa.PutAside = side;
+            PlayerAction action = new PlayerAction();
+            action.BoneMove = bone;
+            action.PutAside = side;
 
             if (Field.Collection.Count > 0)
             {
-                foreach (Bone bf in Field.GetAvailable())
+                foreach (Bone fieldBone in Field.GetAvailable())
                 {
-                    if (bf.Pairing(pa.BoneMove))
+                    if (fieldBone.Pairing(action.BoneMove))
                     {
-                        pa.BoneField = bf;
+                        action.BoneField = fieldBone;
                         break;
                     }
                 }
             }
             else
-                pa.BoneField = pa.BoneMove;
+                action.BoneField = action.BoneMove;
 
-            return pa;
+            return action;
         }
 
         /// <summary>
@@ -139,15 +138,15 @@ namespace Domino
 
             // Starting at Length means any double that is found ranks ahead of the initial value.
             int index = manager.Algorithm.StartDouble.Length;
-            int oldIndex;
+            int foundIndex;
             foreach (Bone bone in collection)
             {
                 if (bone.IsDouble)
                 {
-                    oldIndex = Array.IndexOf(manager.Algorithm.StartDouble, bone.SideA);
-                    if (oldIndex > -1 && oldIndex < index)
+                    foundIndex = Array.IndexOf(manager.Algorithm.StartDouble, bone.SideA);
+                    if (foundIndex > -1 && foundIndex < index)
                     {
-                        index = oldIndex;
+                        index = foundIndex;
                         boneRun = bone;
                     }
                 }
@@ -191,10 +190,10 @@ namespace Domino
         public List<Bone> GetAvailablePlayer()
         {
             var available = new List<Bone>();
-            var fa = Field.GetAvailable();
+            var fieldAvailable = Field.GetAvailable();
 
             foreach (Bone b in Data.Bones)
-                if (b.Pairing(fa))
+                if (b.Pairing(fieldAvailable))
                     available.Add(b);
 
             return available;
