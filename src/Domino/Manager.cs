@@ -39,7 +39,7 @@ namespace Domino {
 		}
 
 		public Manager(int countPlayer, string[] names) : this() {
-			this.countBones = (countPlayer == 2)? 2 : 2;
+			this.countBones = 2;
 			this.gameCode = "00";
 			this.gameName = "classic";
 			this.scoreForGameOver = 20;
@@ -135,14 +135,12 @@ namespace Domino {
 			string[] data = args[0].Split(new char[] { '.' });
 			// The round number is read from after the first '.' in the version tag written by
 			// GetGeneralData.
-			int roundID = int.Parse(data[1]);
-			this.countRound = roundID;
+			this.countRound = int.Parse(data[1]);
 			this.AdditionalPoints = int.Parse(args[1]);
 			this.result = (PlayResult)int.Parse(args[2]);
 		}
 		protected virtual string GetGeneralData() {
-			int roundID = this.countRound;
-			return "Storage ver: 1." + roundID + '|' + this.AdditionalPoints.ToString() + '|' + ((int)this.result).ToString();
+			return "Storage ver: 1." + this.countRound + '|' + this.AdditionalPoints.ToString() + '|' + ((int)this.result).ToString();
 		}
 
 		public string Snapshot() {
@@ -176,7 +174,7 @@ namespace Domino {
 		}
 
 		public virtual void SetMyName(string name) {
-			this.players[0].Name = name;
+			this.players[MY_INDEX].Name = name;
 		}
 
 		public virtual List<Bone> GetFirstPlayer() {
