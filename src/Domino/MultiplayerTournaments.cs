@@ -81,15 +81,15 @@ namespace Domino
 
             // Hands.
             Heap heap = new Heap(Bone.CountValuesBone);
-            string[] strPlayer = args[5].Split(',');
-            for (int i = 0; i < strPlayer.Length; i++)
+            string[] hands = args[5].Split(',');
+            for (int i = 0; i < hands.Length; i++)
             {
                 int realId = GetRealId(i);
 
                 manager.Players[realId].Collection.Clear();
-                for (int j = 0; j < strPlayer[i].Length; j += 2)
+                for (int j = 0; j < hands[i].Length; j += 2)
                 {
-                    Bone bone = heap.GetBone(int.Parse(strPlayer[i].Substring(j, 2)));
+                    Bone bone = heap.GetBone(int.Parse(hands[i].Substring(j, 2)));
                     manager.Players[realId].Collection.Add(bone);
                 }
             }
@@ -111,18 +111,18 @@ namespace Domino
             return index;
         }
 
-        private void SetStatistic(Player statistic, string scoreValue)
+        private void SetStatistic(Player player, string scoreValue)
         {
-            int scoreGamePrev = statistic.ScoreGame;
-            statistic.ScoreGame = int.Parse(scoreValue);
-            statistic.ScoreRound = statistic.ScoreGame - scoreGamePrev;
+            int scoreGamePrev = player.ScoreGame;
+            player.ScoreGame = int.Parse(scoreValue);
+            player.ScoreRound = player.ScoreGame - scoreGamePrev;
         }
 
-        private int[] ArrayParse(string[] p)
+        private int[] ArrayParse(string[] values)
         {
-            int[] array = new int[p.Length];
+            int[] array = new int[values.Length];
             for (int i = 0; i < array.Length; i++)
-                array[GetRealId(i)] = int.Parse(p[i]);
+                array[GetRealId(i)] = int.Parse(values[i]);
             return array;
         }
 
