@@ -166,11 +166,11 @@ namespace Domino {
 		/// <summary>
 		/// Keeps the bones of Collection that pair with at least one of the field's open bones.
 		/// </summary>
-		public static System.Collections.Generic.List<Bone> GetAvailable(System.Collections.Generic.List<Bone> Collection, System.Collections.Generic.List<Bone> boneField) {
+		public static System.Collections.Generic.List<Bone> GetAvailable(System.Collections.Generic.List<Bone> bones, System.Collections.Generic.List<Bone> boneField) {
 			System.Collections.Generic.List<Bone> result = new System.Collections.Generic.List<Bone>();
-			foreach (Bone k in Collection) {
-				if (k.Pairing(boneField)) {
-					result.Add(k);
+			foreach (Bone bone in bones) {
+				if (bone.Pairing(boneField)) {
+					result.Add(bone);
 				}
 			}
 			return result;

@@ -134,20 +134,20 @@ namespace Domino
 		/// Returns the hand's bones that pair with at least one of the given bones, in hand order;
 		/// an empty result means the player cannot move.
 		/// </summary>
-		public List<Bone> GetAvailable (List<Bone> interfaced)
+		public List<Bone> GetAvailable (List<Bone> fieldBones)
 		{
 			List<Bone> list = new List<Bone> ();
 			for (int i = 0; i < collection.Count; i++) {
-				if (collection [i].Pairing (interfaced)) {
+				if (collection [i].Pairing (fieldBones)) {
 					list.Add (collection [i]);
 				}
 			}
 			return list;
 		}
-		public bool CheckAvailable (List<Bone> interfaced)
+		public bool CheckAvailable (List<Bone> fieldBones)
 		{
 			for (int i = 0; i < collection.Count; i++) {
-				if (collection [i].Pairing (interfaced)) {
+				if (collection [i].Pairing (fieldBones)) {
 					return true;
 				}
 			}
