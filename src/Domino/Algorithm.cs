@@ -88,7 +88,7 @@ namespace Domino
         /// </summary>
         public virtual PlayerAction SelectAction()
         {
-            List<Bone> bonesI = manager.Players.Current.Collection;
+            List<Bone> hand = manager.Players.Current.Collection;
             List<Bone> bonesField = manager.Field.Collection;
             List<Bone> available = manager.Field.GetAvailable();
             List<Bone> availablePlayer = manager.Players.Current.GetAvailable(available);
@@ -102,10 +102,10 @@ namespace Domino
             int keptValue = 0;
 
             // The filtered doubles are never used in the choice below.
-            if (bonesI.Count > 5)
+            if (hand.Count > 5)
             {
                 // Let's find out the doubles.
-                var doubles = BonesCollection.GetBonesDouble(bonesI);
+                var doubles = BonesCollection.GetBonesDouble(hand);
 
                 if (doubles.Count > 1)
                 {
@@ -113,10 +113,10 @@ namespace Domino
                     int countParity = 0;
                     for (int i = 0; i < doubles.Count; i++)
                     {
-                        for (int j = 0; j < bonesI.Count; j++)
+                        for (int j = 0; j < hand.Count; j++)
                         {
-                            if (!bonesI[j].IsDouble)
-                                if ((doubles[i].SideA == bonesI[j].SideA || doubles[i].SideA == bonesI[j].SideB))
+                            if (!hand[j].IsDouble)
+                                if ((doubles[i].SideA == hand[j].SideA || doubles[i].SideA == hand[j].SideB))
                                     countParity++;
                         }
 
@@ -127,7 +127,7 @@ namespace Domino
             }
             // Prefers covering field ends other than the most common shared value, so that value
             // stays open for this hand.
-            commonValues = BonesCollection.FindCommonValue(bonesI, 2, bonesField, 2);
+            commonValues = BonesCollection.FindCommonValue(hand, 2, bonesField, 2);
             if (commonValues.Count > 0)
             {
                 keptValue = commonValues.Max();
@@ -135,11 +135,11 @@ namespace Domino
                 {
                     if (bone.GetFreeValue() != keptValue)
                     {
-                        foreach (Bone boneI in availablePlayer)
+                        foreach (Bone handBone in availablePlayer)
                         {
-                            if (bone.Pairing(boneI))
+                            if (bone.Pairing(handBone))
                             {
-                                tryCover.Add(boneI);
+                                tryCover.Add(handBone);
                             }
                         }
                     }
@@ -148,7 +148,7 @@ namespace Domino
                     return PlayerAction.AddBoneMove(availableActions, BonesCollection.GetMaxBone(BonesCollection.RemoveDuplicate(tryCover)));
             }
 
-            commonValues = BonesCollection.FindCommonValue(bonesI, 1, bonesField, 3);
+            commonValues = BonesCollection.FindCommonValue(hand, 1, bonesField, 3);
             if (commonValues.Count > 0)
             {
                 keptValue = commonValues.Max();
@@ -158,11 +158,11 @@ namespace Domino
                     {
                         if (bone.GetFreeValue() != keptValue)
                         {
-                            foreach (Bone boneI in availablePlayer)
+                            foreach (Bone handBone in availablePlayer)
                             {
-                                if (bone.Pairing(boneI))
+                                if (bone.Pairing(handBone))
                                 {
-                                    tryCover.Add(boneI);
+                                    tryCover.Add(handBone);
                                 }
                             }
                         }
@@ -175,7 +175,7 @@ namespace Domino
 
             // A value appearing at least three times in hand is kept open. -1 means there is no
             // such value.
-            keptValue = BonesCollection.GetValuesFrequentMost(3, bonesI);
+            keptValue = BonesCollection.GetValuesFrequentMost(3, hand);
             if (keptValue > -1)
             {
                 foreach (Bone bone in availablePlayer)
