@@ -88,24 +88,24 @@ namespace Domino
         /// </summary>
         public virtual PlayerAction SelectAction()
         {
-            List<Bone> bonesI = manager.Players.Current.Collection;
+            List<Bone> hand = manager.Players.Current.Collection;
             List<Bone> bonesField = manager.Field.Collection;
             List<Bone> available = manager.Field.GetAvailable();
             List<Bone> availablePlayer = manager.Players.Current.GetAvailable(available);
             List<PlayerAction> availableActions = manager.Field.GetAvailablePlayerAction();
 
-            // If the selection is not.
+            // A single playable bone leaves nothing to choose.
             if (availablePlayer.Count == 1)
                 return PlayerAction.AddBoneMove(availableActions, availablePlayer[0]);
             List<Bone> tryCover = new List<Bone>();
             List<int> commonValues;
-            int currentBalanceLimit = 0;
+            int keptValue = 0;
 
             // The filtered doubles are never used in the choice below.
-            if (bonesI.Count > 5)
+            if (hand.Count > 5)
             {
                 // Let's find out the doubles.
-                var doubles = BonesCollection.GetBonesDouble(bonesI);
+                var doubles = BonesCollection.GetBonesDouble(hand);
 
                 if (doubles.Count > 1)
                 {
@@ -113,10 +113,10 @@ namespace Domino
                     int countParity = 0;
                     for (int i = 0; i < doubles.Count; i++)
                     {
-                        for (int j = 0; j < bonesI.Count; j++)
+                        for (int j = 0; j < hand.Count; j++)
                         {
-                            if (!bonesI[j].IsDouble)
-                                if ((doubles[i].SideA == bonesI[j].SideA || doubles[i].SideA == bonesI[j].SideB))
+                            if (!hand[j].IsDouble)
+                                if ((doubles[i].SideA == hand[j].SideA || doubles[i].SideA == hand[j].SideB))
                                     countParity++;
                         }
 
@@ -127,19 +127,19 @@ namespace Domino
             }
             // Prefers covering field ends other than the most common shared value, so that value
             // stays open for this hand.
-            commonValues = BonesCollection.FindCommonValue(bonesI, 2, bonesField, 2);
+            commonValues = BonesCollection.FindCommonValue(hand, 2, bonesField, 2);
             if (commonValues.Count > 0)
             {
-                currentBalanceLimit = commonValues.Max();
+                keptValue = commonValues.Max();
                 foreach (Bone bone in available)
                 {
-                    if (bone.GetFreeValue() != currentBalanceLimit)
+                    if (bone.GetFreeValue() != keptValue)
                     {
-                        foreach (Bone boneI in availablePlayer)
+                        foreach (Bone handBone in availablePlayer)
                         {
-                            if (bone.Pairing(boneI))
+                            if (bone.Pairing(handBone))
                             {
-                                tryCover.Add(boneI);
+                                tryCover.Add(handBone);
                             }
                         }
                     }
@@ -148,21 +148,21 @@ namespace Domino
                     return PlayerAction.AddBoneMove(availableActions, BonesCollection.GetMaxBone(BonesCollection.RemoveDuplicate(tryCover)));
             }
 
-            commonValues = BonesCollection.FindCommonValue(bonesI, 1, bonesField, 3);
+            commonValues = BonesCollection.FindCommonValue(hand, 1, bonesField, 3);
             if (commonValues.Count > 0)
             {
-                currentBalanceLimit = commonValues.Max();
-                if (BonesCollection.GetCountBoneFree(currentBalanceLimit, available) > 0)
+                keptValue = commonValues.Max();
+                if (BonesCollection.GetCountBoneFree(keptValue, available) > 0)
                 {
                     foreach (Bone bone in available)
                     {
-                        if (bone.GetFreeValue() != currentBalanceLimit)
+                        if (bone.GetFreeValue() != keptValue)
                         {
-                            foreach (Bone boneI in availablePlayer)
+                            foreach (Bone handBone in availablePlayer)
                             {
-                                if (bone.Pairing(boneI))
+                                if (bone.Pairing(handBone))
                                 {
-                                    tryCover.Add(boneI);
+                                    tryCover.Add(handBone);
                                 }
                             }
                         }
@@ -175,16 +175,16 @@ namespace Domino
 
             // A value appearing at least three times in hand is kept open. -1 means there is no
             // such value.
-            currentBalanceLimit = BonesCollection.GetValuesFrequentMost(3, bonesI);
-            if (currentBalanceLimit > -1)
+            keptValue = BonesCollection.GetValuesFrequentMost(3, hand);
+            if (keptValue > -1)
             {
                 foreach (Bone bone in availablePlayer)
                 {
-                    if (bone.SideA == currentBalanceLimit || bone.SideB == currentBalanceLimit)
+                    if (bone.SideA == keptValue || bone.SideB == keptValue)
                     {
                         foreach (Bone boneField in available)
                         {
-                            if (boneField.GetFreeValue() != currentBalanceLimit && boneField.Pairing(bone))
+                            if (boneField.GetFreeValue() != keptValue && boneField.Pairing(bone))
                             {
                                 tryCover.Add(bone);
                             }
