@@ -14,7 +14,7 @@ namespace Logic.Domino
 				if ((args[1] as string) == "show")
 					OnClickShow(args[2] as string);
 				else if((args[1] as string) == "click")
-					OnClickmenu(args[2] as string);
+					OnClickMenu(args[2] as string);
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace Logic.Domino
 			ShowMenu(nameButton);
 		}
 
-		private void OnClickmenu(string nameButton)
+		private void OnClickMenu(string nameButton)
 		{
 			if (nameButton == "help")
 				DoGlobalEvent("on_help_show", TextManager.GetString("rule_for_" + Controller.NameGame));

@@ -87,17 +87,17 @@ namespace Logic.Domino
 			CheckHelpers(Controller.NameGame);
 
 			Queue<Bone> queue = new Queue<Bone>();
-			List<Bone> aviable = GetBonesFromMarket(queue);
+			List<Bone> available = GetBonesFromMarket(queue);
 
 			if (Manager.Players.Index == 0)
 			{
-				SetActiveLogic("player_run", Manager.Players.Current.Id, queue, aviable);
+				SetActiveLogic("player_run", Manager.Players.Current.Id, queue, available);
 			}
 			else
 			{
 				PlayerAction action = null;
 
-				if (aviable.Count > 0)
+				if (available.Count > 0)
 				{
 					action = Manager.Algorithm.SelectAction();
                     
@@ -137,13 +137,13 @@ namespace Logic.Domino
 
 		private List<Bone> GetBonesFromMarket(Queue<Bone> queue)
 		{
-			List<Bone> aviable;
+			List<Bone> available;
 			List<Bone> closing = Manager.Field.GetAvailable();
 			
 			int count = 0;
 			// Draws until a playable bone appears or the heap is empty; drawn bones are queued for
 			// animation.
-			while ((aviable = Manager.Players.Current.GetAvailable(closing)).Count == 0 && !Manager.Heap.IsEmpty)
+			while ((available = Manager.Players.Current.GetAvailable(closing)).Count == 0 && !Manager.Heap.IsEmpty)
 			{
 				// A positive QuoteForAddingBone caps the draws per turn; zero or less means no
 				// cap.
@@ -153,7 +153,7 @@ namespace Logic.Domino
 				queue.Enqueue(Manager.AddingBone());
 			}
 
-			return aviable;
+			return available;
 		}
 	}
 }

@@ -25,12 +25,12 @@ namespace Logic.Domino
                     ShowMessageGameOver();
                     break;
                 case "win":
-                    ShowMessageWinDisconect();
+                    ShowMessageWinDisconnect();
                     break;
             }
         }
 
-        private void ShowMessageWinDisconect()
+        private void ShowMessageWinDisconnect()
         {
             DoGlobalEvent("on_message_show", new MessageData(TextManager.GetString("win_disconnect")));
             DoGlobalEvent("on_score_win");

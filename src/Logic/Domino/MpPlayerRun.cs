@@ -12,7 +12,7 @@ namespace Logic.Domino
         /// <summary>
         /// The delay, in seconds, between each forced pull of a tile from the heap.
         /// </summary>
-        private const float TIMEOUT_FOR_FORCE_PULL_MRKET = 0.1f;
+        private const float TIMEOUT_FOR_FORCE_PULL_MARKET = 0.1f;
         private bool runExists;
         public bool runMove = true;
         public MpPlayerRun()
@@ -65,7 +65,7 @@ namespace Logic.Domino
                 if (queue.Count > 0)
                 {
                     DoGlobalEvent("on_market", "pull");
-                    DoGlobalEvent("on_wait_pause", TIMEOUT_FOR_FORCE_PULL_MRKET, "end_wait_for_force");
+                    DoGlobalEvent("on_wait_pause", TIMEOUT_FOR_FORCE_PULL_MARKET, "end_wait_for_force");
                 }
                 else
                 {
@@ -143,7 +143,7 @@ namespace Logic.Domino
         {
             if (queue.Count > 0)
             {
-                DoGlobalEvent("on_wait_pause", TIMEOUT_FOR_FORCE_PULL_MRKET, "end_wait_for_force");
+                DoGlobalEvent("on_wait_pause", TIMEOUT_FOR_FORCE_PULL_MARKET, "end_wait_for_force");
             }
             else
             {

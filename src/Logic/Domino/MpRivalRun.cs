@@ -8,7 +8,7 @@ namespace Logic.Domino
         public MpRivalRun()
         { 
             NameMainBlock = "mp_select_run";
-            randomTimeoutBeforRun = false;
+            randomTimeoutBeforeRun = false;
         }
 
         public override void RunCompleted()

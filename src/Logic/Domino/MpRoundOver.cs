@@ -157,7 +157,7 @@ namespace Logic.Domino
 				case "4": ResponseReconnect(args); break;
 				case "18":
 				case "48": SetReady(args); break;
-				case "30": MpInitResponce(response); break;
+				case "30": MpInitResponse(response); break;
 				case "51": GameOverWin(response); break;
 				case "internet_error":
 				case "74": GameOverLose(); break;
@@ -172,7 +172,7 @@ namespace Logic.Domino
 				SetActiveLogic("mp_disconnect", TextManager.GetString("messageRoomNotExist"));
 		}
 
-		private void MpInitResponce(string response)
+		private void MpInitResponse(string response)
 		{
 		    // The init reply is kept and only used after the one-second pause ends, in End.
 		    responseInit = response;

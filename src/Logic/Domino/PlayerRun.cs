@@ -209,7 +209,7 @@ namespace Logic.Domino
 
 				// After the filter above this is true exactly when available is non-empty, so the
 				// inner else branch is never reached through it.
-				if (CheckMultiMuvesPass())
+				if (CheckMultiMovesPass())
 				{
 					// While the stock still has tiles, nothing is highlighted as playable.
 					DoGlobalEvent("on_player_info", idPlayer, queue.Count > 0 ? new List<Bone>() : available);
@@ -425,7 +425,7 @@ namespace Logic.Domino
 				DoGlobalEvent("on_coints", "coins", "+" + Manager.AdditionalPoints);
 		}
 
-		private bool CheckMultiMuvesPass()
+		private bool CheckMultiMovesPass()
 		{
 			foreach (Bone bone in available)
 			{

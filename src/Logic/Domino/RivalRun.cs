@@ -15,12 +15,12 @@ namespace Logic.Domino
 		protected int idPlayer = 0;
 		protected PlayerAction playerAction;
 		public bool waitRun;
-		protected bool randomTimeoutBeforRun;
+		protected bool randomTimeoutBeforeRun;
 
 		public RivalRun()
 		{
 			NameMainBlock = "main_block";
-			randomTimeoutBeforRun = true;
+			randomTimeoutBeforeRun = true;
 		}
 
 		protected string NameMainBlock { get; set; }
@@ -40,7 +40,7 @@ namespace Logic.Domino
 			DoGlobalEvent("on_player_info", idPlayer, new List<Bone>());
 
 			// A random 0.1 to 1.2 s pause before acting makes rival moves look less mechanical.
-			if (randomTimeoutBeforRun)
+			if (randomTimeoutBeforeRun)
 			{
 				float randomTime = UnityEngine.Random.Range(0.1f, 1.2f);
 				DoGlobalEvent("on_wait_pause", randomTime, "end_random_pause");

@@ -17,12 +17,12 @@ namespace Logic.Domino
 
 			// When bonus points are shown the reveal waits 0.3 s and the Continue prompt is pushed
 			// back by the same amount, 1.8 s instead of 1.5 s.
-			float pauseCorrrection = 0;
+			float pauseCorrection = 0;
 			if (Manager.AdditionalPoints  > 0)
-				DoGlobalEvent("on_wait_pause", pauseCorrrection = 0.3f, "wait_before_opening");
+				DoGlobalEvent("on_wait_pause", pauseCorrection = 0.3f, "wait_before_opening");
 			else
 				DoGlobalEvent("on_wait_frame", 1, "wait_before_opening");
-			DoGlobalEvent("on_wait_pause", 1.5f + pauseCorrrection, "call_button_continue");
+			DoGlobalEvent("on_wait_pause", 1.5f + pauseCorrection, "call_button_continue");
 		}
 
 		public override void Button(params object[] args)
