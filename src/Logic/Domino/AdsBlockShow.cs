@@ -7,7 +7,7 @@ namespace Logic.Domino
 	public class AdsBlockShow : DominoUnityLogicAdvanced
 	{
 		object callback;
-		object[] argsP;
+		object[] nextArgs;
 
 		public AdsBlockShow()
 			: base()
@@ -17,17 +17,17 @@ namespace Logic.Domino
 		public override void OnEnter(params object[] args)
 		{
 			// Cleared on every entry so arguments from an earlier visit are never forwarded.
-			argsP = null;
+			nextArgs = null;
 			if (args.Length > 0)
 			{
 				callback = args[0];
 				if (args.Length > 1)
 				{
-					// With args (next, a, b), argsP becomes (a, b).
-					argsP = new object[args.Length - 1];
-					for (int i = 0; i < argsP.Length; i++)
+					// With args (next, a, b), nextArgs becomes (a, b).
+					nextArgs = new object[args.Length - 1];
+					for (int i = 0; i < nextArgs.Length; i++)
 					{
-						argsP[i] = args[i + 1];
+						nextArgs[i] = args[i + 1];
 					}
 				}
 			}
@@ -57,16 +57,16 @@ namespace Logic.Domino
 			}
 		}
 
-		void SetLogic(ILogic iLogic)
+		void SetLogic(ILogic logic)
 		{
-			if (argsP == null) SetActiveLogic(iLogic);
-			else SetActiveLogic(iLogic, argsP);
+			if (nextArgs == null) SetActiveLogic(logic);
+			else SetActiveLogic(logic, nextArgs);
 		}
 
         void SetLogic(string nameLogic)
         {
-            if (argsP == null) SetActiveLogic(nameLogic);
-            else SetActiveLogic(nameLogic, argsP);
+            if (nextArgs == null) SetActiveLogic(nameLogic);
+            else SetActiveLogic(nameLogic, nextArgs);
         }
 
     }

@@ -70,11 +70,11 @@ namespace Logic.Domino
 	    private void SetAvatars(int countPlayer)
 	    {
 		    // Only the local player, seat 0, gets an avatar URL; the others get empty strings.
-		    string[] args = Utils.CreateArray(countPlayer, string.Empty);
-            args[0] = EnvironmentDomino.UserAvatarURL;
+		    string[] avatars = Utils.CreateArray(countPlayer, string.Empty);
+            avatars[0] = EnvironmentDomino.UserAvatarURL;
 
 		    DoGlobalEvent("on_avatar_show", countPlayer);
-		    DoGlobalEvent("on_avatar", "load", args);
+		    DoGlobalEvent("on_avatar", "load", avatars);
 	    }
 
         public override void OnUpdate(float deltaTime, params object[] args)

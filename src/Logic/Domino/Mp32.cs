@@ -58,7 +58,7 @@ namespace Logic.Domino
 
             List<Bone> available = MManager.Field.GetAvailable();
 
-            List<Bone> temp = new List<Bone>();
+            List<Bone> playable = new List<Bone>();
 
             // Drawn tiles that can be played are moved to the end of the queue while the order of
             // the others is kept. For example, with drawn tiles A, B, C where only B fits the
@@ -69,12 +69,12 @@ namespace Logic.Domino
                 // into slot i is checked as well.
                 while (i < bones.Count && BonesCollection.CheckPairing(bones[i], available))
                 {
-                    temp.Add(bones[i]);
+                    playable.Add(bones[i]);
                     bones.RemoveAt(i);
                 }
             }
 
-            bones.AddRange(temp);
+            bones.AddRange(playable);
 
             SetActiveLogic("mp_player_run", MManager.GetRealId(MManager.Data.IndexActive), new Queue<Bone>(bones), MManager.GetAvailablePlayer());
         }

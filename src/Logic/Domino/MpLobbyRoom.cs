@@ -86,8 +86,8 @@ namespace Logic.Domino
             }
             else if (args[0] as string == "join")
             {
-                var r = Controller.Room;
-                DoGlobalEvent("on_socket", "room_join", r.Id, r.Address, r.NameServer);
+                var room = Controller.Room;
+                DoGlobalEvent("on_socket", "room_join", room.Id, room.Address, room.NameServer);
             }
             DoGlobalEvent("on_mp_lobby", "message", TextManager.GetString("messageWaitForConnectionGame"));
         }

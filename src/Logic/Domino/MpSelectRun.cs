@@ -59,7 +59,7 @@ namespace Logic.Domino
             // handled here.
             if (args[1] as string != "queue") return;
             var queue = args[2] as Queue<string>;
-            var avar = false;
+            var moveReplyQueued = false;
             if (queue != null && queue.Count > 0)
                 foreach (var item in queue)
                 {
@@ -67,11 +67,11 @@ namespace Logic.Domino
                     // the state only moves on to "mp_r".
                     if (item.StartsWith("31") || item.StartsWith("32") || item.StartsWith("33") || item.StartsWith("50"))
                     {
-                        avar = true;
+                        moveReplyQueued = true;
                         break;
                     }
                 }
-            if (!avar)
+            if (!moveReplyQueued)
             {
                 // Draw while the heap is above its limit; once it reaches the limit the only
                 // option left is to skip the turn.

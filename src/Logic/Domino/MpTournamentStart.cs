@@ -65,8 +65,8 @@ namespace Logic.Domino
 
         private void EndWaitFrame()
         {
-            foreach (var tempPlayer in Manager.Players.GetEnumerable())
-                DoGlobalEvent("on_player_name", tempPlayer.Id, tempPlayer.Name);
+            foreach (var player in Manager.Players.GetEnumerable())
+                DoGlobalEvent("on_player_name", player.Id, player.Name);
         }
 
         private void SendPlayerInit()
@@ -82,10 +82,10 @@ namespace Logic.Domino
             DoGlobalEvent("on_player_init", 0, MManager.Data.Bones, result.GetRange(0, MManager.Data.Bones.Count), 0.2f);
             // Player Id doubles as slice index and delay factor, so with 7 bones Id 2 takes items
             // 14 to 20 at 0.6 s; this assumes every hand is the same size.
-            foreach (var tempPlayer in Manager.Players.GetEnumerable())
-                if (tempPlayer.Id > 0)
-                    DoGlobalEvent("on_player_init", tempPlayer.Id, tempPlayer.Collection,
-                        result.GetRange(tempPlayer.Id*tempPlayer.Collection.Count, tempPlayer.Collection.Count), (tempPlayer.Id + 1)*0.2f);
+            foreach (var player in Manager.Players.GetEnumerable())
+                if (player.Id > 0)
+                    DoGlobalEvent("on_player_init", player.Id, player.Collection,
+                        result.GetRange(player.Id*player.Collection.Count, player.Collection.Count), (player.Id + 1)*0.2f);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Logic.Domino
         /// <summary>
         /// Built on first use and kept, so labels stay in the language that was active then.
         /// </summary>
-        private string[] nameGame;
+        private string[] gameLabels;
 
         public override void OnEnter(params object[] args)
         {
@@ -54,14 +54,14 @@ namespace Logic.Domino
 		private void OnClickStatistic()
         {
             int nameGameCount = SettigsGame.nameGameKey.Length;
-			if(nameGame == null)
+			if(gameLabels == null)
 			{
-				nameGame = new string[nameGameCount];
+				gameLabels = new string[nameGameCount];
 				for (int i = 0; i < nameGameCount; i++)
 				{
 					// Labels are numbered from 1, e.g. index 0 becomes "1. " followed by the
 					// translated name.
-					nameGame[i] = (i+1).ToString() +". "+TextManager.GetString(SettigsGame.nameGameKey[i]);
+					gameLabels[i] = (i+1).ToString() +". "+TextManager.GetString(SettigsGame.nameGameKey[i]);
 				}
 			}
 
@@ -75,7 +75,7 @@ namespace Logic.Domino
 			}
 
             // All three arrays follow the order of SettigsGame.nameGameKey.
-            DoGlobalEvent("on_scoreboard_set",  nameGame, winCount, lostCount);
+            DoGlobalEvent("on_scoreboard_set",  gameLabels, winCount, lostCount);
         }
     }
 }

@@ -58,18 +58,18 @@ namespace Logic.Domino
 		{
 			if ((args[0] as string) == "end_market_pull_many")
 			{
-				List<BoneUnity> bbones = (args[1] as List<BoneUnity>);
+				List<BoneUnity> pulledBones = (args[1] as List<BoneUnity>);
 				// Sprites are handed out in order: first the field tiles, then each player's hand
 				// in enumeration order, matching the count from GetCountBonesInGame.
-				List<BoneUnity> fbones = bbones.GetRange(0, Manager.Field.Collection.Count);
-				DoGlobalEvent("on_field", "recovery", Manager.RecoveryMoves, fbones);
-				bbones.RemoveRange(0, Manager.Field.Collection.Count);
+				List<BoneUnity> fieldBones = pulledBones.GetRange(0, Manager.Field.Collection.Count);
+				DoGlobalEvent("on_field", "recovery", Manager.RecoveryMoves, fieldBones);
+				pulledBones.RemoveRange(0, Manager.Field.Collection.Count);
 
 				foreach (Player player in Manager.Players.GetEnumerable())
 				{
-					List<BoneUnity> pbones = bbones.GetRange(0, player.Collection.Count);
-					DoGlobalEvent("on_player", "recover", player.Id, player.Collection, pbones);
-					bbones.RemoveRange(0, pbones.Count);
+					List<BoneUnity> playerBones = pulledBones.GetRange(0, player.Collection.Count);
+					DoGlobalEvent("on_player", "recover", player.Id, player.Collection, playerBones);
+					pulledBones.RemoveRange(0, playerBones.Count);
 				}
 			}
 		}
