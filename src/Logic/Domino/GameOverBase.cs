@@ -16,11 +16,11 @@ namespace Logic.Domino
         protected int countLose;
         protected int countWin;
 
-        protected void CallMessageGameOver(bool fRevenge, List<int> winnersPlayers, List<int> losersPlayers)
+        protected void CallMessageGameOver(bool isRematch, List<int> winnersPlayers, List<int> losersPlayers)
         {
             var args = new MessageGameOverData();
             args.Count = Manager.Players.Count;
-            args.isRematch = fRevenge;
+            args.isRematch = isRematch;
             // This is an assignment: multiplayer means MManager is not null, and that decides the
             // data source.
             if (args.isMultiplayer=MManager!=null)

@@ -47,10 +47,10 @@ namespace Logic.Domino
         {
             // Server seat indexes are turned into local player ids with GetRealId before any UI
             // event uses them.
-            int idGlobal = MManager.GetRealId(MManager.Data.IndexActive);
+            int idPlayer = MManager.GetRealId(MManager.Data.IndexActive);
 
-            DoGlobalEvent("on_player_info", idGlobal, new List<Bone>());
-            DoGlobalEvent("on_timer", "play", idGlobal, ViewSetting.MultiplayerWaitPlayer);
+            DoGlobalEvent("on_player_info", idPlayer, new List<Bone>());
+            DoGlobalEvent("on_timer", "play", idPlayer, ViewSetting.MultiplayerWaitPlayer);
 
             SetActiveLogic("mp_r");
         }

@@ -115,9 +115,9 @@ namespace Logic.Domino
 
         private void RunMainPlayer()
         {
-            int idGlobal = MManager.GetRealId(MManager.Data.IndexActive);
+            int idPlayer = MManager.GetRealId(MManager.Data.IndexActive);
 
-            DoGlobalEvent("on_timer", "play", idGlobal, ViewSetting.MultiplayerWaitPlayer);
+            DoGlobalEvent("on_timer", "play", idPlayer, ViewSetting.MultiplayerWaitPlayer);
 
             SetActiveLogic("mp_r");
         }

@@ -22,10 +22,10 @@ namespace Logic.Domino
             }
             else
             {
-                int idGlobal = MManager.GetRealId(MManager.Data.IndexActive);
+                int idPlayer = MManager.GetRealId(MManager.Data.IndexActive);
 
-                DoGlobalEvent("on_player_info", idGlobal, new List<Bone>());
-                DoGlobalEvent("on_timer", "play", idGlobal, ViewSetting.MultiplayerWaitPlayer);
+                DoGlobalEvent("on_player_info", idPlayer, new List<Bone>());
+                DoGlobalEvent("on_timer", "play", idPlayer, ViewSetting.MultiplayerWaitPlayer);
                 DoGlobalEvent("on_wait_pause", 1f, "end_wait_pause");
             }
 
@@ -37,7 +37,7 @@ namespace Logic.Domino
             List<Bone> available = MManager.Field.GetAvailable();
             List<Bone> bones = BonesCollection.GetAvailable(MManager.Data.Bones, available);
 
-            int idGlobal = MManager.GetRealId(MManager.Data.IndexActive);
+            int idPlayer = MManager.GetRealId(MManager.Data.IndexActive);
 
             // With no playable tile, the client asks for a draw while the heap holds more than
             // Heap.Limit tiles, and otherwise sends a skip.
@@ -56,7 +56,7 @@ namespace Logic.Domino
             }
             else
             {
-                SetActiveLogic("mp_player_run", idGlobal, new Queue<Bone>(), bones);
+                SetActiveLogic("mp_player_run", idPlayer, new Queue<Bone>(), bones);
             }
         }
 

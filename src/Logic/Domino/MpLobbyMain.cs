@@ -11,7 +11,7 @@ namespace Logic.Domino
         /// <summary>
         /// Only while connected does the pause loop request rooms again.
         /// </summary>
-        private bool isConnect;
+        private bool isConnected;
         /// <summary>
         /// Filter string from the last "end_filter"; null until one arrives and sent unchanged with
         /// each room request.
@@ -71,7 +71,7 @@ namespace Logic.Domino
                     SocketResponse(args[2] as string);
                     break;
                 case "disconnect":
-                    isConnect = false;
+                    isConnected = false;
                     break;
                 case "connected":
                     SocketConnected();
@@ -132,7 +132,7 @@ namespace Logic.Domino
         private void OnEnterFromLobby()
         {
             // Cleared before connecting so WaitPause does not poll until "connected" arrives.
-            isConnect = false;
+            isConnected = false;
             DoGlobalEvent("on_mp_lobby_show", "main_screen");
             DoGlobalEvent("on_mp_lobby", "room_clear");
             DoGlobalEvent("on_mp_lobby", "get_filter");
@@ -147,7 +147,7 @@ namespace Logic.Domino
         {
             // Together with the 2 s pause in RefreshListRooms this polls the room list every
             // couple of seconds while connected.
-            if (isConnect)
+            if (isConnected)
             {
                 DoGlobalEvent("on_socket", "get_rooms", filterArgs);
             }
@@ -155,7 +155,7 @@ namespace Logic.Domino
 
         private void SocketConnected()
         {
-            isConnect = true;
+            isConnected = true;
             DoGlobalEvent("on_socket", "get_rooms", filterArgs);
             DoGlobalEvent("on_mp_lobby", "message", "hide");
         }

@@ -85,8 +85,8 @@ namespace Logic.Domino
             DoGlobalEvent("on_socket_queue", true);
             DoGlobalEvent("on_bad_internet_hide");
 
-            int idGlobal = MManager.GetRealId(MManager.Data.IndexActive);
-            DoGlobalEvent("on_player_info", idGlobal, new List<Bone>());
+            int idPlayer = MManager.GetRealId(MManager.Data.IndexActive);
+            DoGlobalEvent("on_player_info", idPlayer, new List<Bone>());
         }
 
         private void SocketDisconnect()

@@ -16,8 +16,8 @@ namespace Logic.Domino
 	    private string responseOver = string.Empty;
 	    private bool statisticShowed;
 
-	    private bool onClickReady;
-	    private bool onSendReady;
+	    private bool readyClicked;
+	    private bool readySent;
 
 	    public MpRoundOver()
 	        : base()
@@ -29,8 +29,8 @@ namespace Logic.Domino
         public override void OnEnter(params object[] args)
 		{
 		    responseOver = string.Empty;
-            onClickReady = false;
-            onSendReady = false;
+            readyClicked = false;
+            readySent = false;
             // One flag per seat, rebuilt each round so the avatar ready marks start cleared.
             readyState = new bool[Manager.Players.Count];
 
@@ -109,7 +109,7 @@ namespace Logic.Domino
 
         private void OnClickReady()
 	    {
-	        onClickReady = true;
+	        readyClicked = true;
 
 		    DebugF.LogError("Press on ready: " + responseOver);
 			// A game-over reply may arrive before or after the click; whichever comes second makes
@@ -122,9 +122,9 @@ namespace Logic.Domino
 
 			// The ready message "18" is sent at most once per round even if continue is pressed
 			// again.
-			if (!onSendReady)
+			if (!readySent)
 				DoGlobalEvent("on_socket", "send", "18");
-			onSendReady = true;
+			readySent = true;
 		}
 
 		private void SetReady(string[] args)
@@ -187,20 +187,20 @@ namespace Logic.Domino
 			MManager.Response(response);
 			responseOver = "win";
 		    // Only moves on if the player already clicked ready; otherwise the click does it.
-		    if (onClickReady) OnClickReady();
+		    if (readyClicked) OnClickReady();
         }
 
 		private void GameOverLose()
 		{
 		    responseOver = "lose";
-            if (onClickReady) OnClickReady();
+            if (readyClicked) OnClickReady();
         }
 
 		private void GameOver(string response)
 		{
 			MManager.Response(response);
 			responseOver = "end";
-            if (onClickReady) OnClickReady();
+            if (readyClicked) OnClickReady();
         }
 
         protected void ShowMessageDomino()
