@@ -49,7 +49,7 @@ namespace Logic.Domino
 
 					// After 3 seconds End gets "end_pause_bonus" and shows a timeout error if no
 					// reply has cleared the flag.
-					DoGlobalEvent("on_wait_pause", (float)3, "end_pause_bonus");
+					DoGlobalEvent("on_wait_pause", 3f, "end_pause_bonus");
 					waitGetBonus = true;
 				}
 			}

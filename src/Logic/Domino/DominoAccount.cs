@@ -142,7 +142,7 @@ namespace Logic.Domino
 			// Set after the init request goes out; init_ok clears it to stop the timeout message.
 			waitResponse = true;
 
-			DoGlobalEvent("on_wait_pause", (float)4, "wait_response_fail");
+			DoGlobalEvent("on_wait_pause", 4f, "wait_response_fail");
 		}
 
 		private void ShowMessage(string message)

@@ -159,7 +159,7 @@ namespace Logic.Domino
         {
             if (Active != null)
             {
-                ((ILogic)UnityActive).Do(args);
+                UnityActive.Do(args);
             }
         }
 

@@ -41,7 +41,7 @@ namespace Logic.Domino
 
         public void SetActiveLogic(ILogic logic, params object[] args)
         {
-            ((LogicControllerBase)ParentAdvanced).SetActiveLogic(logic, args);
+            ParentAdvanced.SetActiveLogic(logic, args);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Logic.Domino
 		public override void Button(params object[] args)
 		{
 			if ((args[1] as string) == "escape")
-				SetActiveLogic((ILogic)callback);
+				SetActiveLogic(callback);
 		}
 
 		public override void OnExit(params object[] args)

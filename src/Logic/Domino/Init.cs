@@ -23,7 +23,7 @@ namespace Logic.Domino
 			DoGlobalEvent("on_unibill_init");
             // Waiting one frame gives the init events a chance to run before the next state is
             // chosen.
-            DoGlobalEvent("on_wait_frame", (int)1, "end_wait_load");
+            DoGlobalEvent("on_wait_frame", 1, "end_wait_load");
         }
 
         public override void End(params object[] args)

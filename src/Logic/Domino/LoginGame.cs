@@ -107,7 +107,7 @@ namespace Logic.Domino
 
 			Controller.InitResponseTime = Time.time;
 			// Mod gets "wait_response_fail" after 4 seconds and closes the screen.
-			DoGlobalEvent("on_wait_pause", (float)4, "wait_response_fail");
+			DoGlobalEvent("on_wait_pause", 4f, "wait_response_fail");
 		}
     }
 }
