@@ -71,7 +71,7 @@ namespace Logic.Domino
 	    {
 		    // Only the local player, seat 0, gets an avatar URL; the others get empty strings.
 		    string[] avatars = Utils.CreateArray(countPlayer, string.Empty);
-            avatars[0] = EnvironmentDomino.UserAvatarURL;
+            avatars[Manager.MY_INDEX] = EnvironmentDomino.UserAvatarURL;
 
 		    DoGlobalEvent("on_avatar_show", countPlayer);
 		    DoGlobalEvent("on_avatar", "load", avatars);

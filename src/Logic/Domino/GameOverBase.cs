@@ -39,7 +39,7 @@ namespace Logic.Domino
             {
                 args.avatars = Utils.CreateArray(Manager.Players.Count, string.Empty);
                 // Offline only the local player, seat 0, has an avatar.
-                args.avatars[0] = EnvironmentDomino.UserAvatarURL;
+                args.avatars[Manager.MY_INDEX] = EnvironmentDomino.UserAvatarURL;
                 args.countLose = countLose;
                 args.countWin = countWin;
                 args.scores = Manager.Players.GetAllScoreGame();

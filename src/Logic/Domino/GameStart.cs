@@ -70,7 +70,7 @@ namespace Logic.Domino
 			DoGlobalEvent("on_market_hide");
 			List<Bone> bonesFirstMove = Manager.GetFirstPlayer();
 			// Index 0 is the local player; any other seat is played by the algorithm.
-			if (Manager.Players.Index == 0)
+			if (Manager.Players.Index == Manager.MY_INDEX)
             {
 				SetActiveLogic("player_run", Manager.Players.Index, new Queue<Bone>(), bonesFirstMove);
 				return;

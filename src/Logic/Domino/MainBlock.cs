@@ -65,7 +65,7 @@ namespace Logic.Domino
         private void SelectActiveLogicFirstRun()
         {
             List<Bone> bonesFirstMove = Manager.GetFirstPlayer();
-            if (Manager.Players.Index == 0)
+            if (Manager.Players.Index == Manager.MY_INDEX)
             {
                 SetActiveLogic("player_run", Manager.Players.Index, new Queue<Bone>(), bonesFirstMove);
             }
@@ -89,7 +89,7 @@ namespace Logic.Domino
 			Queue<Bone> queue = new Queue<Bone>();
 			List<Bone> available = GetBonesFromMarket(queue);
 
-			if (Manager.Players.Index == 0)
+			if (Manager.Players.Index == Manager.MY_INDEX)
 			{
 				SetActiveLogic("player_run", Manager.Players.Current.Id, queue, available);
 			}
