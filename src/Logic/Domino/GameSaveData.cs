@@ -24,7 +24,7 @@ namespace Logic.Domino
         public void CreateGame(int count, string name)
         {
             PlayerPrefs.SetInt(KEY_FOR_COUNT + name, count);
-            // Clears any old snapshot, so CheckSaveGame stays false until SetShotgame is called.
+            // Clears any old snapshot, so CheckSaveGame stays false until SetShotGame is called.
             PlayerPrefs.SetString(KEY_FOR_SHOT + name, string.Empty);
         }
 
@@ -45,7 +45,7 @@ namespace Logic.Domino
             return PlayerPrefs.GetString(KEY_FOR_SHOT + name, string.Empty);
         }
 
-        public void SetShotgame(string name, string shot)
+        public void SetShotGame(string name, string shot)
         {
             PlayerPrefs.SetString(KEY_FOR_SHOT + name, shot);
         }

@@ -39,7 +39,7 @@ namespace Logic.Domino
 		    DoGlobalEvent("on_player", "set_score", Manager.Players.GetTotalScore());
 
 		    SetHelpers(Controller.NameGame);
-		    SaveData.SetShotgame(Manager.GameName, Manager.Snapshot());
+		    SaveData.SetShotGame(Manager.GameName, Manager.Snapshot());
 		}
 
 		public override void End(params object[] args)

@@ -30,7 +30,7 @@ namespace Logic.Domino
 					DoGlobalEvent("on_field", "show_lights", Manager.Field.ClosingBone);
 
 				DoGlobalEvent("on_field", "train_select", Manager.GetAvailableTails());
-				SaveData.SetShotgame(Manager.GameName, Manager.Snapshot());
+				SaveData.SetShotGame(Manager.GameName, Manager.Snapshot());
 
 				// A restored game with no bone yet on the field still needs its first move chosen.
 				if (sync && !Manager.Field.IsInit) SelectActiveLogicFirstRun();
@@ -38,7 +38,7 @@ namespace Logic.Domino
 			}
 			else
 			{
-				SaveData.SetShotgame(Manager.GameName, Manager.Snapshot());
+				SaveData.SetShotGame(Manager.GameName, Manager.Snapshot());
 				SetActiveLogic("show_result", "main_block");
 			}
 		}
