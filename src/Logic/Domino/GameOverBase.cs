@@ -16,11 +16,11 @@ namespace Logic.Domino
         protected int countLose;
         protected int countWin;
 
-        protected void CallMessageGameOver(bool fRevenge, List<int> winnersPlayers, List<int> losersPlayers)
+        protected void CallMessageGameOver(bool isRematch, List<int> winnersPlayers, List<int> losersPlayers)
         {
             var args = new MessageGameOverData();
             args.Count = Manager.Players.Count;
-            args.isRematch = fRevenge;
+            args.isRematch = isRematch;
             // This is an assignment: multiplayer means MManager is not null, and that decides the
             // data source.
             if (args.isMultiplayer=MManager!=null)
@@ -39,7 +39,7 @@ namespace Logic.Domino
             {
                 args.avatars = Utils.CreateArray(Manager.Players.Count, string.Empty);
                 // Offline only the local player, seat 0, has an avatar.
-                args.avatars[0] = EnvironmentDomino.UserAvatarURL;
+                args.avatars[Manager.MY_INDEX] = EnvironmentDomino.UserAvatarURL;
                 args.countLose = countLose;
                 args.countWin = countWin;
                 args.scores = Manager.Players.GetAllScoreGame();
