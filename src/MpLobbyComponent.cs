@@ -26,7 +26,6 @@ public class MpLobbyComponent : LobbyUIBaseController, IGameComponent {
 		OnResult.Invoke (this, new LogicEventArgs ("button", new object[]{ "free_coins" }));
 	}
 	#endregion
-	static Dictionary<string, int> ww;
 	#region Public
 	public override void Show (params object[] args)
 	{
