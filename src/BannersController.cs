@@ -34,7 +34,7 @@ public class BannersController : AssignerBase
 	private Dictionary<string, string[]> bannerInfo;
 
 	private bool	timerOn;
-	private float	df;
+	private float	timer;
 
 	private bool	isShow;
 
@@ -61,13 +61,13 @@ public class BannersController : AssignerBase
 	{
 		if (timerOn)
 		{
-			df += Time.deltaTime;
+			timer += Time.deltaTime;
 			// Re-enables the lobby buttons half a second after the banner closes; Hide in Start
 			// also sends this once at startup.
-			if (df > 0.5f)
+			if (timer > 0.5f)
 			{
 				timerOn = false;
-				df = 0;
+				timer = 0;
 				Controller.DoGlobalEvent(this, new LogicEventArgs("on_lobby", "button_enable", null));
 			}
 		}

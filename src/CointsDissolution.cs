@@ -19,18 +19,18 @@ public class CointsDissolution : GameComponent, IGameComponent
 		}
 	}
 
-	private void ShowMessage(object p)
+	private void ShowMessage(object content)
 	{
-		messagerShower.Show (p);
+		messagerShower.Show (content);
 	}
 
-	private void ShowCoins(object p)
+	private void ShowCoins(object content)
 	{
 		if (MainSettings.Music && soundShow) {
 			soundShow.audio.Play ();
 		}
 		
-		coinsShower.Show (p);
+		coinsShower.Show (content);
 	}
 
 	void Start ()

@@ -118,11 +118,11 @@ public class LobbyButton : MonoBehaviour
 
     private void SetColor(float alpha)
     {
-        Color tmp = Color.Lerp(colorNormal, colorSelect, alpha);
+        Color color = Color.Lerp(colorNormal, colorSelect, alpha);
 
         for (int i = 0; i < childRenderer.Length; i++)
         {
-            childRenderer[i].SetColor(tmp);
+            childRenderer[i].SetColor(color);
         }
 
         // Only the alpha of the highlight image changes; its RGB stays white.

@@ -40,9 +40,9 @@ public class ShopMessageView : AssignerBase, IAssigner
         this.go.SetActive(false);
     }
 
-    private void ShowMessage(string mes)
+    private void ShowMessage(string message)
     {
         this.go.SetActive(true);
-        this.messageText.text = mes;
+        this.messageText.text = message;
     }
 }
