@@ -113,13 +113,13 @@ public class MpLobbyFilters : MonoBehaviour
         }
         else
         {
-            int temp = PlayerPrefs.GetInt("mp_filter_create_game", 2);
+            int saved = PlayerPrefs.GetInt("mp_filter_create_game", 2);
 
-            SetStateActive((temp >> 24) & 0xFF, dataGames);
-            SetStateActive((temp >> 16) & 0xFF, dataPlayers);
-            SetStateActive((temp >> 8) & 0xFF, dataLimit);
+            SetStateActive((saved >> 24) & 0xFF, dataGames);
+            SetStateActive((saved >> 16) & 0xFF, dataPlayers);
+            SetStateActive((saved >> 8) & 0xFF, dataLimit);
 
-            filterBet.PointBet = temp & 0xFF;
+            filterBet.PointBet = saved & 0xFF;
 
             UpdateFilterGames();
             UpdateFilterPlayers();
@@ -249,14 +249,14 @@ public class MpLobbyFilters : MonoBehaviour
         {
             data[index].state = !data[index].state;
 
-            bool temp = false;
+            bool anySelected = false;
 
             for(int i=0; i<data.Length; i++)
             {
-                temp |= data[i].state;
+                anySelected |= data[i].state;
             }
 
-            if(!temp) data[index].state = true;
+            if(!anySelected) data[index].state = true;
         }
         else
         {
@@ -361,12 +361,10 @@ public class MpLobbyFilters : MonoBehaviour
     {
         for(int i=0; i<dataGames.Length; i++)
         {
-            Image image = imageGames[i];
+            Color color = dataGames[i].state ? colorDarkText : colorLightText;
 
-            Color tempt = dataGames[i].state ? colorDarkText : colorLightText;
-
-            textNameGame[i].color = tempt;
-            image.color = tempt;
+            textNameGame[i].color = color;
+            imageGames[i].color = color;
             imageGameBack[i].sprite = dataGames[i].state ? spriteGameEnable : spriteGameDisable;
         }
     }
