@@ -83,19 +83,19 @@ public class AccountLobbyComponent : LobbyComponent, IGameComponent
         }
     }
 
-    private void ButtonHide(params AccountButton[] args)
+    private void ButtonHide(params AccountButton[] buttons)
     {
-        for (int i = 0; i < args.Length; i++)
+        for (int i = 0; i < buttons.Length; i++)
         {
-            args[i].Hide();
+            buttons[i].Hide();
         }
     }
 
-    private void ButtonShow(params AccountButton[] args)
+    private void ButtonShow(params AccountButton[] buttons)
     {
-        for (int i = 0; i < args.Length; i++)
+        for (int i = 0; i < buttons.Length; i++)
         {
-            args[i].Show();
+            buttons[i].Show();
         }
     }
 
