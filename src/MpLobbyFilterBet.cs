@@ -183,9 +183,9 @@ public class MpLobbyFilterBet : MonoBehaviour
 
     void Save()
     {
-        int item = (((itemMin.Index << 5) + itemPoint.Index) << 5) + itemMax.Index;
+        int packed = (((itemMin.Index << 5) + itemPoint.Index) << 5) + itemMax.Index;
 
-        PlayerPrefs.SetInt(saveKey, item);
+        PlayerPrefs.SetInt(saveKey, packed);
     }
 
     void Load(int saveValue)
