@@ -94,8 +94,8 @@ public class SettingsLobbyComponent : LobbyComponent, IGameComponent {
 		SwitchMoveType (MainSettings.MoveType);
 	}
 
-	string GetStateText(bool music) {
-		if (music) {
+	string GetStateText(bool isOn) {
+		if (isOn) {
 			return TextManager.GetString ("stateOn");
 		} else {
 			return TextManager.GetString ("stateOff");
