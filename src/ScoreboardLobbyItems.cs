@@ -26,7 +26,7 @@ public class ScoreboardLobbyItems : MonoBehaviour {
 		textLose.text = lose.ToString ();
 		if (!zero) {
 			// Fill is the losing share, e.g. 3 wins and 1 loss gives 0.25.
-			imageLose.fillAmount = (float)lose / (float)(win + lose);
+			imageLose.fillAmount = (float)lose / (win + lose);
 		}
 		textTotal.text = (win + lose).ToString ();
 	}
