@@ -8,7 +8,7 @@ public class ProfileLobbyComponent : LobbyComponent, IGameComponent
 
     public Image imageAvatar;
 
-	private float time;
+	private float nextBalanceUpdate;
 
     public override event DLogicEvent OnResult;
 
@@ -39,14 +39,14 @@ public class ProfileLobbyComponent : LobbyComponent, IGameComponent
 
 
 	/// <summary>
-	/// The balance is refreshed every 2.5 s rather than every frame; time starting at 0 makes the
-	/// first frame refresh.
+	/// The balance is refreshed every 2.5 s rather than every frame; nextBalanceUpdate starting at 0
+	/// makes the first frame refresh.
 	/// </summary>
 	public void Update()
 	{
-		if (Time.time > time)
+		if (Time.time > nextBalanceUpdate)
 		{
-			time = Time.time + 2.5f;
+			nextBalanceUpdate = Time.time + 2.5f;
 			textBalance.text = EnvironmentDomino.Balance.ToString();
 		}
 	}
