@@ -178,9 +178,9 @@ public class DailyBonusItem : DailyBonusItemBase
 
 public class DailyBonusItemBase : MonoBehaviour
 {
-    private const int indexC = 0;
-    private const int indexW = 1;
-    private const int indexD = 2;
+    private const int indexCap = 0;
+    private const int indexInnerLeft = 1;
+    private const int indexInnerRight = 2;
 
     public Image backLeft, backRight;
 
@@ -193,8 +193,8 @@ public class DailyBonusItemBase : MonoBehaviour
     {
         // The first item uses the cap sprite on its left, and the last item uses it on its right,
         // flipped 180 degrees.
-        int indexLeft = this.first ? indexC : indexW;
-        int indexRight = this.last ? indexC : indexD;
+        int indexLeft = this.first ? indexCap : indexInnerLeft;
+        int indexRight = this.last ? indexCap : indexInnerRight;
 
         backLeft.sprite = sprites[indexLeft];
         backRight.sprite = sprites[indexRight];
