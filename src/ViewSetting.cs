@@ -5,17 +5,17 @@ public class ViewSetting : MonoBehaviour
 	/// <summary>
 	/// Times are in seconds.
 	/// </summary>
-	public const float BoneSpeed 		= (float)0.7;
-	public const float BoneSpeedShow 	= (float)0.4;
-	public const float TimeCointShow 	= (float)1.0;
-	public const float TimeShowCurtainFast = (float)0.4;
-	public const float TimeShowCurtain = (float)0.8;
-	public const float TimeBeforShowBone = (float)1.5;
-	public const float TimeMenuMoveming = (float)0.5;
+	public const float BoneSpeed 		= 0.7f;
+	public const float BoneSpeedShow 	= 0.4f;
+	public const float TimeCointShow 	= 1.0f;
+	public const float TimeShowCurtainFast = 0.4f;
+	public const float TimeShowCurtain = 0.8f;
+	public const float TimeBeforShowBone = 1.5f;
+	public const float TimeMenuMoveming = 0.5f;
 
-	public const float TimeWaitForReady = (float)10;
-	public static float MultiplayerWaitPlayer 	= (float)30;
-	public static float TimeWaitForAdShow 	= (float)1.7;
+	public const float TimeWaitForReady = 10f;
+	public static float MultiplayerWaitPlayer 	= 30f;
+	public static float TimeWaitForAdShow 	= 1.7f;
 
 	/// <summary>
 	/// 16:9, about 1.78.
