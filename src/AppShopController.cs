@@ -102,11 +102,11 @@ public class AppShopController : GameComponent, IGameComponent {
 	}
 
 	public void BuyItem (params object[] args) {
-		foreach (var v in buttons) {
+		foreach (var button in buttons) {
 			// Only the main menu button is made interactable again when a purchase starts, so the
 			// player can leave.
-			if (v.name == "MainMenuBtn") {
-				v.interactable = true;
+			if (button.name == "MainMenuBtn") {
+				button.interactable = true;
 			}
 		}
 	}
@@ -140,8 +140,8 @@ public class AppShopController : GameComponent, IGameComponent {
 	/// Background item buttons are not locked here; only coin and board items are.
 	/// </summary>
 	public void DisableButtons (params object[] args) {
-		foreach (var v in buttons) {
-			v.interactable = false;
+		foreach (var button in buttons) {
+			button.interactable = false;
 		}
 
 		GetComponent<CoinsView>().DisableButtons();
@@ -149,8 +149,8 @@ public class AppShopController : GameComponent, IGameComponent {
 	}
 
 	public void EnableButtons (params object[] args) {
-		foreach (var v in buttons) {
-			v.interactable = true;
+		foreach (var button in buttons) {
+			button.interactable = true;
 		}
 		
 		GetComponent<CoinsView>().EnableButtons();

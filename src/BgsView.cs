@@ -82,24 +82,24 @@ public class BgsView : AssignerBase, IAssigner {
 	}
 
 	public void SetChooseBg (string id) {
-		foreach (var v in bgs) {
-			if (v.model.ItemId == id) {
-				v.SetChoose(true);
+		foreach (var view in bgs) {
+			if (view.model.ItemId == id) {
+				view.SetChoose(true);
 			} else {
-				v.SetChoose(false);
+				view.SetChoose(false);
 			}
 		}
 	}
 
 	public void DisableButtons () {
-		foreach (var v in bgs) {
-			v.BtnDisable();
+		foreach (var view in bgs) {
+			view.BtnDisable();
 		}
 	}
 
 	public void EnableButtons () {
-		foreach (var v in bgs) {
-			v.BtnEnable();
+		foreach (var view in bgs) {
+			view.BtnEnable();
 		}
 	}
 

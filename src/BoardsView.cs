@@ -60,24 +60,24 @@ public class BoardsView : AssignerBase, IAssigner {
 	/// Marks exactly the board with the given id as chosen and clears all others.
 	/// </summary>
 	public void SetChooseBoard (string id) {
-		foreach (var v in boards) {
-			if (v.model.ItemId == id) {
-				v.SetChoose(true);
+		foreach (var view in boards) {
+			if (view.model.ItemId == id) {
+				view.SetChoose(true);
 			} else {
-				v.SetChoose(false);
+				view.SetChoose(false);
 			}
 		}
 	}
 
 	public void DisableButtons () {
-		foreach (var v in boards) {
-			v.BtnDisable();
+		foreach (var view in boards) {
+			view.BtnDisable();
 		}
 	}
 	
 	public void EnableButtons () {
-		foreach (var v in boards) {
-			v.BtnEnable();
+		foreach (var view in boards) {
+			view.BtnEnable();
 		}
 	}
 

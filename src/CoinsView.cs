@@ -58,14 +58,14 @@ public class CoinsView : AssignerBase, IAssigner {
 	}
 
 	public void DisableButtons () {
-		foreach (var v in coins) {
-			v.BtnDisable();
+		foreach (var view in coins) {
+			view.BtnDisable();
 		}
 	}
 	
 	public void EnableButtons () {
-		foreach (var v in coins) {
-			v.BtnEnable();
+		foreach (var view in coins) {
+			view.BtnEnable();
 		}
 	}
 
