@@ -10,7 +10,7 @@ public class MessageDialog : ComponentMovement, IGameComponent
     public tk2dSimpleButton buttonOk;
     public tk2dSimpleButton buttonCancel;
 
-    bool mouseShift;
+    bool dragging;
 
     Vector3 biasCorrection;
     Transform node;
@@ -47,13 +47,13 @@ public class MessageDialog : ComponentMovement, IGameComponent
     /// </summary>
     void Update()
     {
-        if (mouseShift == true)
+        if (dragging == true)
         {
             var position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             node.position = position + biasCorrection;
 
             if (Input.GetMouseButtonUp(0))
-                mouseShift = false;
+                dragging = false;
         }
     }
     void HandleOnClickCancel(object sender, System.EventArgs e)
@@ -75,7 +75,7 @@ public class MessageDialog : ComponentMovement, IGameComponent
         {
             button.OnClickDown += (object sender, System.EventArgs e) =>
             {
-                mouseShift = true;
+                dragging = true;
                 biasCorrection = node.position - Camera.main.ScreenToWorldPoint(Input.mousePosition);
             };
         }
