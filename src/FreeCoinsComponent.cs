@@ -100,8 +100,8 @@ public class FreeCoinsComponent : MonoBehaviour {
 		}
 	}
 
-	void SetFlare(float delta) {
-		node.localPosition = Vector3.Lerp (positionLeft.localPosition, positionRight.localPosition, delta);
+	void SetFlare(float progress) {
+		node.localPosition = Vector3.Lerp (positionLeft.localPosition, positionRight.localPosition, progress);
 	}
 	#endregion
 }
